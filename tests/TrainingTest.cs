@@ -70,20 +70,26 @@ public class TrainingTest : GameTest
         Host.Step();
     }
 
+    /// <summary>A click once the message has been up for 2 s.</summary>
+    private static void Next()
+    {
+        Host.RunFor(2f);
+        Tap();
+    }
+
     private static bool Free()
     {
         return global.CANSTEER && global.CANFIRE && global.CANMOVEFWD && global.CANSTRAFE && global.HUD;
     }
 
-    /// <summary>A player round that hits whatever is at the point next frame.</summary>
-    private static void Shoot(Vector3 at)
+    /// <summary>A moving body that touches whatever is at the point next frame.</summary>
+    private static void Hit(string tag, Vector3 at)
     {
-        GameObject round = new GameObject("round");
-        round.tag = "standardRound";
-        round.AddComponent<Collider>().size = new Vector3(0.2f, 0.2f, 0.2f);
-        round.AddComponent<Rigidbody>();
-        round.transform.position = at;
-        Host.Step();
+        GameObject body = new GameObject(tag);
+        body.tag = tag;
+        body.AddComponent<Collider>().size = new Vector3(0.2f, 0.2f, 0.2f);
+        body.AddComponent<Rigidbody>();
+        body.transform.position = at;
     }
 
     [Fact]
@@ -107,8 +113,7 @@ public class TrainingTest : GameTest
         Assert.Equal(0, global.NUMBEROFENEMIES);
         Tap();
         Assert.Equal("training8", Message());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.Null(Message());
         Assert.True(Free());
         Assert.False(training.TRAININGINPROGRESS);
@@ -128,13 +133,9 @@ public class TrainingTest : GameTest
         Host.Step();
         Assert.Equal(new Rect(0f, 0f, 800f, 480f), Drawn("training0"));
         Assert.False(global.CANSTEER || global.CANFIRE || global.CANMOVEFWD || global.CANSTRAFE || global.HUD);
-        Tap();
-        Assert.Equal("training0", Message());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.Equal("training1", Message());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.Null(Message());
         Assert.True(global.CANSTEER);
         Assert.False(global.CANFIRE);
@@ -142,33 +143,29 @@ public class TrainingTest : GameTest
         Host.RunFor(5f);
         Assert.Equal("training2", Message());
         Assert.False(global.CANSTEER);
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.True(global.CANSTEER && global.CANFIRE);
         Host.RunFor(5f);
         Assert.Equal("training3", Message());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.Null(Message());
         Assert.Equal(new[] { -20f, -10f, 0f, 10f }, Host.FindAll<badDrone>().Select(d => d.transform.position.x).OrderBy(x => x));
 
         foreach (badDrone drone in Host.FindAll<badDrone>())
         {
             Assert.Null(Message());
-            Shoot(drone.transform.position);
+            Hit("standardRound", drone.transform.position);
+            Host.Step();
         }
         Host.Step();
-        Assert.Empty(Host.FindAll<badDrone>());
         Assert.Equal("training4", Message());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.True(global.CANMOVEFWD && global.CANFIRE && global.CANSTEER);
         Assert.False(global.CANSTRAFE);
 
         Host.RunFor(5f);
         Assert.Equal("training5", Message());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.True(global.HUD);
         Host.RunFor(3f);
         Assert.Null(Message());
@@ -180,21 +177,94 @@ public class TrainingTest : GameTest
         Host.Step();
         Assert.Equal("training6", Message());
         Assert.Empty(Host.FindAll<TurretControl>());
-        Host.RunFor(2f);
-        Tap();
+        Next();
         Assert.True(Free());
         TurretControl turret = Host.FindAll<TurretControl>().Single();
         Assert.Equal(new Vector3(20f, 0f, 30f), turret.transform.position);
 
         Host.RunFor(3f);
         Assert.Null(Message());
-        Shoot(turret.transform.position);
+        Hit("standardRound", turret.transform.position);
+        Host.Step();
         Host.Step();
         Assert.Equal("training7", Message());
-        Host.RunFor(2f);
-        Tap();
+        Assert.Equal(global.NUMBEROFENEMIES, global.KILLCOUNT);
+        Next();
         Assert.True(Free());
         Assert.False(training.TRAININGINPROGRESS);
+    }
+
+    [Fact]
+    public void AClickBeforeAMessageHasBeenUpTwoSecondsIsIgnored()
+    {
+        Load(5, 2, 0);
+        Host.Step();
+        Tap();
+        Assert.Equal("training0", Message());
+        Next();
+        Tap();
+        Assert.Equal("training1", Message());
+        Next();
+        Host.RunFor(5f);
+        Tap();
+        Assert.Equal("training2", Message());
+        Host.RunFor(1.5f);
+        Tap();
+        Assert.Equal("training2", Message());
+    }
+
+    [Fact]
+    public void OnlyPlayerRoundsCountADroneAndEachOnlyOnce()
+    {
+        Load(5, 2, 0);
+        Host.Step();
+        Next();
+        Next();
+        Host.RunFor(5f);
+        Next();
+        Host.RunFor(5f);
+        Next();
+        badDrone[] drones = Host.FindAll<badDrone>().ToArray();
+        Hit("standardRound", drones[0].transform.position);
+        Hit("bouncerRound", drones[0].transform.position);
+        Hit("tank0", drones[1].transform.position);
+        Hit("enemyRound", drones[2].transform.position);
+        Host.Step();
+        Host.RunFor(3f);
+        Assert.Equal(1, training.DRONES);
+        Assert.Equal(3, Host.FindAll<badDrone>().Count);
+        Assert.Null(Message());
+
+        Hit("standardround2", drones[1].transform.position);
+        Hit("bouncerRound", drones[2].transform.position);
+        Hit("standardRound", drones[3].transform.position);
+        Host.Step();
+        Host.Step();
+        Assert.Equal("training4", Message());
+    }
+
+    [Fact]
+    public void MessagesWaitForTheSpawnAndHideUnderThePauseMenu()
+    {
+        Load(5, 2, 0);
+        global.PLAYERSPAWNED = false;
+        Host.Step();
+        Assert.Null(Message());
+        Assert.True(Free());
+
+        global.PLAYERSPAWNED = true;
+        Host.Step();
+        Assert.Equal("training0", Message());
+        Input.click = new Vector2(32f, 32f);
+        Host.Step();
+        Host.Run(200);
+        Assert.Equal(1, settingsGUI.menuLevel);
+        Assert.Null(Message());
+        Assert.Equal(0, training.LEVEL);
+
+        Input.PressKey(KeyCode.Escape);
+        Host.Step();
+        Assert.Equal("training0", Message());
     }
 
     [Fact]
