@@ -69,6 +69,9 @@ namespace UnityEngine
             Engine.LoadPendingLevel();
         }
 
+        /// <summary>The application loses (true) or regains (false) focus: every script gets OnApplicationPause.</summary>
+        public static void Pause(bool paused) { Engine.Broadcast("OnApplicationPause", paused); }
+
         /// <summary>All scripts of the type on objects in the scene.</summary>
         public static List<T> FindAll<T>() where T : Component
         {
@@ -293,12 +296,11 @@ namespace UnityEngine
             Application.pendingLevel = -1;
             foreach (GameObject go in objects.ToArray())
                 if (!go.prefab && go.transform.parent == null && !go.keepOnLoad && !go.destroyed) DestroyNow(go);
-            List<GameObject> kept = objects.Where(o => o.keepOnLoad).ToList();
             Application.loadedLevel = index;
             Host.sceneBuilder?.Invoke(index);
-            foreach (GameObject go in kept)
-                foreach (MonoBehaviour script in go.transform.root.GetComponentsInChildren(typeof(MonoBehaviour)).Cast<MonoBehaviour>())
-                    Call(script, "OnLevelWasLoaded", index);
+            // The new scene's scripts and the survivors alike, after the new ones woke.
+            foreach (MonoBehaviour script in Scripts())
+                Call(script, "OnLevelWasLoaded", index);
         }
 
         /// <summary>Calls a message on every script in the scene.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for the game engine's immediate-mode GUI (no renderer): each frame records what the
 // scripts draw (labels, boxes, textures, buttons with their rects) so a host can print the screen,
-// and answers the host's click and typed text. GUILayout lays rows top-down inside BeginArea.
+// and answers the host's click (taken by the first control drawn under it) and typed text.
+// GUILayout lays rows top-down inside BeginArea.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,6 +43,7 @@ namespace UnityEngine
 
         private static Rect focused;
         private static bool hasFocus;
+        private static bool clickUsed;
 
         internal static void Reset()
         {
@@ -54,6 +56,7 @@ namespace UnityEngine
         internal static void BeginFrame()
         {
             drawn = new List<Drawn>();
+            clickUsed = false;
             GUILayout.Reset();
         }
 
@@ -68,7 +71,12 @@ namespace UnityEngine
             drawn.Add(new Drawn { kind = kind, rect = rect, text = text, texture = texture, color = color });
         }
 
-        internal static bool Clicked(Rect rect) { return Input.click.HasValue && rect.Contains(Input.click.Value); }
+        /// <summary>The first control under the click takes it; later ones this frame do not see it.</summary>
+        internal static bool Clicked(Rect rect)
+        {
+            if (clickUsed || !Input.click.HasValue || !rect.Contains(Input.click.Value)) return false;
+            return clickUsed = true;
+        }
 
         public static void Label(Rect position, string text) { Record("Label", position, text); }
 
