@@ -312,6 +312,7 @@ public class tankscroll : UnityEngine.MonoBehaviour
 					this.audio.PlayOneShot(this.chaChing);
 					// Buying a tank also makes it the active tank.
 					global.TANKTYPE = (int)this.tankSelected;
+					UnityEngine.PlayerPrefs.SetInt("TANKTYPE", global.TANKTYPE);
 					global.WARCOINS -= tankInfo.Cost;
 					UnityEngine.PlayerPrefs.SetInt("WARCOINS", global.WARCOINS);
 					// Cost 0 is the unlocked marker. It is saved per tank index, so the lock state

@@ -38,7 +38,9 @@ public abstract class MenuScenes : GameTest
         }
         else if (level == 3)
         {
+            // The strip faces the camera, turned half round, so its own right is the scene's left.
             GameObject strip = Scene("strip", false, typeof(tankscroll));
+            strip.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
             for (int i = 0; i < 5; i++) new GameObject("TankDouble" + i).transform.parent = strip.transform;
             strip.active = true;
         }
@@ -82,14 +84,15 @@ public class MenuTest : MenuScenes
         Host.RunFor(59.9f);
         Assert.True(Has("mainmenubackdrop"));
         Host.RunFor(0.2f);
+        string[] order = { "attractTexMain", "attractTexPilot", "attractTexEnemy", "attractTexPowerUps" };
         string[] seen = new string[4];
         for (int i = 0; i < 4; i++)
         {
             Host.RunFor(4f);
             seen[i] = GUI.drawn.Single(d => d.texture != null && d.texture.name.StartsWith("attractTex")).texture.name;
         }
-        int first = Array.IndexOf(new[] { "attractTexMain", "attractTexPilot", "attractTexEnemy", "attractTexPowerUps" }, seen[0]);
-        Assert.Equal(new[] { "attractTexMain", "attractTexPilot", "attractTexEnemy", "attractTexPowerUps" }.Select((_, i) => new[] { "attractTexMain", "attractTexPilot", "attractTexEnemy", "attractTexPowerUps" }[(first + i) % 4]), seen);
+        int first = Array.IndexOf(order, seen[0]);
+        Assert.Equal(order.Select((_, i) => order[(first + i) % 4]), seen);
 
         Input.PressButton("Fire1");
         Host.Step();
@@ -208,5 +211,121 @@ public class MenuTest : MenuScenes
         Assert.True(music.volume < 0.4f);
         Host.RunFor(1f);
         Assert.False(music.isPlaying);
+    }
+
+    /// <summary>The texture drawn last frame with its top left corner at that point.</summary>
+    private static string At(float x, float y)
+    {
+        return GUI.drawn.Single(d => d.texture != null && d.rect.x == x && d.rect.y == y).texture.name;
+    }
+
+    [Fact]
+    public void TheBoardShowsEachLevelsStateAndAClickPlaysAPlayableLevel()
+    {
+        Start(4);
+        for (int i = 1; i < 4; i++) ((LevelInfo)global.LEVELS[i]).status = i + 1;
+        global.WARCOINS = 42;
+        global.AINODES.Add(1);
+        Host.Step();
+        Assert.True(Shows("sector 1") && Shows("42"));
+        Assert.Equal(new[] { "go", "cupBronze", "cupSilver", "cupGold", "padLockSector1" }, new[] { At(100, 56), At(100, 128), At(100, 200), At(100, 272), At(220, 56) });
+        Assert.Equal(16, GUI.drawn.Count(d => d.texture?.name == "padLockSector1"));
+
+        Tap(new Rect(100, 128, 120, 72));
+        Assert.Equal(4, Application.loadedLevel);
+        Host.RunFor(0.75f);
+        Tap(new Rect(220, 56, 120, 72));
+        Assert.Equal(4, Application.loadedLevel);
+        Tap(new Rect(100, 128, 120, 72));
+        Assert.Equal(6, Application.loadedLevel);
+        Assert.Equal(6, global.CURRENTLEVEL);
+        Assert.Equal(4, global.LASTLEVEL);
+        Assert.False(global.PLAYMUSIC);
+        Assert.Equal(0, global.AINODES.length);
+    }
+
+    [Fact]
+    public void TheArrowsSlideBetweenSectorsAndTheButtonsLeaveTheBoard()
+    {
+        Start(4);
+        Network.InitializeServer(0, 27000, false);
+        Host.RunFor(0.8f);
+        Tap(Tex("menuTexArrowRight"));
+        Host.Run(24);
+        Assert.True(Shows("sector 2"));
+        Assert.Equal(460f, Tex("padLockSector2").x);
+        Host.RunFor(1f);
+        Assert.Equal(100f, Tex("padLockSector2").x);
+        for (int i = 0; i < 3; i++) Tap(Tex("menuTexArrowRight"));
+        Host.Step();
+        Assert.True(Shows("sector 3"));
+        for (int i = 0; i < 4; i++) Tap(Tex("menuTexArrowLeft"));
+        Host.Step();
+        Assert.True(Shows("sector 1"));
+
+        Tap(Tex("menuTexTankStore"));
+        Assert.Equal(3, Application.loadedLevel);
+        Assert.Equal(4, global.LASTLEVEL);
+        Host.LoadLevel(4);
+        Host.RunFor(0.8f);
+        Tap(Tex("menuTexBack"));
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.False(Network.isServer);
+
+        singlePlayer.SECTORCOMPLETE = 1;
+        Host.LoadLevel(4);
+        Host.RunFor(2.7f);
+        Tap(Tex("texSectorComplete0"));
+        Assert.Equal(1, singlePlayer.SECTORCOMPLETE);
+        Host.RunFor(0.1f);
+        Tap(Tex("texSectorComplete0"));
+        Host.Step();
+        Assert.True(Shows("sector 2"));
+    }
+
+    [Fact]
+    public void TheOlderBoardOnSceneOneShowsTheLevelsAndPlaysOneInSinglePlayer()
+    {
+        Start(0);
+        Host.sceneBuilder = level => Scene("an", false, typeof(an)).active = true;
+        ((LevelInfo)global.LEVELS[1]).status = 4;
+        ((LevelInfo)global.LEVELS[21]).status = 1;
+        Host.LoadLevel(1);
+        Host.Step();
+        Assert.True(Shows("sector 1"));
+        Assert.Equal(new[] { "go", "cupGold", "padLock" }, new[] { At(10, 20), At(10, 115), At(168, 20) });
+        Host.RunFor(0.8f);
+        Tap(Tex("menuTexArrowRight"));
+        Host.RunFor(1.2f);
+        Assert.True(Shows("sector 2"));
+        Assert.Equal("go", At(0, 115));
+        Tap(new Rect(0, 115, 158, 95));
+        Assert.Equal(26, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void AnIntroScreenEnteredAfterTenSecondsOnATouchPlatformSkipsTheAttractLoop()
+    {
+        global.PLATFORM = 2;
+        Host.sceneBuilder = Build;
+        Host.LoadLevel(1);
+        Assert.Equal(0, Connect.menuLevel);
+        Host.RunFor(10.1f);
+        Host.LoadLevel(1);
+        Assert.Equal(1, Connect.menuLevel);
+    }
+
+    [Fact]
+    public void TheBoardsStayOffOutsideSinglePlayerAndOffTheirScene()
+    {
+        global.SINGLEPLAYER = false;
+        Start(4);
+        Host.Step();
+        Assert.False(Has("menuTexBack"));
+        global.SINGLEPLAYER = true;
+        Host.sceneBuilder = level => Scene("an", false, typeof(an)).active = true;
+        Host.LoadLevel(4);
+        Host.Step();
+        Assert.False(Has("menuTexBack"));
     }
 }

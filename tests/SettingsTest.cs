@@ -12,6 +12,13 @@ public class SettingsTest : MenuScenes
         return GUI.drawn.Where(d => d.texture != null && Math.Abs(d.rect.y - (l.y - 9)) < 1 && d.rect.x > l.x).OrderBy(d => d.rect.x).ElementAt(n).rect;
     }
 
+    /// <summary>The value shown on the row of the label.</summary>
+    private static string Shown(string label)
+    {
+        Rect l = Drawn(label);
+        return GUI.drawn.First(d => d.kind == "Label" && Math.Abs(d.rect.y - l.y) <= 5 && d.rect.x > l.x).text;
+    }
+
     private static void Taps(Rect rect, int times)
     {
         for (int i = 0; i < times; i++) Tap(rect);
@@ -45,11 +52,11 @@ public class SettingsTest : MenuScenes
         Tap(Beside("camera", 0));
         Assert.Equal(20f, global.CAMERA);
 
-        Assert.True(Shows("5"));
+        Assert.Equal("5", Shown("camera speed"));
         Taps(Beside("camera speed", 0), 5);
         Assert.Equal(11f, PlayerPrefs.GetFloat("CAMERASPEED"));
         Host.Step();
-        Assert.True(Shows("9"));
+        Assert.Equal("9", Shown("camera speed"));
 
         bool hud = global.HUD;
         Tap(Beside("display hud"));
@@ -87,20 +94,20 @@ public class SettingsTest : MenuScenes
         Tap(Beside("video settings"));
         Assert.Equal(3, settingsGUI.menuLevel);
         Host.Step();
-        Assert.True(Shows("Good"));
+        Assert.Equal("Good", Shown("quality settings"));
         Tap(Beside("quality settings", 0));
         Assert.Equal(2, PlayerPrefs.GetInt("WarscapeQuality"));
         Taps(Beside("quality settings", 1), 2);
         Host.Step();
-        Assert.True(Shows("Beautiful"));
+        Assert.Equal("Beautiful", Shown("quality settings"));
 
-        Assert.True(Shows("800 x 480"));
+        Assert.Equal("800 x 480", Shown("resolution"));
         Taps(Beside("resolution", 0), 2);
         Host.Step();
-        Assert.True(Shows("640 x 480"));
+        Assert.Equal("640 x 480", Shown("resolution"));
         Taps(Beside("resolution", 1), 5);
         Host.Step();
-        Assert.True(Shows("1920 x 1080"));
+        Assert.Equal("1920 x 1080", Shown("resolution"));
         Tap(Beside("resolution", 2));
         Assert.Equal(1920, Screen.width);
         Assert.Equal(1080, PlayerPrefs.GetInt("WarscapeResolutionHeight"));
@@ -124,11 +131,11 @@ public class SettingsTest : MenuScenes
         Tap(Tex("pauseOption"));
         Assert.Equal(1, settingsGUI.menuLevel);
         Host.Step();
-        Assert.True(Shows("g-sensor"));
+        Assert.Equal("g-sensor", Shown("control style"));
         Tap(Beside("control style", 1));
         Assert.Equal(1, PlayerPrefs.GetInt("CONTROLTYPE"));
         Host.Step();
-        Assert.True(Shows("joypads"));
+        Assert.Equal("joypads", Shown("control style"));
         Assert.False(Has("texCalibrate"));
         Tap(Beside("control style", 0));
         Assert.Equal(0, global.CONTROLTYPE);
@@ -141,7 +148,7 @@ public class SettingsTest : MenuScenes
         Input.acceleration = new Vector3(0f, 0f, -0.7f);
         Tap(Tex("texCalibrate"));
         Assert.Equal(0.7f, PlayerPrefs.GetFloat("gsensor.tiltPoint"), 4);
-        Assert.True(Shows("4"));
+        Assert.Equal("4", Shown("deadzone"));
         Tap(Beside("deadzone", 1));
         Assert.Equal(-0.04f, PlayerPrefs.GetFloat("gsensor.deadZone"), 4);
         Tap(Beside("smoothing", 1));
@@ -210,5 +217,26 @@ public class SettingsTest : MenuScenes
         Assert.False(Network.isClient);
         Assert.True(global.LOCALFLAG);
         Assert.Equal(1, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void EscapeLeavesThePauseMenuShutInTrainingPrecachingOnADedicatedServerAndAfterTheMatch()
+    {
+        Start(6);
+        global.GAMEOVERMAN = false;
+        foreach (Action<bool> flag in new Action<bool>[] { v => training.TRAININGINPROGRESS = v, v => global.PRECACHING = v, v => global.DEDICATED = v })
+        {
+            flag(true);
+            Input.PressKey(KeyCode.Escape);
+            Host.Step();
+            Assert.Equal(0, settingsGUI.menuLevel);
+            flag(false);
+        }
+
+        global.GAMEOVERMAN = true;
+        Host.Pause(true);
+        Host.Step();
+        Assert.Equal(0, settingsGUI.menuLevel);
+        Assert.Equal(1f, Time.timeScale);
     }
 }
