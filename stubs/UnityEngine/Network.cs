@@ -249,11 +249,13 @@ namespace UnityEngine
             Engine.Broadcast("OnFailedToConnect", NetworkConnectionError.ConnectionFailed);
         }
 
-        /// <summary>Host API: this peer joins another peer's server (tests play that server).</summary>
+        /// <summary>Host API: this peer joins another peer's server (tests play that server, player 0, then its only connection).</summary>
         public static void JoinAsClient(int playerIndex)
         {
             failPending = false;
             peerType = NetworkPeerType.Client;
+            players.Clear();
+            players.Add(new NetworkPlayer { index = 0, ipAddress = "192.168.1.1", externalIP = "192.168.1.1" });
             player = new NetworkPlayer { index = playerIndex, ipAddress = player.ipAddress, externalIP = player.externalIP };
             Engine.Broadcast("OnConnectedToServer");
         }
