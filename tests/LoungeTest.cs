@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LoungeTest : MultiplayerGame
+{
+    private static bool Sent(string name, params object[] args)
+    {
+        return Network.sent.Any(r => r.name == name && r.args.Take(args.Length).SequenceEqual(args));
+    }
+
+    [Fact]
+    public void TheHostSeesItsSlotSetsTheOptionsAndLaunchesTheRound()
+    {
+        global.LOCALNAME = "ace";
+        global.TANKTYPE = 2;
+        HostGame();
+        Assert.True(Shows("ace"));
+        Assert.True(Shows("Ready"));
+        Drawn("texTankType2");
+        Drawn("SpeedUpgradeTex2");
+        Drawn("platformTex0");
+        Assert.Equal(3, GUI.drawn.Count(d => d.texture != null && d.texture.name == "waitingforplayerTex"));
+
+        Press("buttonOptions");
+        Host.Step();
+        Click(First("arrowLeft"));
+        Host.Step();
+        Assert.Equal(64, global.CURRENTLEVEL);
+        Click(First("arrowRight"));
+        Host.Step();
+        Assert.Equal(5, global.CURRENTLEVEL);
+        Click(First("arrowRight"));
+        Host.Step();
+        Assert.Equal(6, global.CURRENTLEVEL);
+        Assert.True(Shows("warscape"));
+        Press("arrowLeft");
+        Assert.Equal(1, global.DEATHMATCH);
+        Assert.True(Sent("SetPlayMode", 1));
+        Press("arrowRight");
+        Host.Step();
+        Assert.True(Shows("warscape"));
+        Press("buttonBack");
+        Host.Step();
+
+        Press("buttonLaunch");
+        Assert.True(Sent("LaunchGame", 6));
+        Host.Step();
+        Assert.Equal(6, Application.loadedLevel);
+        Assert.True(global.GAMEINPROGRESS);
+        Assert.Equal("not ready", global.LOCALSTATUS);
+    }
+
+    [Fact]
+    public void PlayersJoinAndLeaveAndADedicatedServerCountsDownWhenAllAreReady()
+    {
+        global.DEDICATED = true;
+        HostGame();
+        Network.sent.Clear();
+        NetworkPlayer first = Network.ConnectPlayer("10.0.0.2");
+        Assert.Equal(4, Network.sent.Count(r => r.name == "ClientPlayerSlotsAdd"));
+        Assert.True(Sent("SetPlayMode", 0));
+        Slots().Receive("addPlayer", first, first, "bob", "10.0.0.2", 30, 0, "not ready", 1, 1f, 1f, 2);
+        NetworkPlayer second = Join("cat", "not ready");
+        Assert.Equal("bob", Slot(0).username);
+        Assert.Equal("cat", Slot(1).username);
+        Assert.Equal(3, global.PLAYERCOUNT);
+
+        Network.DisconnectPlayer(first);
+        Assert.Equal("Disconnected", Slot(0).status);
+        Assert.True(Slot(0).slotFree);
+        Assert.Equal(2, global.PLAYERCOUNT);
+
+        Slots().Receive("PlayerUpdates", second, second, "cat", 40, "Ready", 2, 3, 1f, 1f);
+        Host.Step();
+        Assert.Equal(2, Slot(1).score);
+        Assert.Contains("4", GUI.Texts());
+        Slots().Receive("PlayerUpdates", second, second, "cat", 40, "not ready", 2, 3, 1f, 1f);
+        Host.Step();
+        Assert.Equal(0, playerslots.launchingGame);
+        Slots().Receive("PlayerUpdates", second, second, "cat", 40, "Ready", 2, 3, 1f, 1f);
+        Host.RunFor(2.9f);
+        Assert.Equal(2, Application.loadedLevel);
+        Host.RunFor(0.2f);
+        Assert.Equal(5, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void AClientTakesItsSlotFromTheServerTogglesReadyAndLeaves()
+    {
+        global.LOCALNAME = "bob";
+        JoinServer();
+        Assert.True(Sent("addPlayer", Network.player, "bob"));
+        NetworkView slots = Slots();
+        slots.Receive("ClearYourClientSlots", new NetworkPlayer(), 2);
+        slots.Receive("ClientPlayerSlotsAdd", new NetworkPlayer(), new NetworkPlayer(), "ace", "192.168.1.1", 0, 3, "Ready", 0, 7, "1.1", 0, 0f, 0f, 1);
+        slots.Receive("ClientPlayerSlotsAdd", new NetworkPlayer(), Network.player, "bob", "192.168.1.2", 0, 0, "not ready", 1, 7, "1.1", 0, 0f, 0f, 0);
+        for (int i = 2; i < 4; i++)
+            slots.Receive("ClientPlayerSlotsAdd", new NetworkPlayer(), new NetworkPlayer(), "slot free", "", 0, 0, "Disconnected", i, 7, "1.1", 0, 0f, 0f, 0);
+        Assert.Equal(4, global.PLAYERSLOTS.length);
+        Assert.Equal("tank1", global.WHOAMI);
+        Assert.Equal(7, global.CURRENTLEVEL);
+
+        Host.RunFor(1f);
+        Network.sent.Clear();
+        Press("buttonReady");
+        Assert.Equal("Ready", global.LOCALSTATUS);
+        Assert.True(Sent("PlayerUpdates", Network.player, "bob", 0, "Ready"));
+        Press("buttonReady");
+        Assert.Equal("Ready", global.LOCALSTATUS);
+        Host.RunFor(1f);
+        Press("buttonReady");
+        Assert.Equal("not ready", global.LOCALSTATUS);
+
+        Press("buttonTanks");
+        Assert.Equal("Warscape_Upgrades", Application.loadedLevelName);
+        Host.LoadLevel(2);
+        Host.Step();
+        Press("buttonDisconnect");
+        Assert.Equal(1, Application.loadedLevel);
+        Assert.Equal("Disconnected", global.LOCALSTATUS);
+        Assert.Empty(Host.FindAll<playerslots>());
+    }
+}
