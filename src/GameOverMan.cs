@@ -112,6 +112,12 @@ public class GameOverMan : MonoBehaviour
 	}
 	
 	[RPC]
+	public void YouveBeenKilled (string fromTank){
+		global.WINNER = 4;
+		global.GAMEOVERMAN = true;
+	}
+	
+	[RPC]
 	public void RestartGame (){
 		global.GAMEINPROGRESS = false;
 		global.LOCALPLAYERKEY = false;

@@ -192,6 +192,7 @@ public class playerslots : MonoBehaviour
 						global.LOCALFLAG = true;
 						Application.LoadLevel("Warscape_IntroScreen");
 						UnityEngine.Object.Destroy(base.gameObject);
+						return;
 					}
 					PlayerInfo playerInfo = (PlayerInfo)Boo.Lang.Runtime.RuntimeServices.Coerce(global.PLAYERSLOTS[0], typeof(PlayerInfo));
 					if (playerInfo.status != "Disconnected")

@@ -4,11 +4,6 @@ using Xunit;
 
 public class LoungeTest : MultiplayerGame
 {
-    private static bool Sent(string name, params object[] args)
-    {
-        return Network.sent.Any(r => r.name == name && r.args.Take(args.Length).SequenceEqual(args));
-    }
-
     [Fact]
     public void TheHostSeesItsSlotSetsTheOptionsAndLaunchesTheRound()
     {
@@ -56,6 +51,13 @@ public class LoungeTest : MultiplayerGame
     {
         global.DEDICATED = true;
         HostGame();
+        Press("buttonOptions");
+        Host.Step();
+        Press("optionOn");
+        Assert.False(global.DEDICATED_SERVER_RENDER_ON);
+        Host.Step();
+        Drawn("optionOff");
+        Press("buttonBack");
         Network.sent.Clear();
         NetworkPlayer first = Network.ConnectPlayer("10.0.0.2");
         Assert.Equal(4, Network.sent.Count(r => r.name == "ClientPlayerSlotsAdd"));
@@ -74,7 +76,7 @@ public class LoungeTest : MultiplayerGame
         Slots().Receive("PlayerUpdates", second, second, "cat", 40, "Ready", 2, 3, 1f, 1f);
         Host.Step();
         Assert.Equal(2, Slot(1).score);
-        Assert.Contains("4", GUI.Texts());
+        Assert.Equal(1, playerslots.launchingGame);
         Slots().Receive("PlayerUpdates", second, second, "cat", 40, "not ready", 2, 3, 1f, 1f);
         Host.Step();
         Assert.Equal(0, playerslots.launchingGame);
@@ -91,12 +93,7 @@ public class LoungeTest : MultiplayerGame
         global.LOCALNAME = "bob";
         JoinServer();
         Assert.True(Sent("addPlayer", Network.player, "bob"));
-        NetworkView slots = Slots();
-        slots.Receive("ClearYourClientSlots", new NetworkPlayer(), 2);
-        slots.Receive("ClientPlayerSlotsAdd", new NetworkPlayer(), new NetworkPlayer(), "ace", "192.168.1.1", 0, 3, "Ready", 0, 7, "1.1", 0, 0f, 0f, 1);
-        slots.Receive("ClientPlayerSlotsAdd", new NetworkPlayer(), Network.player, "bob", "192.168.1.2", 0, 0, "not ready", 1, 7, "1.1", 0, 0f, 0f, 0);
-        for (int i = 2; i < 4; i++)
-            slots.Receive("ClientPlayerSlotsAdd", new NetworkPlayer(), new NetworkPlayer(), "slot free", "", 0, 0, "Disconnected", i, 7, "1.1", 0, 0f, 0f, 0);
+        ServerSendsSlots();
         Assert.Equal(4, global.PLAYERSLOTS.length);
         Assert.Equal("tank1", global.WHOAMI);
         Assert.Equal(7, global.CURRENTLEVEL);
@@ -119,6 +116,18 @@ public class LoungeTest : MultiplayerGame
         Press("buttonDisconnect");
         Assert.Equal(1, Application.loadedLevel);
         Assert.Equal("Disconnected", global.LOCALSTATUS);
+        Assert.Empty(Host.FindAll<playerslots>());
+    }
+
+    [Fact]
+    public void AServerOfAnotherVersionSendsTheClientBackToTheIntro()
+    {
+        JoinServer();
+        ServerSendsSlots("0.9");
+        Host.Step();
+        Assert.Equal("Server version mismatch. Server is 0.9", global.NETWORKERROR);
+        Assert.Equal(NetworkPeerType.Disconnected, Network.peerType);
+        Assert.Equal(1, Application.loadedLevel);
         Assert.Empty(Host.FindAll<playerslots>());
     }
 }

@@ -53,6 +53,12 @@ public abstract class MultiplayerGame : GameTest
         return GUI.drawn.First(d => d.texture != null && d.texture.name == texture).rect;
     }
 
+    /// <summary>True when this peer sent the RPC to the others with arguments starting with those given.</summary>
+    protected static bool Sent(string name, params object[] args)
+    {
+        return Network.sent.Any(r => r.name == name && r.args.Take(args.Length).SequenceEqual(args));
+    }
+
     protected static NetworkView Slots() { return Host.FindAll<playerslots>().Single().networkView; }
 
     protected static PlayerInfo Slot(int i) { return (PlayerInfo)global.PLAYERSLOTS[i]; }
@@ -82,6 +88,15 @@ public abstract class MultiplayerGame : GameTest
         Host.RunFor(0.6f);
         Press("menuTexConnect");
         Network.JoinAsClient(2);
+    }
+
+    /// <summary>The server (player 0) sends its four slots, this peer in slot 1.</summary>
+    protected static void ServerSendsSlots(string version = "1.1")
+    {
+        NetworkPlayer server = new NetworkPlayer();
+        Slots().Receive("ClearYourClientSlots", server, 2);
+        for (int i = 0; i < 4; i++)
+            Slots().Receive("ClientPlayerSlotsAdd", server, i == 1 ? Network.player : server, "p" + i, "", 0, 3, i < 2 ? "Ready" : "Disconnected", i, 7, version, 0, 0f, 0f, 1);
     }
 }
 
