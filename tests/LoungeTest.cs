@@ -12,9 +12,9 @@ public class LoungeTest : MultiplayerGame
         HostGame();
         Assert.True(Shows("ace"));
         Assert.True(Shows("Ready"));
-        Drawn("texTankType2");
-        Drawn("SpeedUpgradeTex2");
-        Drawn("platformTex0");
+        Assert.True(Drew("texTankType2"));
+        Assert.True(Drew("SpeedUpgradeTex2"));
+        Assert.True(Drew("platformTex0"));
         Assert.Equal(3, GUI.drawn.Count(d => d.texture != null && d.texture.name == "waitingforplayerTex"));
 
         Press("buttonOptions");
@@ -56,7 +56,7 @@ public class LoungeTest : MultiplayerGame
         Press("optionOn");
         Assert.False(global.DEDICATED_SERVER_RENDER_ON);
         Host.Step();
-        Drawn("optionOff");
+        Assert.True(Drew("optionOff"));
         Press("buttonBack");
         Network.sent.Clear();
         NetworkPlayer first = Network.ConnectPlayer("10.0.0.2");

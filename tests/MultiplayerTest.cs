@@ -47,6 +47,8 @@ public abstract class MultiplayerGame : GameTest
         Host.Step();
     }
 
+    protected static bool Drew(string texture) { return GUI.drawn.Any(d => d.texture != null && d.texture.name == texture); }
+
     /// <summary>The rect of the first thing drawn last frame with that texture.</summary>
     protected static Rect First(string texture)
     {
@@ -204,12 +206,12 @@ public class MultiplayerTest : MultiplayerGame
         Assert.Equal(Color.green, ColorOf("lan 2 / 4"));
         Assert.Equal(Color.white, ColorOf("net1 2 / 4"));
         Assert.False(Shows("other"));
-        Assert.Throws<System.InvalidOperationException>(() => Drawn("serverbrowseUp"));
+        Assert.False(Drew("serverbrowseUp"));
 
         Press("serverbrowseDown");
         Host.Step();
         Assert.False(Shows("lan 2 / 4"));
-        Assert.Throws<System.InvalidOperationException>(() => Drawn("serverbrowseDown"));
+        Assert.False(Drew("serverbrowseDown"));
         Press("serverbrowseUp");
         Host.Step();
         Assert.True(Shows("lan 2 / 4"));
@@ -219,7 +221,7 @@ public class MultiplayerTest : MultiplayerGame
         Host.Step();
         Assert.True(Shows("lan 2 / 4"));
         Assert.False(Shows("net1"));
-        Drawn("serverbrowseAll");
+        Assert.True(Drew("serverbrowseAll"));
 
         Register("lan2", "10.1.1.1");
         Host.RunFor(0.6f);

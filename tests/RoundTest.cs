@@ -137,6 +137,7 @@ public class RoundTest : MultiplayerGame
         Spawner().Receive("SetReadyMultiplayer", guest, 1);
         Host.RunFor(2f);
         Assert.Equal(global.ROUNDLENGTH + global.ROUNDTIMER - Time.time, (float)Slots().SendState().Single(), 3);
+        Assert.Empty(Slots().SendState());
 
         rival.GetComponent<NetworkView>().Receive("YouveBeenKilled", guest, "gameover");
         rival.GetComponent<NetworkView>().Receive("WhoWon", guest, 1);
