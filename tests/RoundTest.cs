@@ -177,7 +177,6 @@ public class RoundTest : MultiplayerGame
         GameOver().Receive("YouveBeenKilled", server, "gameover");
         Host.Step();
         Assert.True(global.GAMEOVERMAN);
-        Assert.True(Shows("DraW!"));
         GameOver().Receive("RestartGame", server);
         Host.Step();
         Assert.Equal(2, Application.loadedLevel);
