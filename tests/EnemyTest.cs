@@ -1,0 +1,265 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Enemies in a built single-player level: nodes, walls (tag wall), exits, the key orb and the player tank tank0.</summary>
+public class EnemyTest : GameTest
+{
+    // Layers as a level holds them: 0 walls and props, 8 the players, 9 the enemies, 10 the AI nodes.
+    internal const int Sight = (1 << 0) | (1 << 8), Nav = (1 << 0) | (1 << 10);
+
+    /// <summary>Loads level 7 in single player with the scene's global object and what build makes.</summary>
+    internal static void Level(Action build, int index = 7)
+    {
+        global.SINGLEPLAYER = true;
+        global.WHOAMI = "tank0";
+        global.PLAYERID = 0;
+        Host.sceneBuilder = i => { Make("global", typeof(global)); build(); };
+        Host.LoadLevel(index);
+        Host.sceneBuilder = null;
+    }
+
+    internal static GameObject Thing(string name, string tag, Vector3 at, Vector3 size, int layer = 0, bool player = false)
+    {
+        GameObject go = new GameObject(name) { tag = tag, layer = layer };
+        (player ? go.AddComponent<CharacterController>() : go.AddComponent<Collider>()).size = size;
+        go.transform.position = at;
+        return go;
+    }
+
+    internal static GameObject Wall(float x, float z, float sx, float sz) { return Thing("wall", "wall", new Vector3(x, 1f, z), new Vector3(sx, 4f, sz)); }
+
+    internal static GameObject Player(float x, float z) { return Thing("tank", "tank0", new Vector3(x, 1f, z), Vector3.one * 2f, 8, true); }
+
+    internal static GameObject Node(float x, float z)
+    {
+        GameObject node = Thing("node", "Untagged", new Vector3(x, 3f, z), Vector3.one * 0.5f, 10);
+        node.GetComponent<Collider>().isTrigger = true;
+        node.AddComponent<Renderer>();
+        node.AddComponent<AINode>();
+        return node;
+    }
+
+    internal static Transform Boom() { return new GameObject("boom", true).transform; }
+
+    internal static int Count(string name) { return Host.FindAll<Transform>().Count(t => t.name == name); }
+
+    /// <summary>A round prefab as the game's: collider, rigidbody, network view, audio and its script.</summary>
+    internal static Transform Round<T>(string tag) where T : MonoBehaviour, new()
+    {
+        GameObject round = new GameObject(typeof(T).Name, true) { tag = tag };
+        round.AddComponent<Collider>().size = Vector3.one * 0.3f;
+        round.AddComponent<Rigidbody>();
+        round.AddComponent<NetworkView>();
+        round.AddComponent<AudioSource>();
+        round.AddComponent<T>();
+        typeof(T).GetField(typeof(T) == typeof(standardRound) ? "explosion2" : "explosion").SetValue(round.GetComponent<T>(), Boom());
+        return round.transform;
+    }
+
+    /// <summary>An enemy body prefab with its collider, rigidbody, audio and the named child points.</summary>
+    internal static GameObject Body(string name, string tag, params (string, Vector3)[] points)
+    {
+        GameObject body = new GameObject(name, true) { tag = tag, layer = 9 };
+        body.AddComponent<Collider>().size = new Vector3(2f, 1f, 2f);
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<AudioSource>();
+        foreach ((string point, Vector3 at) in points)
+        {
+            GameObject child = new GameObject(point);
+            child.transform.parent = body.transform;
+            child.transform.localPosition = at;
+        }
+        return body;
+    }
+
+    private static readonly (string, Vector3)[] TankPoints =
+    {
+        ("aimPoint1", new Vector3(-0.5f, 0f, 1f)), ("aimPoint2", new Vector3(0.5f, 0f, 1f)),
+        ("aimPoint3", new Vector3(-0.5f, 0f, -1f)), ("aimPoint4", new Vector3(0.5f, 0f, -1f)),
+        ("barrelSpawnPoint", new Vector3(0f, 0f, 1.5f))
+    };
+
+    private static Transform BadTank()
+    {
+        GameObject body = Body("badTank", "badGuy", TankPoints);
+        badTank1 ai = body.AddComponent<badTank1>();
+        ai.bullitType = new[] { Round<standardRound>("enemyRound") };
+        ai.explosion = Boom();
+        ai.spotted = new AudioClip("spotted");
+        ai.myLayerMask1 = Sight;
+        ai.myLayerMask2 = Nav;
+        return body.transform;
+    }
+
+    [Fact]
+    public void NodesAreFlattenedHiddenTaggedAndListedInSinglePlayerAndRemoveThemselvesInMultiplayer()
+    {
+        Level(() => Node(3f, 4f));
+        Transform node = (Transform)global.AINODES[0];
+        Assert.Equal(1, global.AINODES.length);
+        Assert.Equal(new Vector3(3f, 0.75f, 4f), node.position);
+        Assert.False(node.renderer.enabled);
+        Assert.Equal("AINode", node.tag);
+
+        global.SINGLEPLAYER = false;
+        Node(6f, 6f);
+        Host.Step();
+        Assert.Single(Host.FindAll<AINode>());
+        Assert.Equal(1, global.AINODES.length);
+    }
+
+    [Fact]
+    public void ATankSpawnerCountsItsEnemyAndPutsTheTankAboveItselfOnceThePlayerHasSpawned()
+    {
+        Transform prefab = BadTank();
+        GameObject spawner = null;
+        Level(() =>
+        {
+            spawner = new GameObject("spawner");
+            spawner.transform.position = new Vector3(5f, -1f, 5f);
+            spawner.AddComponent<badTank1Spawn>().tankToSpawn = prefab;
+        });
+        Assert.Equal(1, global.NUMBEROFENEMIES);
+        Host.Run(5);
+        Assert.Empty(Host.FindAll<badTank1>());
+
+        global.PLAYERSPAWNED = true;
+        Host.Step();
+        Assert.Equal(new Vector3(5f, 1.7f, 5f), Host.FindAll<badTank1>().Single().transform.position);
+        Assert.False(spawner);
+
+        global.SINGLEPLAYER = false;
+        GameObject other = new GameObject("spawner");
+        other.AddComponent<badTank1Spawn>().tankToSpawn = prefab;
+        global.PLAYERSPAWNED = false;
+        Host.Step();
+        Assert.False(other);
+    }
+
+    [Fact]
+    public void ABadTankHeadsNodeToNodeTowardTheKeyHoldersExit()
+    {
+        Transform prefab = BadTank();
+        GameObject n1 = null, n2 = null;
+        Transform tank = null;
+        Level(() =>
+        {
+            n1 = Node(0f, 10f);
+            n2 = Node(12f, 10f);
+            Wall(6f, 5f, 2f, 2f);
+            Player(-30f, -30f);
+            Wall(-26f, -26f, 4f, 4f);
+            Thing("exit", "exit0", new Vector3(12f, 0f, 24f), Vector3.one);
+            tank = (Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
+        });
+        global.KEY = 0;
+        global.PLAYERSPAWNED = true;
+        Assert.True(Reaches(tank, n1, 5f));
+        Assert.True(Reaches(tank, n2, 6f));
+        Assert.True(Reaches(tank, n1, 6f));
+    }
+
+    /// <summary>Runs frames until the mover is within 1.5 units of the place, at most the given seconds.</summary>
+    internal static bool Reaches(Transform mover, GameObject place, float seconds)
+    {
+        for (float end = Time.time + seconds; Time.time < end; Host.Step())
+            if (mover && Vector3.Distance(mover.position, place.transform.position) < 1.5f) return true;
+        return false;
+    }
+
+    [Fact]
+    public void ABadTankThatSeesThePlayerClosesInFiresEveryRateOfFireAndDiesToAPlayerRound()
+    {
+        Transform prefab = BadTank();
+        Transform tank = null;
+        Level(() =>
+        {
+            Player(3f, 14f);
+            tank = (Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
+        });
+        global.PLAYERSPAWNED = true;
+        Host.RunFor(2f);
+        Assert.InRange(tank.eulerAngles.y, 11f, 13f);
+        Assert.InRange(new Vector3(tank.position.x, 0f, tank.position.z).magnitude, 2.9f, 3.1f);
+        Assert.Empty(Host.FindAll<standardRound>());
+        Host.Step();
+        standardRound round = Host.FindAll<standardRound>().Single();
+        Assert.Equal(20f, round.bullet_speed);
+        Host.RunFor(0.6f);
+        Assert.True(global.KILLED);
+        Assert.Equal(1, Count("boom"));
+        Host.RunFor(1.5f);
+        Assert.Single(Host.FindAll<standardRound>());
+
+        Vector3 at = tank.position;
+        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), at - tank.TransformDirection(Vector3.forward) * 3f, tank.rotation);
+        Host.RunFor(0.2f);
+        Assert.False(tank);
+        Assert.True(Vector3.Distance(at, global.BONUSSPAWNPOS) < 0.5f);
+        Assert.Equal(1, global.KILLCOUNT);
+        Assert.Equal(3, Count("boom"));
+    }
+
+    private static GameObject Turret()
+    {
+        GameObject body = Body("turret", "turret", ("spawnPoint", new Vector3(-0.3f, 0f, 1.5f)), ("spawnPoint2", new Vector3(0.3f, 0f, 1.5f)));
+        TurretControl control = body.AddComponent<TurretControl>();
+        control.myLayerMask1 = Sight;
+        control.bullitPrefab = Round<standardRound>("enemyRound");
+        control.explosion = Boom();
+        control.powersound = new AudioClip("power");
+        control.powersoundreverse = new AudioClip("powerdown", 0.5f);
+        control.scanningsound = new AudioClip("scan");
+        control.turretturn = new AudioClip("turn");
+        return body;
+    }
+
+    private static GameObject TurretSpawner(Vector3 at, GameObject turret)
+    {
+        GameObject spawner = new GameObject("turretSpawn");
+        spawner.transform.position = at;
+        spawner.AddComponent<turrets>().turretToSpawn = turret.transform;
+        return spawner;
+    }
+
+    [Fact]
+    public void ATurretLocksOnFiresFromBothPointsReturnsToScanningAndDiesToAPlayerRound()
+    {
+        GameObject prefab = Turret(), player = null;
+        Level(() =>
+        {
+            player = Player(0f, 10f);
+            Wall(8f, 0f, 2f, 2f);
+            TurretSpawner(new Vector3(0f, 5f, 0f), prefab);
+        });
+        Assert.Equal(1, global.NUMBEROFENEMIES);
+        global.PLAYERSPAWNED = true;
+        Host.Step();
+        TurretControl turret = Host.FindAll<TurretControl>().Single();
+        Assert.Equal(new Vector3(0f, 1.8f, 0f), turret.transform.position);
+        Assert.Equal("power", turret.audio.played[0].name);
+        Host.RunFor(1.9f);
+        Assert.Empty(Host.FindAll<standardRound>());
+        Host.RunFor(0.2f);
+        Assert.Equal(2, Host.FindAll<standardRound>().Count(r => r.bullet_speed == 20f));
+        Host.RunFor(0.5f);
+        Assert.True(global.KILLED);
+
+        player.transform.position = new Vector3(14f, 1f, 0f);
+        Host.Step();
+        Assert.Contains(turret.audio.played, c => c.name == "powerdown");
+        float heading = turret.transform.eulerAngles.y;
+        Host.RunFor(1f);
+        Assert.InRange(Mathf.Repeat(turret.transform.eulerAngles.y - heading, 360f), 19f, 21f);
+        Assert.Equal("scan", turret.audio.clip.name);
+
+        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), new Vector3(0f, 1.8f, -3f), Quaternion.identity);
+        Host.RunFor(0.2f);
+        Assert.False(turret);
+        Assert.Equal(1, global.KILLCOUNT);
+        Assert.Equal(new Vector3(0f, 1.8f, 0f), global.BONUSSPAWNPOS);
+        Assert.True(training.TURRETDESTROYED);
+    }
+}
