@@ -262,4 +262,66 @@ public class EnemyTest : GameTest
         Assert.Equal(new Vector3(0f, 1.8f, 0f), global.BONUSSPAWNPOS);
         Assert.True(training.TURRETDESTROYED);
     }
+
+    /// <summary>The player's own tank as a level spawns it: its script, view, audio, parts and the chase camera.</summary>
+    internal static GameObject PlayerTank(float x, float z)
+    {
+        new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        new GameObject("spawn") { tag = "spawn0" }.transform.position = new Vector3(x, 0f, z);
+        global.TANKS[0] = new TankInfo();
+        GameObject tank = new GameObject("tank", true) { tag = "tank0", layer = 8 };
+        tank.AddComponent<CharacterController>().size = Vector3.one * 2f;
+        tank.AddComponent<NetworkView>();
+        tank.AddComponent<AudioSource>();
+        foreach (string part in new[] { "00shield", "grenMod", "barrel01", "barrelSpawnPoint", "grenSpawnPoint" })
+            new GameObject(part).transform.parent = tank.transform;
+        tank.AddComponent<Tank_Playerscript>().explosion = Boom();
+        return (GameObject)UnityEngine.Object.Instantiate(tank, new Vector3(x, 1f, z), Quaternion.identity);
+    }
+
+    [Fact]
+    public void ASpinnerKillerIdlesNavigatesStalksKillsAnUnshieldedTankAndDiesToAPlayerRound()
+    {
+        GameObject prefab = Body("spinner", "spinnerKiller"), n1 = null, n2 = null, player = null, spinner = null;
+        Spinnerkiller ai = prefab.AddComponent<Spinnerkiller>();
+        ai.explosion = Boom();
+        ai.myLayerMask1 = Sight;
+        ai.myLayerMask2 = Nav;
+        Level(() =>
+        {
+            n1 = Node(0f, 10f);
+            n2 = Node(10f, 10f);
+            GameObject orb = Thing("orb", "Untagged", new Vector3(20f, 1f, 30f), Vector3.one, 2);
+            orb.GetComponent<Collider>().isTrigger = true;
+            orb.AddComponent<Renderer>();
+            orb.AddComponent<NetworkView>();
+            orb.AddComponent<orb_playscript>();
+            player = PlayerTank(40f, 40f);
+            Wall(34f, 34f, 4f, 4f);
+            spinner = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        });
+        Assert.Equal(1, global.NUMBEROFENEMIES);
+        global.PLAYERSPAWNED = true;
+        Assert.True(Reaches(spinner.transform, n2, 6f));
+        Assert.True(Reaches(spinner.transform, n1, 5f));
+
+        global.KEY = 0;
+        Host.RunFor(0.1f);
+        Vector3 idle = spinner.transform.position;
+        Host.RunFor(2f);
+        Assert.Contains("Spinner Killer - Primary Target Not Found (exit0)", Host.log);
+        Assert.Equal(idle, spinner.transform.position);
+        Assert.False(global.SHIELD);
+
+        player.transform.position = new Vector3(0f, 1f, 20f);
+        Host.RunFor(1.5f);
+        Assert.False(player);
+        Assert.Equal(1, global.DEAD);
+        Assert.True(global.GAMEOVERMAN);
+
+        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), spinner.transform.position - new Vector3(0f, 0f, 3f), Quaternion.identity);
+        Host.RunFor(0.2f);
+        Assert.False(spinner);
+        Assert.Equal(1, global.KILLCOUNT);
+    }
 }
