@@ -41,6 +41,16 @@ public class EnemyTest : GameTest
         return node;
     }
 
+    internal static GameObject Orb(float x, float z)
+    {
+        GameObject orb = Thing("orb", "Untagged", new Vector3(x, 1f, z), Vector3.one, 2);
+        orb.GetComponent<Collider>().isTrigger = true;
+        orb.AddComponent<Renderer>();
+        orb.AddComponent<NetworkView>();
+        orb.AddComponent<orb_playscript>();
+        return orb;
+    }
+
     internal static Transform Boom() { return new GameObject("boom", true).transform; }
 
     internal static int Count(string name) { return Host.FindAll<Transform>().Count(t => t.name == name); }
@@ -161,11 +171,11 @@ public class EnemyTest : GameTest
         Assert.True(Reaches(tank, n1, 6f));
     }
 
-    /// <summary>Runs frames until the mover is within 1.5 units of the place, at most the given seconds.</summary>
-    internal static bool Reaches(Transform mover, GameObject place, float seconds)
+    /// <summary>Runs frames until the mover is within the radius of the place, at most the given seconds.</summary>
+    internal static bool Reaches(Transform mover, GameObject place, float seconds, float radius = 1.5f)
     {
         for (float end = Time.time + seconds; Time.time < end; Host.Step())
-            if (mover && Vector3.Distance(mover.position, place.transform.position) < 1.5f) return true;
+            if (mover && Vector3.Distance(mover.position, place.transform.position) < radius) return true;
         return false;
     }
 
@@ -291,11 +301,7 @@ public class EnemyTest : GameTest
         {
             n1 = Node(0f, 10f);
             n2 = Node(10f, 10f);
-            GameObject orb = Thing("orb", "Untagged", new Vector3(20f, 1f, 30f), Vector3.one, 2);
-            orb.GetComponent<Collider>().isTrigger = true;
-            orb.AddComponent<Renderer>();
-            orb.AddComponent<NetworkView>();
-            orb.AddComponent<orb_playscript>();
+            Orb(20f, 30f);
             player = PlayerTank(40f, 40f);
             Wall(34f, 34f, 4f, 4f);
             spinner = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
@@ -323,5 +329,103 @@ public class EnemyTest : GameTest
         Host.RunFor(0.2f);
         Assert.False(spinner);
         Assert.Equal(1, global.KILLCOUNT);
+    }
+
+    /// <summary>An exit troll: its body and AI, and on top its turret with a spawn point.</summary>
+    private static GameObject Troll(bool ai = true)
+    {
+        GameObject troll = Body("troll", "badGuy");
+        troll.layer = 2;
+        if (ai) troll.AddComponent<exitTrolls>().explosion = Boom();
+        GameObject turret = new GameObject("trollTurret");
+        turret.transform.parent = troll.transform;
+        new GameObject("spawnPoint").transform.parent = turret.transform;
+        turret.transform.Find("spawnPoint").localPosition = new Vector3(0f, 0f, 1.5f);
+        turret.AddComponent<AudioSource>();
+        ExitTrollTurretControl control = turret.AddComponent<ExitTrollTurretControl>();
+        control.bullitType = new[] { Round<standardRoundEnemyPlasma>("enemyRound") };
+        control.spotted = new[] { new AudioClip("spotted") };
+        return troll;
+    }
+
+    private static GameObject TrollSpawn(GameObject troll, float y)
+    {
+        GameObject spawn = new GameObject("trollSpawn") { tag = "exitTrollSpawn" };
+        spawn.transform.position = new Vector3(0f, y, 0f);
+        spawn.AddComponent<Renderer>();
+        ExitTrollSpawn script = spawn.AddComponent<ExitTrollSpawn>();
+        script.troll = troll.transform;
+        script.trollFX = new GameObject("trollFX", true).transform;
+        return spawn;
+    }
+
+    [Fact]
+    public void AnExitTrollComesOnceTheKeyIsTakenRunsNodeToNodeWithAFourDeepHistoryAndDies()
+    {
+        GameObject prefab = Troll(), a = null, b = null, c = null, d = null, player = null, spawn = null;
+        Level(() =>
+        {
+            a = Node(10f, 0f);
+            b = Node(20f, 5f);
+            c = Node(30f, 0f);
+            d = Node(20f, -5f);
+            Wall(40f, 5f, 2f, 30f);
+            Orb(45f, 10f);
+            player = Player(45f, 0f);
+            spawn = TrollSpawn(prefab, 0f);
+        });
+        Assert.Equal(1, global.NUMBEROFENEMIES);
+        global.PLAYERSPAWNED = true;
+        Host.RunFor(1f);
+        Assert.False(spawn.GetComponent<Renderer>().enabled);
+
+        player.transform.position = new Vector3(45f, 1f, 10f);
+        Host.Step();
+        Assert.True(global.LOCALPLAYERKEY);
+        Assert.Equal(1, Count("trollFX"));
+        Assert.True(spawn.GetComponent<Renderer>().enabled);
+        Host.RunFor(2.9f);
+        Assert.Empty(Host.FindAll<exitTrolls>());
+        Host.RunFor(0.1f);
+        Transform troll = Host.FindAll<exitTrolls>().Single().transform;
+        Assert.Equal(new Vector3(0f, 1f, 0f), troll.position);
+
+        foreach (GameObject node in new[] { c, b, d })
+            Assert.True(Reaches(troll, node, 12f, 2f));
+        Assert.True(Reaches(troll, a, 4f, 2f));
+        Assert.True(Reaches(troll, c, 8f, 2f));
+        Assert.Single(Host.FindAll<exitTrolls>());
+        Assert.Equal(1, Count("trollFX"));
+
+        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), troll.position - troll.TransformDirection(Vector3.forward) * 3f, troll.rotation);
+        Host.RunFor(0.2f);
+        Assert.False(troll);
+        Assert.Equal(1, global.KILLCOUNT);
+    }
+
+    [Fact]
+    public void ATrollTurretTurnsToThePlayerInSightFiresAtItsLevelRateAndIsOffOnClients()
+    {
+        GameObject rig = Troll(false);
+        Level(() =>
+        {
+            Player(6f, 8f);
+            UnityEngine.Object.Instantiate(rig, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
+        }, 20);
+        ExitTrollTurretControl turret = Host.FindAll<ExitTrollTurretControl>().Single();
+        Host.RunFor(1.4f);
+        Assert.InRange(turret.transform.eulerAngles.y, 36.5f, 37.2f);
+        Assert.Empty(Host.FindAll<standardRoundEnemyPlasma>());
+        Host.RunFor(0.2f);
+        Assert.Equal(26f, Host.FindAll<standardRoundEnemyPlasma>().Single().bullet_speed);
+        Host.RunFor(0.5f);
+        Assert.True(global.KILLED);
+        Assert.Empty(Host.FindAll<standardRoundEnemyPlasma>());
+        Host.RunFor(1f);
+        Assert.Single(Host.FindAll<standardRoundEnemyPlasma>());
+
+        global.SINGLEPLAYER = false;
+        GameObject client = (GameObject)UnityEngine.Object.Instantiate(rig, new Vector3(0f, 1.7f, -5f), Quaternion.identity);
+        Assert.False(client.transform.Find("trollTurret").GetComponent<ExitTrollTurretControl>().enabled);
     }
 }
