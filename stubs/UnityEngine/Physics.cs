@@ -150,7 +150,7 @@ namespace UnityEngine
             return Raycast(start, end - start, out hit, Vector3.Distance(start, end), layerMask);
         }
 
-        /// <summary>Where a ray enters a box (0 when it starts inside).</summary>
+        /// <summary>Where a ray enters a box; a ray that starts inside the box does not meet it, as in the engine.</summary>
         private static bool Slab(Vector3 o, Vector3 d, Vector3 min, Vector3 max, out float enter)
         {
             float tMin = 0f, tMax = float.MaxValue;
@@ -167,7 +167,7 @@ namespace UnityEngine
                 tMax = Math.Min(tMax, Math.Max(t1, t2));
             }
             enter = tMin;
-            return tMin <= tMax;
+            return tMin <= tMax && tMin > 0f;
         }
 
         private static bool Overlap(Collider a, Collider b)
