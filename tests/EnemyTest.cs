@@ -51,6 +51,19 @@ public class EnemyTest : GameTest
         return orb;
     }
 
+    /// <summary>Player 0's mine as the tank drops it.</summary>
+    internal static GameObject Mine()
+    {
+        GameObject mine = new GameObject("mine", true) { tag = "minePrefab0" };
+        mine.AddComponent<Collider>().isTrigger = true;
+        mine.AddComponent<NetworkView>();
+        mine.AddComponent<AudioSource>();
+        mine script = mine.AddComponent<mine>();
+        script.whoOwnsMe = "tank0";
+        script.explosionPrefab = Boom();
+        return mine;
+    }
+
     internal static Transform Boom() { return new GameObject("boom", true).transform; }
 
     internal static int Count(string name) { return Host.FindAll<Transform>().Count(t => t.name == name); }
@@ -427,5 +440,49 @@ public class EnemyTest : GameTest
         global.SINGLEPLAYER = false;
         GameObject client = (GameObject)UnityEngine.Object.Instantiate(rig, new Vector3(0f, 1.7f, -5f), Quaternion.identity);
         Assert.False(client.transform.Find("trollTurret").GetComponent<ExitTrollTurretControl>().enabled);
+    }
+
+    [Fact]
+    public void TurretsStayOffTouchPlatformsInTheNamedLevelAndOutOfMultiplayer()
+    {
+        GameObject prefab = Turret();
+        global.PLATFORM = 2;
+        Level(() => TurretSpawner(Vector3.zero, prefab), 6);
+        Host.Step();
+        Assert.Empty(Host.FindAll<TurretControl>());
+        Assert.Equal(0, global.NUMBEROFENEMIES);
+        global.PLATFORM = 1;
+        Level(() => TurretSpawner(Vector3.zero, prefab), 6);
+        Host.Step();
+        Assert.Single(Host.FindAll<TurretControl>());
+        Level(() => { global.SINGLEPLAYER = false; TurretSpawner(Vector3.zero, prefab); });
+        Host.Step();
+        Assert.Empty(Host.FindAll<TurretControl>());
+        Assert.Equal(1, global.NUMBEROFENEMIES);
+    }
+
+    [Fact]
+    public void TwoPlayerRoundsAtOnceCountOneKillAndAPlayersMineKillsASpinnerAndGoes()
+    {
+        Transform tank = BadTank();
+        GameObject spinner = Body("spinner", "spinnerKiller");
+        spinner.AddComponent<Spinnerkiller>().explosion = Boom();
+        Level(() =>
+        {
+            tank = (Transform)UnityEngine.Object.Instantiate(tank, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
+            spinner = (GameObject)UnityEngine.Object.Instantiate(spinner, new Vector3(10f, 0f, 0f), Quaternion.identity);
+        });
+        Transform round = Round<standardRound>("standardRound");
+        UnityEngine.Object.Instantiate(round, new Vector3(0f, 1.7f, -3f), Quaternion.identity);
+        UnityEngine.Object.Instantiate(round, new Vector3(0f, 1.7f, 3f), Quaternion.Euler(0f, 180f, 0f));
+        Host.RunFor(0.3f);
+        Assert.False(tank);
+        Assert.Equal(1, global.KILLCOUNT);
+
+        GameObject mine = (GameObject)UnityEngine.Object.Instantiate(Mine(), new Vector3(10f, 1.5f, 0f), Quaternion.identity);
+        Host.Step();
+        Assert.False(spinner);
+        Assert.False(mine);
+        Assert.Equal(2, global.KILLCOUNT);
     }
 }

@@ -62,19 +62,6 @@ public class HazardTest : GameTest
         Assert.Equal(2, Count("boom"));
     }
 
-    /// <summary>Player 0's mine as the tank drops it.</summary>
-    private static GameObject Mine()
-    {
-        GameObject mine = new GameObject("mine", true) { tag = "minePrefab0" };
-        mine.AddComponent<Collider>().isTrigger = true;
-        mine.AddComponent<NetworkView>();
-        mine.AddComponent<AudioSource>();
-        mine script = mine.AddComponent<mine>();
-        script.whoOwnsMe = "tank0";
-        script.explosionPrefab = Boom();
-        return mine;
-    }
-
     [Fact]
     public void AMineArmsAfterASecondAndAHalfSparesItsOwnerBlowsUpOnAnythingElseOrAfterAMinute()
     {
@@ -172,5 +159,106 @@ public class HazardTest : GameTest
         Assert.DoesNotContain(bolt.audio.played, c => c.name == "strike4");
         Assert.Equal(3, bolt.audio.played.Select(c => c.name).Distinct().Count());
         Assert.InRange(lit, strikes * 4, strikes * 6);
+    }
+
+    /// <summary>The five round kinds and where each goes in a second from a barrel facing +x (the grenade thrown at forward speed 4).</summary>
+    private static (Transform, Vector3)[] Rounds()
+    {
+        Transform grenade = Round<standardRound3>("grenade");
+        grenade.GetComponent<standardRound3>().groundHit = new[] { new AudioClip("thud1"), new AudioClip("thud2"), new AudioClip("thud3") };
+        return new[]
+        {
+            (Round<standardRound>("standardRound"), new Vector3(25f, 0f, 0f)),
+            (Round<standardRound2>("standardround2"), new Vector3(75f, 1f, 0f)),
+            (grenade, new Vector3(21f, 15f, 0f)),
+            (Round<standardRoundPlasma>("plasma"), new Vector3(65f, 0f, 0f)),
+            (Round<standardRoundEnemyPlasma>("enemyRound"), new Vector3(25f, -0.25f, 0f))
+        };
+    }
+
+    private static Transform Fire(Transform prefab, float z = 0f)
+    {
+        Transform round = (Transform)Object.Instantiate(prefab, new Vector3(0f, 1f, z), Quaternion.Euler(0f, 90f, 0f));
+        standardRound3 grenade = round.GetComponent<standardRound3>();
+        if (grenade) grenade.curSpeed = 4f;
+        return round;
+    }
+
+    [Fact]
+    public void EachRoundFliesFromItsBarrelAtItsSpeedKillsThisPeersTankItHitsAndExplodesOnce()
+    {
+        GameObject player = null;
+        Level(() => player = Player(0f, 40f));
+        int shots = 0;
+        foreach ((Transform prefab, Vector3 perSecond) in Rounds())
+        {
+            global.KILLED = false;
+            player.transform.position = new Vector3(0f, 1f, 0f) + perSecond * 0.3f;
+            Transform round = Fire(prefab);
+            Host.RunFor(0.1f);
+            Assert.True(Vector3.Distance(round.position, new Vector3(0f, 1f, 0f) + perSecond * 0.1f) < 0.05f, prefab.name + round.position);
+            Host.RunFor(0.3f);
+            Assert.True(global.KILLED, prefab.name);
+            Assert.False(round);
+            Assert.Equal(++shots, Count("boom"));
+        }
+    }
+
+    [Fact]
+    public void ARoundSparesAShieldedOrDeadTankOrAnotherPeersAndExplodesOnceOnATankAndAWallAtOnce()
+    {
+        GameObject player = null;
+        Level(() =>
+        {
+            player = Player(5f, 0f);
+            Thing("tank", "tank1", new Vector3(5f, 1f, 10f), Vector3.one * 2f, 8, true);
+            Wall(5f, -10f, 2f, 2f);
+        });
+        Transform prefab = Rounds()[0].Item1;
+        global.SHIELD = true;
+        Fire(prefab);
+        Host.RunFor(0.3f);
+        global.SHIELD = false;
+        global.DEAD = 1;
+        Fire(prefab);
+        Host.RunFor(0.3f);
+        global.DEAD = 0;
+        Fire(prefab, 10f);
+        Host.RunFor(0.3f);
+        Assert.False(global.KILLED);
+        Assert.Equal(3, Count("boom"));
+        Assert.Equal("tank1", Network.sent.Last(r => r.name == "IHitYou").args[0]);
+
+        player.transform.position = new Vector3(5f, 1f, -10f);
+        Fire(prefab, -10f);
+        Host.RunFor(0.3f);
+        Assert.True(global.KILLED);
+        Assert.Equal(4, Count("boom"));
+    }
+
+    [Fact]
+    public void OutsideALevelRoundsMinesBlocksAndTrollSpawnsRemoveThemselves()
+    {
+        Level(() => Block(), 4);
+        new GameObject("trollSpawn").AddComponent<Renderer>().gameObject.AddComponent<ExitTrollSpawn>();
+        Object.Instantiate(Mine(), Vector3.zero, Quaternion.identity);
+        foreach ((Transform prefab, Vector3 _) in Rounds().Where(r => r.Item1.name != "standardRound3"))
+            Fire(prefab);
+        Host.Step();
+        Assert.Equal(new[] { "global" }, Host.FindAll<MonoBehaviour>().Select(m => m.name));
+        Assert.Equal(0, global.NUMBEROFENEMIES);
+    }
+
+    [Fact]
+    public void AGrenadeBouncesOffWallsAndExplodesAfterThreeSeconds()
+    {
+        Level(() => Wall(3f, 0f, 2f, 10f));
+        Transform grenade = Fire(Rounds()[2].Item1);
+        Host.RunFor(2.9f);
+        Assert.True(grenade);
+        Assert.Contains(grenade.GetComponent<AudioSource>().played, c => c != null && c.name.StartsWith("thud"));
+        Host.RunFor(0.2f);
+        Assert.False(grenade);
+        Assert.Equal(1, Count("boom"));
     }
 }

@@ -299,6 +299,12 @@ namespace UnityEngine
             foreach (GameObject go in kept)
                 foreach (MonoBehaviour script in go.transform.root.GetComponentsInChildren(typeof(MonoBehaviour)).Cast<MonoBehaviour>())
                     Call(script, "OnLevelWasLoaded", index);
+            // The load ends its frame, so what the new scene destroyed in Awake is gone before any Start.
+            foreach (KeyValuePair<Object, float> pending in pendingDestroys.Where(p => p.Value <= Time.time + 1E-4f).ToArray())
+            {
+                pendingDestroys.Remove(pending);
+                DestroyNow(pending.Key);
+            }
         }
 
         /// <summary>Calls a message on every script in the scene.</summary>
