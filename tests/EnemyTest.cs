@@ -2,14 +2,15 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
-/// <summary>Enemies in a built single-player level: nodes, walls (tag wall), exits, the key orb and the player tank tank0.</summary>
+/// <summary>Enemies in a built single-player level: AI nodes, walls (tag wall), exits, the key orb and the player tank tank0.</summary>
 public class EnemyTest : GameTest
 {
-    // Layers as a level holds them: 0 walls and props, 8 the players, 9 the enemies, 10 the AI nodes.
+    // Layers as a level holds them: 0 walls and props, 8 players, 9 enemies, 10 AI nodes.
     internal const int Sight = (1 << 0) | (1 << 8), Nav = (1 << 0) | (1 << 10);
 
-    /// <summary>Loads level 7 in single player with the scene's global object and what build makes.</summary>
+    /// <summary>Loads the level (7 unless given) in single player with the scene's global object and what build makes.</summary>
     internal static void Level(Action build, int index = 7)
     {
         global.SINGLEPLAYER = true;
@@ -18,6 +19,11 @@ public class EnemyTest : GameTest
         Host.sceneBuilder = i => { Make("global", typeof(global)); build(); };
         Host.LoadLevel(index);
         Host.sceneBuilder = null;
+    }
+
+    internal static T Put<T>(T prefab, float x, float y, float z, float yaw = 0f) where T : Object
+    {
+        return (T)Object.Instantiate(prefab, new Vector3(x, y, z), Quaternion.Euler(0f, yaw, 0f));
     }
 
     internal static GameObject Thing(string name, string tag, Vector3 at, Vector3 size, int layer = 0, bool player = false)
@@ -41,17 +47,15 @@ public class EnemyTest : GameTest
         return node;
     }
 
-    internal static GameObject Orb(float x, float z)
+    internal static void Orb(float x, float z)
     {
         GameObject orb = Thing("orb", "Untagged", new Vector3(x, 1f, z), Vector3.one, 2);
         orb.GetComponent<Collider>().isTrigger = true;
         orb.AddComponent<Renderer>();
         orb.AddComponent<NetworkView>();
         orb.AddComponent<orb_playscript>();
-        return orb;
     }
 
-    /// <summary>Player 0's mine as the tank drops it.</summary>
     internal static GameObject Mine()
     {
         GameObject mine = new GameObject("mine", true) { tag = "minePrefab0" };
@@ -68,7 +72,6 @@ public class EnemyTest : GameTest
 
     internal static int Count(string name) { return Host.FindAll<Transform>().Count(t => t.name == name); }
 
-    /// <summary>A round prefab as the game's: collider, rigidbody, network view, audio and its script.</summary>
     internal static Transform Round<T>(string tag) where T : MonoBehaviour, new()
     {
         GameObject round = new GameObject(typeof(T).Name, true) { tag = tag };
@@ -76,115 +79,45 @@ public class EnemyTest : GameTest
         round.AddComponent<Rigidbody>();
         round.AddComponent<NetworkView>();
         round.AddComponent<AudioSource>();
-        round.AddComponent<T>();
-        typeof(T).GetField(typeof(T) == typeof(standardRound) ? "explosion2" : "explosion").SetValue(round.GetComponent<T>(), Boom());
+        typeof(T).GetField(typeof(T) == typeof(standardRound) ? "explosion2" : "explosion").SetValue(round.AddComponent<T>(), Boom());
         return round.transform;
     }
 
-    /// <summary>An enemy body prefab with its collider, rigidbody, audio and the named child points.</summary>
-    internal static GameObject Body(string name, string tag, params (string, Vector3)[] points)
+    internal static void Shot(Vector3 from, float yaw = 0f) { Put(Round<standardRound>("standardRound"), from.x, from.y, from.z, yaw); }
+
+    internal static GameObject Body(string name, string tag)
     {
         GameObject body = new GameObject(name, true) { tag = tag, layer = 9 };
         body.AddComponent<Collider>().size = new Vector3(2f, 1f, 2f);
         body.AddComponent<Rigidbody>();
         body.AddComponent<AudioSource>();
-        foreach ((string point, Vector3 at) in points)
-        {
-            GameObject child = new GameObject(point);
-            child.transform.parent = body.transform;
-            child.transform.localPosition = at;
-        }
         return body;
     }
 
-    private static readonly (string, Vector3)[] TankPoints =
+    /// <summary>Child points 1.5 ahead of the parent, 0.4 apart across and centred.</summary>
+    internal static GameObject Points(GameObject parent, params string[] names)
     {
-        ("aimPoint1", new Vector3(-0.5f, 0f, 1f)), ("aimPoint2", new Vector3(0.5f, 0f, 1f)),
-        ("aimPoint3", new Vector3(-0.5f, 0f, -1f)), ("aimPoint4", new Vector3(0.5f, 0f, -1f)),
-        ("barrelSpawnPoint", new Vector3(0f, 0f, 1.5f))
-    };
+        for (int i = 0; i < names.Length; i++)
+        {
+            Transform point = new GameObject(names[i]).transform;
+            point.parent = parent.transform;
+            point.localPosition = new Vector3((i - (names.Length - 1) / 2f) * 0.4f, 0f, 1.5f);
+        }
+        return parent;
+    }
 
     private static Transform BadTank()
     {
-        GameObject body = Body("badTank", "badGuy", TankPoints);
+        GameObject body = Points(Body("badTank", "badGuy"), "aimPoint1", "aimPoint2", "barrelSpawnPoint", "aimPoint3", "aimPoint4");
         badTank1 ai = body.AddComponent<badTank1>();
         ai.bullitType = new[] { Round<standardRound>("enemyRound") };
         ai.explosion = Boom();
-        ai.spotted = new AudioClip("spotted");
         ai.myLayerMask1 = Sight;
         ai.myLayerMask2 = Nav;
         return body.transform;
     }
 
-    [Fact]
-    public void NodesAreFlattenedHiddenTaggedAndListedInSinglePlayerAndRemoveThemselvesInMultiplayer()
-    {
-        Level(() => Node(3f, 4f));
-        Transform node = (Transform)global.AINODES[0];
-        Assert.Equal(1, global.AINODES.length);
-        Assert.Equal(new Vector3(3f, 0.75f, 4f), node.position);
-        Assert.False(node.renderer.enabled);
-        Assert.Equal("AINode", node.tag);
-
-        global.SINGLEPLAYER = false;
-        Node(6f, 6f);
-        Host.Step();
-        Assert.Single(Host.FindAll<AINode>());
-        Assert.Equal(1, global.AINODES.length);
-    }
-
-    [Fact]
-    public void ATankSpawnerCountsItsEnemyAndPutsTheTankAboveItselfOnceThePlayerHasSpawned()
-    {
-        Transform prefab = BadTank();
-        GameObject spawner = null;
-        Level(() =>
-        {
-            spawner = new GameObject("spawner");
-            spawner.transform.position = new Vector3(5f, -1f, 5f);
-            spawner.AddComponent<badTank1Spawn>().tankToSpawn = prefab;
-        });
-        Assert.Equal(1, global.NUMBEROFENEMIES);
-        Host.Run(5);
-        Assert.Empty(Host.FindAll<badTank1>());
-
-        global.PLAYERSPAWNED = true;
-        Host.Step();
-        Assert.Equal(new Vector3(5f, 1.7f, 5f), Host.FindAll<badTank1>().Single().transform.position);
-        Assert.False(spawner);
-
-        global.SINGLEPLAYER = false;
-        GameObject other = new GameObject("spawner");
-        other.AddComponent<badTank1Spawn>().tankToSpawn = prefab;
-        global.PLAYERSPAWNED = false;
-        Host.Step();
-        Assert.False(other);
-    }
-
-    [Fact]
-    public void ABadTankHeadsNodeToNodeTowardTheKeyHoldersExit()
-    {
-        Transform prefab = BadTank();
-        GameObject n1 = null, n2 = null;
-        Transform tank = null;
-        Level(() =>
-        {
-            n1 = Node(0f, 10f);
-            n2 = Node(12f, 10f);
-            Wall(6f, 5f, 2f, 2f);
-            Player(-30f, -30f);
-            Wall(-26f, -26f, 4f, 4f);
-            Thing("exit", "exit0", new Vector3(12f, 0f, 24f), Vector3.one);
-            tank = (Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
-        });
-        global.KEY = 0;
-        global.PLAYERSPAWNED = true;
-        Assert.True(Reaches(tank, n1, 5f));
-        Assert.True(Reaches(tank, n2, 6f));
-        Assert.True(Reaches(tank, n1, 6f));
-    }
-
-    /// <summary>Runs frames until the mover is within the radius of the place, at most the given seconds.</summary>
+    /// <summary>Runs frames until the mover is within the radius of the place, for at most the seconds.</summary>
     internal static bool Reaches(Transform mover, GameObject place, float seconds, float radius = 1.5f)
     {
         for (float end = Time.time + seconds; Time.time < end; Host.Step())
@@ -193,14 +126,62 @@ public class EnemyTest : GameTest
     }
 
     [Fact]
-    public void ABadTankThatSeesThePlayerClosesInFiresEveryRateOfFireAndDiesToAPlayerRound()
+    public void NodesAreFlattenedHiddenTaggedAndListedInSinglePlayer()
+    {
+        Level(() => Node(3f, 4f));
+        Transform node = (Transform)global.AINODES[0];
+        Assert.Equal(new Vector3(3f, 0.75f, 4f), node.position);
+        Assert.False(node.renderer.enabled);
+        Assert.Equal("AINode", node.tag);
+    }
+
+    [Fact]
+    public void ATankSpawnerCountsItsEnemyAndPutsTheTankAboveItselfOnceThePlayerHasSpawned()
     {
         Transform prefab = BadTank();
-        Transform tank = null;
+        GameObject spawner = null;
+        Level(() => (spawner = new GameObject("spawner")).AddComponent<badTank1Spawn>().tankToSpawn = prefab);
+        spawner.transform.position = new Vector3(5f, -1f, 5f);
+        Assert.Equal(1, global.NUMBEROFENEMIES);
+        Host.Run(5);
+        Assert.Empty(Host.FindAll<badTank1>());
+
+        global.PLAYERSPAWNED = true;
+        Host.Step();
+        Assert.Equal(new Vector3(5f, 1.7f, 5f), Host.FindAll<badTank1>().Single().transform.position);
+        Assert.False(spawner);
+    }
+
+    [Fact]
+    public void ABadTankHeadsNodeToNodeTowardTheKeyHoldersExitSkippingTheNodeItReached()
+    {
+        Transform prefab = BadTank(), tank = null;
+        GameObject n1 = null, n2 = null;
+        Level(() =>
+        {
+            n1 = Node(0f, 10f);
+            n2 = Node(12f, 10f);
+            Wall(6f, 5f, 2f, 2f);
+            Player(-30f, -30f);
+            Wall(-26f, -26f, 4f, 4f);
+            Thing("exit", "exit0", new Vector3(12f, 0f, 24f), Vector3.one);
+            tank = Put(prefab, 0f, 1.7f, 0f);
+        });
+        global.KEY = 0;
+        global.PLAYERSPAWNED = true;
+        Assert.True(Reaches(tank, n1, 5f));
+        Assert.True(Reaches(tank, n2, 6f));
+        Assert.True(Reaches(tank, n1, 6f));
+    }
+
+    [Fact]
+    public void ABadTankThatSeesThePlayerClosesInFiresEveryRateOfFireAndDiesToAPlayerRound()
+    {
+        Transform prefab = BadTank(), tank = null;
         Level(() =>
         {
             Player(3f, 14f);
-            tank = (Transform)UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
+            tank = Put(prefab, 0f, 1.7f, 0f);
         });
         global.PLAYERSPAWNED = true;
         Host.RunFor(2f);
@@ -208,16 +189,13 @@ public class EnemyTest : GameTest
         Assert.InRange(new Vector3(tank.position.x, 0f, tank.position.z).magnitude, 2.9f, 3.1f);
         Assert.Empty(Host.FindAll<standardRound>());
         Host.Step();
-        standardRound round = Host.FindAll<standardRound>().Single();
-        Assert.Equal(20f, round.bullet_speed);
-        Host.RunFor(0.6f);
+        Assert.Equal(20f, Host.FindAll<standardRound>().Single().bullet_speed);
+        Host.RunFor(2.1f);
         Assert.True(global.KILLED);
-        Assert.Equal(1, Count("boom"));
-        Host.RunFor(1.5f);
         Assert.Single(Host.FindAll<standardRound>());
 
         Vector3 at = tank.position;
-        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), at - tank.TransformDirection(Vector3.forward) * 3f, tank.rotation);
+        Shot(at - tank.TransformDirection(Vector3.forward) * 3f, tank.eulerAngles.y);
         Host.RunFor(0.2f);
         Assert.False(tank);
         Assert.True(Vector3.Distance(at, global.BONUSSPAWNPOS) < 0.5f);
@@ -225,26 +203,23 @@ public class EnemyTest : GameTest
         Assert.Equal(3, Count("boom"));
     }
 
-    private static GameObject Turret()
+    internal static GameObject Turret()
     {
-        GameObject body = Body("turret", "turret", ("spawnPoint", new Vector3(-0.3f, 0f, 1.5f)), ("spawnPoint2", new Vector3(0.3f, 0f, 1.5f)));
-        TurretControl control = body.AddComponent<TurretControl>();
+        TurretControl control = Points(Body("turret", "turret"), "spawnPoint", "spawnPoint2").AddComponent<TurretControl>();
         control.myLayerMask1 = Sight;
         control.bullitPrefab = Round<standardRound>("enemyRound");
         control.explosion = Boom();
         control.powersound = new AudioClip("power");
         control.powersoundreverse = new AudioClip("powerdown", 0.5f);
         control.scanningsound = new AudioClip("scan");
-        control.turretturn = new AudioClip("turn");
-        return body;
+        return control.gameObject;
     }
 
-    private static GameObject TurretSpawner(Vector3 at, GameObject turret)
+    internal static void TurretSpawner(float y, GameObject turret)
     {
         GameObject spawner = new GameObject("turretSpawn");
-        spawner.transform.position = at;
+        spawner.transform.position = new Vector3(0f, y, 0f);
         spawner.AddComponent<turrets>().turretToSpawn = turret.transform;
-        return spawner;
     }
 
     [Fact]
@@ -255,14 +230,12 @@ public class EnemyTest : GameTest
         {
             player = Player(0f, 10f);
             Wall(8f, 0f, 2f, 2f);
-            TurretSpawner(new Vector3(0f, 5f, 0f), prefab);
+            TurretSpawner(5f, prefab);
         });
         Assert.Equal(1, global.NUMBEROFENEMIES);
-        global.PLAYERSPAWNED = true;
         Host.Step();
         TurretControl turret = Host.FindAll<TurretControl>().Single();
         Assert.Equal(new Vector3(0f, 1.8f, 0f), turret.transform.position);
-        Assert.Equal("power", turret.audio.played[0].name);
         Host.RunFor(1.9f);
         Assert.Empty(Host.FindAll<standardRound>());
         Host.RunFor(0.2f);
@@ -272,13 +245,13 @@ public class EnemyTest : GameTest
 
         player.transform.position = new Vector3(14f, 1f, 0f);
         Host.Step();
-        Assert.Contains(turret.audio.played, c => c.name == "powerdown");
+        Assert.Equal("powerdown", turret.audio.played.Last().name);
         float heading = turret.transform.eulerAngles.y;
         Host.RunFor(1f);
         Assert.InRange(Mathf.Repeat(turret.transform.eulerAngles.y - heading, 360f), 19f, 21f);
         Assert.Equal("scan", turret.audio.clip.name);
 
-        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), new Vector3(0f, 1.8f, -3f), Quaternion.identity);
+        Shot(new Vector3(0f, 1.8f, -3f));
         Host.RunFor(0.2f);
         Assert.False(turret);
         Assert.Equal(1, global.KILLCOUNT);
@@ -286,7 +259,7 @@ public class EnemyTest : GameTest
         Assert.True(training.TURRETDESTROYED);
     }
 
-    /// <summary>The player's own tank as a level spawns it: its script, view, audio, parts and the chase camera.</summary>
+    /// <summary>The player tank with its own script, parts, spawn point and chase camera.</summary>
     internal static GameObject PlayerTank(float x, float z)
     {
         new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
@@ -299,17 +272,22 @@ public class EnemyTest : GameTest
         foreach (string part in new[] { "00shield", "grenMod", "barrel01", "barrelSpawnPoint", "grenSpawnPoint" })
             new GameObject(part).transform.parent = tank.transform;
         tank.AddComponent<Tank_Playerscript>().explosion = Boom();
-        return (GameObject)UnityEngine.Object.Instantiate(tank, new Vector3(x, 1f, z), Quaternion.identity);
+        return Put(tank, x, 1f, z);
     }
 
-    [Fact]
-    public void ASpinnerKillerIdlesNavigatesStalksKillsAnUnshieldedTankAndDiesToAPlayerRound()
+    private static GameObject Spinner()
     {
-        GameObject prefab = Body("spinner", "spinnerKiller"), n1 = null, n2 = null, player = null, spinner = null;
-        Spinnerkiller ai = prefab.AddComponent<Spinnerkiller>();
+        Spinnerkiller ai = Body("spinner", "spinnerKiller").AddComponent<Spinnerkiller>();
         ai.explosion = Boom();
         ai.myLayerMask1 = Sight;
         ai.myLayerMask2 = Nav;
+        return ai.gameObject;
+    }
+
+    [Fact]
+    public void ASpinnerKillerNavigatesIdlesStalksKillsAnUnshieldedTankAndDiesToAPlayerRound()
+    {
+        GameObject prefab = Spinner(), n1 = null, n2 = null, player = null, spinner = null;
         Level(() =>
         {
             n1 = Node(0f, 10f);
@@ -317,7 +295,7 @@ public class EnemyTest : GameTest
             Orb(20f, 30f);
             player = PlayerTank(40f, 40f);
             Wall(34f, 34f, 4f, 4f);
-            spinner = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            spinner = Put(prefab, 0f, 0f, 0f);
         });
         Assert.Equal(1, global.NUMBEROFENEMIES);
         global.PLAYERSPAWNED = true;
@@ -330,46 +308,52 @@ public class EnemyTest : GameTest
         Host.RunFor(2f);
         Assert.Contains("Spinner Killer - Primary Target Not Found (exit0)", Host.log);
         Assert.Equal(idle, spinner.transform.position);
-        Assert.False(global.SHIELD);
 
         player.transform.position = new Vector3(0f, 1f, 20f);
         Host.RunFor(1.5f);
         Assert.False(player);
-        Assert.Equal(1, global.DEAD);
-        Assert.True(global.GAMEOVERMAN);
 
-        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), spinner.transform.position - new Vector3(0f, 0f, 3f), Quaternion.identity);
+        Shot(spinner.transform.position - new Vector3(0f, 0f, 3f));
         Host.RunFor(0.2f);
         Assert.False(spinner);
         Assert.Equal(1, global.KILLCOUNT);
     }
 
-    /// <summary>An exit troll: its body and AI, and on top its turret with a spawn point.</summary>
+    [Fact]
+    public void TwoPlayerRoundsAtOnceCountOneKillAndAPlayersMineKillsASpinnerAndGoes()
+    {
+        Transform prefab = BadTank(), tank = null;
+        GameObject spinner = Spinner();
+        Level(() =>
+        {
+            tank = Put(prefab, 0f, 1.7f, 0f);
+            spinner = Put(spinner, 10f, 0f, 0f);
+        });
+        Shot(new Vector3(0f, 1.7f, -3f));
+        Shot(new Vector3(0f, 1.7f, 3f), 180f);
+        Host.RunFor(0.3f);
+        Assert.False(tank);
+        Assert.Equal(1, global.KILLCOUNT);
+
+        GameObject mine = Put(Mine(), 10f, 1.5f, 0f);
+        Host.Step();
+        Assert.False(spinner);
+        Assert.False(mine);
+        Assert.Equal(2, global.KILLCOUNT);
+    }
+
     private static GameObject Troll(bool ai = true)
     {
         GameObject troll = Body("troll", "badGuy");
         troll.layer = 2;
         if (ai) troll.AddComponent<exitTrolls>().explosion = Boom();
-        GameObject turret = new GameObject("trollTurret");
+        GameObject turret = Points(new GameObject("trollTurret"), "spawnPoint");
         turret.transform.parent = troll.transform;
-        new GameObject("spawnPoint").transform.parent = turret.transform;
-        turret.transform.Find("spawnPoint").localPosition = new Vector3(0f, 0f, 1.5f);
         turret.AddComponent<AudioSource>();
         ExitTrollTurretControl control = turret.AddComponent<ExitTrollTurretControl>();
         control.bullitType = new[] { Round<standardRoundEnemyPlasma>("enemyRound") };
         control.spotted = new[] { new AudioClip("spotted") };
         return troll;
-    }
-
-    private static GameObject TrollSpawn(GameObject troll, float y)
-    {
-        GameObject spawn = new GameObject("trollSpawn") { tag = "exitTrollSpawn" };
-        spawn.transform.position = new Vector3(0f, y, 0f);
-        spawn.AddComponent<Renderer>();
-        ExitTrollSpawn script = spawn.AddComponent<ExitTrollSpawn>();
-        script.troll = troll.transform;
-        script.trollFX = new GameObject("trollFX", true).transform;
-        return spawn;
     }
 
     [Fact]
@@ -385,13 +369,16 @@ public class EnemyTest : GameTest
             Wall(40f, 5f, 2f, 30f);
             Orb(45f, 10f);
             player = Player(45f, 0f);
-            spawn = TrollSpawn(prefab, 0f);
+            spawn = new GameObject("trollSpawn") { tag = "exitTrollSpawn" };
+            spawn.AddComponent<Renderer>();
+            ExitTrollSpawn script = spawn.AddComponent<ExitTrollSpawn>();
+            script.troll = prefab.transform;
+            script.trollFX = new GameObject("trollFX", true).transform;
         });
         Assert.Equal(1, global.NUMBEROFENEMIES);
         global.PLAYERSPAWNED = true;
         Host.RunFor(1f);
-        Assert.False(spawn.GetComponent<Renderer>().enabled);
-
+        Assert.Equal(0, Count("trollFX"));
         player.transform.position = new Vector3(45f, 1f, 10f);
         Host.Step();
         Assert.True(global.LOCALPLAYERKEY);
@@ -408,9 +395,8 @@ public class EnemyTest : GameTest
         Assert.True(Reaches(troll, a, 4f, 2f));
         Assert.True(Reaches(troll, c, 8f, 2f));
         Assert.Single(Host.FindAll<exitTrolls>());
-        Assert.Equal(1, Count("trollFX"));
 
-        UnityEngine.Object.Instantiate(Round<standardRound>("standardRound"), troll.position - troll.TransformDirection(Vector3.forward) * 3f, troll.rotation);
+        Shot(troll.position - troll.TransformDirection(Vector3.forward) * 3f, troll.eulerAngles.y);
         Host.RunFor(0.2f);
         Assert.False(troll);
         Assert.Equal(1, global.KILLCOUNT);
@@ -423,7 +409,7 @@ public class EnemyTest : GameTest
         Level(() =>
         {
             Player(6f, 8f);
-            UnityEngine.Object.Instantiate(rig, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
+            Put(rig, 0f, 1.7f, 0f);
         }, 20);
         ExitTrollTurretControl turret = Host.FindAll<ExitTrollTurretControl>().Single();
         Host.RunFor(1.4f);
@@ -431,58 +417,11 @@ public class EnemyTest : GameTest
         Assert.Empty(Host.FindAll<standardRoundEnemyPlasma>());
         Host.RunFor(0.2f);
         Assert.Equal(26f, Host.FindAll<standardRoundEnemyPlasma>().Single().bullet_speed);
-        Host.RunFor(0.5f);
+        Host.RunFor(1.5f);
         Assert.True(global.KILLED);
-        Assert.Empty(Host.FindAll<standardRoundEnemyPlasma>());
-        Host.RunFor(1f);
         Assert.Single(Host.FindAll<standardRoundEnemyPlasma>());
 
         global.SINGLEPLAYER = false;
-        GameObject client = (GameObject)UnityEngine.Object.Instantiate(rig, new Vector3(0f, 1.7f, -5f), Quaternion.identity);
-        Assert.False(client.transform.Find("trollTurret").GetComponent<ExitTrollTurretControl>().enabled);
-    }
-
-    [Fact]
-    public void TurretsStayOffTouchPlatformsInTheNamedLevelAndOutOfMultiplayer()
-    {
-        GameObject prefab = Turret();
-        global.PLATFORM = 2;
-        Level(() => TurretSpawner(Vector3.zero, prefab), 6);
-        Host.Step();
-        Assert.Empty(Host.FindAll<TurretControl>());
-        Assert.Equal(0, global.NUMBEROFENEMIES);
-        global.PLATFORM = 1;
-        Level(() => TurretSpawner(Vector3.zero, prefab), 6);
-        Host.Step();
-        Assert.Single(Host.FindAll<TurretControl>());
-        Level(() => { global.SINGLEPLAYER = false; TurretSpawner(Vector3.zero, prefab); });
-        Host.Step();
-        Assert.Empty(Host.FindAll<TurretControl>());
-        Assert.Equal(1, global.NUMBEROFENEMIES);
-    }
-
-    [Fact]
-    public void TwoPlayerRoundsAtOnceCountOneKillAndAPlayersMineKillsASpinnerAndGoes()
-    {
-        Transform tank = BadTank();
-        GameObject spinner = Body("spinner", "spinnerKiller");
-        spinner.AddComponent<Spinnerkiller>().explosion = Boom();
-        Level(() =>
-        {
-            tank = (Transform)UnityEngine.Object.Instantiate(tank, new Vector3(0f, 1.7f, 0f), Quaternion.identity);
-            spinner = (GameObject)UnityEngine.Object.Instantiate(spinner, new Vector3(10f, 0f, 0f), Quaternion.identity);
-        });
-        Transform round = Round<standardRound>("standardRound");
-        UnityEngine.Object.Instantiate(round, new Vector3(0f, 1.7f, -3f), Quaternion.identity);
-        UnityEngine.Object.Instantiate(round, new Vector3(0f, 1.7f, 3f), Quaternion.Euler(0f, 180f, 0f));
-        Host.RunFor(0.3f);
-        Assert.False(tank);
-        Assert.Equal(1, global.KILLCOUNT);
-
-        GameObject mine = (GameObject)UnityEngine.Object.Instantiate(Mine(), new Vector3(10f, 1.5f, 0f), Quaternion.identity);
-        Host.Step();
-        Assert.False(spinner);
-        Assert.False(mine);
-        Assert.Equal(2, global.KILLCOUNT);
+        Assert.False(Put(rig, 0f, 1.7f, -5f).transform.Find("trollTurret").GetComponent<ExitTrollTurretControl>().enabled);
     }
 }

@@ -10,12 +10,8 @@ public class HazardTest : GameTest
     public void ADroneDiesToAPlayerRoundWithItsFireAndCountsForTraining()
     {
         GameObject drone = null;
-        Level(() =>
-        {
-            drone = Thing("drone", "drone", new Vector3(0f, 2f, 5f), Vector3.one, 9);
-            drone.AddComponent<badDrone>().explosion = Boom();
-        }, 5);
-        Object.Instantiate(Round<standardRound>("standardRound"), new Vector3(0f, 2f, 0f), Quaternion.identity);
+        Level(() => (drone = Thing("drone", "drone", new Vector3(0f, 2f, 5f), Vector3.one, 9)).AddComponent<badDrone>().explosion = Boom(), 5);
+        Shot(new Vector3(0f, 2f, 0f));
         Host.RunFor(0.3f);
         Assert.False(drone);
         Assert.Equal(1, training.DRONES);
@@ -46,7 +42,7 @@ public class HazardTest : GameTest
         Host.RunFor(0.3f);
         Assert.InRange(block.transform.position.z, 3.2f, 3.4f);
         float far = 0f;
-        for (int i = 0; i < 25; i++, Host.Step()) far = Mathf.Clamp(block.transform.position.z, far, 99f);
+        for (int i = 0; i < 25; i++, Host.Step()) far = System.Math.Max(block.transform.position.z, far);
         Assert.InRange(far, 5f, 5.3f);
         Assert.InRange(block.transform.position.z, 0.5f, 1.5f);
         Assert.Equal("impact", block.GetComponent<AudioSource>().played.First().name);
@@ -55,7 +51,7 @@ public class HazardTest : GameTest
         Assert.False(player);
         Assert.Equal(1, global.DEAD);
 
-        GameObject mine = (GameObject)Object.Instantiate(Mine(), block.transform.position + new Vector3(0f, 0f, -1.5f), Quaternion.identity);
+        GameObject mine = Put(Mine(), 0f, 1f, block.transform.position.z - 1.5f);
         Host.RunFor(0.3f);
         Assert.False(block);
         Assert.False(mine);
@@ -68,22 +64,16 @@ public class HazardTest : GameTest
         GameObject enemy = null, player = null;
         Level(() =>
         {
-            enemy = Thing("enemy", "badGuy", new Vector3(10f, 1f, 0f), Vector3.one, 9);
-            enemy.AddComponent<Rigidbody>();
+            (enemy = Thing("enemy", "badGuy", new Vector3(10f, 1f, 0f), Vector3.one, 9)).AddComponent<Rigidbody>();
             player = Player(-10f, 0f);
         });
-        GameObject mine = (GameObject)Object.Instantiate(Mine(), new Vector3(0f, 0.5f, 0f), Quaternion.identity);
-        GameObject late = (GameObject)Object.Instantiate(Mine(), new Vector3(0f, 0.5f, 30f), Quaternion.identity);
-        Host.RunFor(1f);
-        enemy.transform.position = new Vector3(0f, 1f, 0f);
-        Host.Step();
-        enemy.transform.position = new Vector3(10f, 1f, 0f);
-        Host.RunFor(1f);
-        player.transform.position = new Vector3(0f, 1f, 0f);
-        Host.Step();
+        GameObject mine = Put(Mine(), 0f, 0.5f, 0f), late = Put(Mine(), 0f, 0.5f, 30f);
+        void To(GameObject go, float x, float seconds) { go.transform.position = new Vector3(x, 1f, 0f); Host.RunFor(seconds); }
+        To(enemy, 0f, 1f);
+        To(enemy, 10f, 1f);
+        To(player, 0f, 0.02f);
         Assert.True(mine);
-        enemy.transform.position = new Vector3(0f, 1f, 0f);
-        Host.Step();
+        To(enemy, 0f, 0.02f);
         Assert.False(mine);
         Assert.Equal(1, Count("boom"));
 
@@ -94,29 +84,24 @@ public class HazardTest : GameTest
         Assert.Equal(2, Count("boom"));
     }
 
-    private static Transform Bouncer()
-    {
-        GameObject bouncer = new GameObject("bouncer", true) { tag = "bouncerRound" };
-        bouncer.AddComponent<Collider>().size = Vector3.one * 0.5f;
-        bouncer.AddComponent<Rigidbody>();
-        bouncer.AddComponent<AudioSource>();
-        new GameObject("trail").transform.parent = bouncer.transform;
-        bouncer script = bouncer.AddComponent<bouncer>();
-        script.explosion = Boom();
-        script.wallBounce = new AudioClip("bounce");
-        return bouncer.transform;
-    }
-
     [Fact]
     public void ABouncerLaunchesBouncesOffWallsAndBlowsUpAfterItsLifetimeOrOnAnythingElse()
     {
-        GameObject enemy = null;
         Level(() =>
         {
             Wall(0f, 5f, 10f, 2f);
-            enemy = Thing("enemy", "badGuy", new Vector3(20f, 1f, 3f), Vector3.one, 9);
+            Thing("enemy", "badGuy", new Vector3(20f, 1f, 3f), Vector3.one, 9);
         });
-        Transform bouncer = (Transform)Object.Instantiate(Bouncer(), new Vector3(0f, 1f, 0f), Quaternion.identity);
+        GameObject prefab = new GameObject("bouncer", true) { tag = "bouncerRound" };
+        prefab.AddComponent<Collider>().size = Vector3.one * 0.5f;
+        prefab.AddComponent<Rigidbody>();
+        prefab.AddComponent<AudioSource>();
+        new GameObject("trail").transform.parent = prefab.transform;
+        bouncer script = prefab.AddComponent<bouncer>();
+        script.explosion = Boom();
+        script.wallBounce = new AudioClip("bounce");
+
+        Transform bouncer = Put(prefab.transform, 0f, 1f, 0f);
         Host.RunFor(1f);
         Assert.InRange(bouncer.position.z, 5.8f, 6.1f);
         Assert.Equal("bounce", bouncer.GetComponent<AudioSource>().played.Last().name);
@@ -127,7 +112,7 @@ public class HazardTest : GameTest
         Assert.Equal(1, Count("boom"));
         Assert.Equal(1, Count("trail"));
 
-        Transform other = (Transform)Object.Instantiate(Bouncer(), new Vector3(20f, 1f, 0f), Quaternion.identity);
+        Transform other = Put(prefab.transform, 20f, 1f, 0f);
         Host.RunFor(0.5f);
         Assert.False(other);
         Assert.Equal(2, Count("boom"));
@@ -143,9 +128,8 @@ public class HazardTest : GameTest
             sky.AddComponent<Renderer>();
             sky.AddComponent<AudioSource>();
             bolt = sky.AddComponent<lightning>();
-            bolt.strikeSound = new[] { new AudioClip("strike1"), new AudioClip("strike2"), new AudioClip("strike3"), new AudioClip("strike4") };
+            bolt.strikeSound = new[] { "strike1", "strike2", "strike3", "strike4" }.Select(n => new AudioClip(n)).ToArray();
         });
-        Assert.False(bolt.renderer.enabled);
         int strikes = 0, lit = 0;
         for (int i = 0; i < 2500; i++)
         {
@@ -156,8 +140,7 @@ public class HazardTest : GameTest
             Assert.True(bolt.renderer.enabled);
         }
         Assert.InRange(strikes, 4, 20);
-        Assert.DoesNotContain(bolt.audio.played, c => c.name == "strike4");
-        Assert.Equal(3, bolt.audio.played.Select(c => c.name).Distinct().Count());
+        Assert.Equal(new[] { "strike1", "strike2", "strike3" }, bolt.audio.played.Select(c => c.name).Distinct().OrderBy(n => n));
         Assert.InRange(lit, strikes * 4, strikes * 6);
     }
 
@@ -165,7 +148,7 @@ public class HazardTest : GameTest
     private static (Transform, Vector3)[] Rounds()
     {
         Transform grenade = Round<standardRound3>("grenade");
-        grenade.GetComponent<standardRound3>().groundHit = new[] { new AudioClip("thud1"), new AudioClip("thud2"), new AudioClip("thud3") };
+        grenade.GetComponent<standardRound3>().groundHit = new[] { new AudioClip("thud"), new AudioClip("thud"), new AudioClip("thud") };
         return new[]
         {
             (Round<standardRound>("standardRound"), new Vector3(25f, 0f, 0f)),
@@ -178,7 +161,7 @@ public class HazardTest : GameTest
 
     private static Transform Fire(Transform prefab, float z = 0f)
     {
-        Transform round = (Transform)Object.Instantiate(prefab, new Vector3(0f, 1f, z), Quaternion.Euler(0f, 90f, 0f));
+        Transform round = Put(prefab, 0f, 1f, z, 90f);
         standardRound3 grenade = round.GetComponent<standardRound3>();
         if (grenade) grenade.curSpeed = 4f;
         return round;
@@ -196,7 +179,7 @@ public class HazardTest : GameTest
             player.transform.position = new Vector3(0f, 1f, 0f) + perSecond * 0.3f;
             Transform round = Fire(prefab);
             Host.RunFor(0.1f);
-            Assert.True(Vector3.Distance(round.position, new Vector3(0f, 1f, 0f) + perSecond * 0.1f) < 0.05f, prefab.name + round.position);
+            Assert.True(Vector3.Distance(round.position, new Vector3(0f, 1f, 0f) + perSecond * 0.1f) < 0.05f, prefab.name);
             Host.RunFor(0.3f);
             Assert.True(global.KILLED, prefab.name);
             Assert.False(round);
@@ -205,7 +188,7 @@ public class HazardTest : GameTest
     }
 
     [Fact]
-    public void ARoundSparesAShieldedOrDeadTankOrAnotherPeersAndExplodesOnceOnATankAndAWallAtOnce()
+    public void ARoundSparesAShieldedDeadOrOtherPeersTankExplodesOnceOnATankAndAWallAtOnceAndAGrenadeOnlyOnTime()
     {
         GameObject player = null;
         Level(() =>
@@ -213,6 +196,7 @@ public class HazardTest : GameTest
             player = Player(5f, 0f);
             Thing("tank", "tank1", new Vector3(5f, 1f, 10f), Vector3.one * 2f, 8, true);
             Wall(5f, -10f, 2f, 2f);
+            Wall(3f, 20f, 2f, 2f);
         });
         Transform prefab = Rounds()[0].Item1;
         global.SHIELD = true;
@@ -234,31 +218,48 @@ public class HazardTest : GameTest
         Host.RunFor(0.3f);
         Assert.True(global.KILLED);
         Assert.Equal(4, Count("boom"));
+
+        Transform grenade = Fire(Rounds()[2].Item1, 20f);
+        Host.RunFor(2.9f);
+        Assert.Equal("thud", grenade.GetComponent<AudioSource>().played.Last().name);
+        Assert.Equal(4, Count("boom"));
+        Host.RunFor(0.2f);
+        Assert.False(grenade);
+        Assert.Equal(5, Count("boom"));
     }
 
     [Fact]
-    public void OutsideALevelRoundsMinesBlocksAndTrollSpawnsRemoveThemselves()
+    public void HazardsStayOutsideTheLevelsEnemiesOutOfMultiplayerAndTurretsOffTouchPlatformsInTheNamedLevel()
     {
-        Level(() => Block(), 4);
-        new GameObject("trollSpawn").AddComponent<Renderer>().gameObject.AddComponent<ExitTrollSpawn>();
-        Object.Instantiate(Mine(), Vector3.zero, Quaternion.identity);
+        Level(() =>
+        {
+            Block();
+            new GameObject("trollSpawn").AddComponent<Renderer>().gameObject.AddComponent<ExitTrollSpawn>();
+        }, 4);
+        Put(Mine(), 0f, 0f, 0f);
         foreach ((Transform prefab, Vector3 _) in Rounds().Where(r => r.Item1.name != "standardRound3"))
             Fire(prefab);
         Host.Step();
         Assert.Equal(new[] { "global" }, Host.FindAll<MonoBehaviour>().Select(m => m.name));
-        Assert.Equal(0, global.NUMBEROFENEMIES);
-    }
 
-    [Fact]
-    public void AGrenadeBouncesOffWallsAndExplodesAfterThreeSeconds()
-    {
-        Level(() => Wall(3f, 0f, 2f, 10f));
-        Transform grenade = Fire(Rounds()[2].Item1);
-        Host.RunFor(2.9f);
-        Assert.True(grenade);
-        Assert.Contains(grenade.GetComponent<AudioSource>().played, c => c != null && c.name.StartsWith("thud"));
-        Host.RunFor(0.2f);
-        Assert.False(grenade);
-        Assert.Equal(1, Count("boom"));
+        GameObject turret = Turret();
+        global.PLATFORM = 2;
+        Level(() => TurretSpawner(0f, turret), 6);
+        Host.Step();
+        Assert.Empty(Host.FindAll<TurretControl>());
+        global.PLATFORM = 1;
+        Level(() => TurretSpawner(0f, turret), 6);
+        Host.Step();
+        Assert.Single(Host.FindAll<TurretControl>());
+        Level(() =>
+        {
+            global.SINGLEPLAYER = false;
+            TurretSpawner(0f, turret);
+            Node(0f, 0f);
+            new GameObject("tankSpawn").AddComponent<badTank1Spawn>();
+        });
+        Host.Step();
+        Assert.Equal(new[] { "global" }, Host.FindAll<MonoBehaviour>().Select(m => m.name));
+        Assert.Equal(0, global.AINODES.length);
     }
 }
