@@ -301,6 +301,12 @@ namespace UnityEngine
             // The new scene's scripts and the survivors alike, after the new ones woke.
             foreach (MonoBehaviour script in Scripts())
                 Call(script, "OnLevelWasLoaded", index);
+            // The load ends its frame, so what the new scene destroyed in Awake is gone before any Start.
+            foreach (KeyValuePair<Object, float> pending in pendingDestroys.Where(p => p.Value <= Time.time + 1E-4f).ToArray())
+            {
+                pendingDestroys.Remove(pending);
+                DestroyNow(pending.Key);
+            }
         }
 
         /// <summary>Calls a message on every script in the scene.</summary>
