@@ -54,6 +54,7 @@ public class Block : MonoBehaviour
 
 	public void OnCollisionEnter(Collision hit)
 	{
+		networkView.RPC("IHitYou", RPCMode.All, hit.gameObject.tag);
 	}
 	
 	public void OnTriggerEnter(Collider hit)

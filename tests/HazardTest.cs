@@ -20,8 +20,9 @@ public class HazardTest : GameTest
 
     private static GameObject Block()
     {
-        GameObject block = Thing("block", "bounceBot", new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 2f), 9);
+        GameObject block = Thing("block", "block", new Vector3(0f, 1f, 0f), new Vector3(2f, 2f, 2f), 9);
         block.AddComponent<Rigidbody>();
+        block.AddComponent<NetworkView>();
         block.AddComponent<AudioSource>();
         Block script = block.AddComponent<Block>();
         script.explosion = Boom();
@@ -36,7 +37,7 @@ public class HazardTest : GameTest
         Level(() =>
         {
             Wall(0f, 10f, 10f, 2f);
-            player = PlayerTank(0f, -6f);
+            player = PlayerTank(20f, -6f);
             block = Block();
         });
         Host.RunFor(0.3f);
@@ -46,8 +47,11 @@ public class HazardTest : GameTest
         Assert.InRange(far, 5f, 5.3f);
         Assert.InRange(block.transform.position.z, 0.5f, 1.5f);
         Assert.Equal("impact", block.GetComponent<AudioSource>().played.First().name);
-        Assert.True(player);
-        Host.RunFor(0.6f);
+        Host.RunFor(6f - Time.time);
+        Assert.True(global.SHIELD);
+        Host.Step();
+        player.transform.position = block.transform.position - new Vector3(0f, 0f, 3f);
+        Host.RunFor(0.3f);
         Assert.False(player);
         Assert.Equal(1, global.DEAD);
 
