@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using UnityEngine;
 
 [Serializable]
@@ -9,6 +10,7 @@ public class precache : MonoBehaviour
 	public Transform cachePrefab;
 	[NonSerialized]
 	public static string cacheLoad = string.Empty;
+	private Transform cache;
 
 	public void Awake()
 	{
@@ -17,11 +19,22 @@ public class precache : MonoBehaviour
 		if (Application.loadedLevel > global.LEVELSTART)
 		{
 			global.PRECACHING = true;
-			UnityEngine.Object.Instantiate(this.cachePrefab, new UnityEngine.Vector3((float) -25, (float) 25, (float) 25), UnityEngine.Quaternion.identity);
+			this.cache = (Transform) UnityEngine.Object.Instantiate(this.cachePrefab, new UnityEngine.Vector3((float) -25, (float) 25, (float) 25), UnityEngine.Quaternion.identity);
+			// The level's prefabs for single or multi player are made once under the cache.
+			foreach (Transform prefab in global.SINGLEPLAYER ? this.preCacheSP : this.preCacheMP)
+				((Transform) UnityEngine.Object.Instantiate(prefab, this.cache.position, UnityEngine.Quaternion.identity)).parent = this.cache;
 		}
 		else
 		{
 			this.enabled = false;
 		}
+	}
+
+	// After the level's first frame the cache goes with what it holds, and play can begin.
+	public new IEnumerator Start()
+	{
+		yield return null;
+		UnityEngine.Object.Destroy(this.cache.gameObject);
+		global.PRECACHING = false;
 	}
 }

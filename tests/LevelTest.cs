@@ -1,0 +1,280 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A single-player level's objects as its scene holds them, loaded at index 6 (past LEVELSTART).</summary>
+public abstract class LevelScene : GameTest
+{
+    protected GameObject[] tankBank = new GameObject[5];
+    protected GameObject camera, orb, exit0, boom, wreck;
+    protected GameObject[] pickupPrefabs;
+    protected static readonly string[] PickupTags = { "rapidFire", "shield", "mine", "smartBomb", "slow", "bouncepickup", "turbo", "grenade", "plasma" };
+
+    protected static GameObject P(string name, string tag, params Type[] parts)
+    {
+        GameObject go = Prefab(name, parts);
+        go.tag = tag;
+        return go;
+    }
+
+    /// <summary>A part of a prefab.</summary>
+    protected static GameObject Child(GameObject parent, string name, Vector3 at, params Type[] parts)
+    {
+        GameObject go = new GameObject(name, true);
+        go.transform.parent = parent.transform;
+        go.transform.localPosition = at;
+        foreach (Type t in parts) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>An object whose script fields are set before it wakes, as a scene's saved fields are.</summary>
+    protected static T Scene<T>(string name, Vector3 at, Action<T> set, params Type[] parts) where T : Component, new()
+    {
+        GameObject go = new GameObject(name);
+        go.active = false;
+        go.transform.position = at;
+        foreach (Type t in parts) go.AddComponent(t);
+        T script = go.AddComponent<T>();
+        set?.Invoke(script);
+        go.active = true;
+        return script;
+    }
+
+    protected static Texture[] Bar(string name) { return Enumerable.Range(0, 11).Select(i => new Texture(name + i)).ToArray(); }
+
+    private static readonly Type[] Net = { typeof(NetworkView), typeof(AudioSource), typeof(Collider) };
+
+    private static GameObject Round<T>(string name, string tag, Action<T> set, params Type[] more) where T : Component
+    {
+        GameObject go = P(name, tag, Net.Concat(more).Concat(new[] { typeof(T) }).ToArray());
+        set(go.GetComponent<T>());
+        return go;
+    }
+
+    private GameObject TankPrefab(bool twin)
+    {
+        GameObject tank = P("tank", "Untagged", typeof(NetworkView), typeof(AudioSource), typeof(CharacterController), typeof(Renderer), typeof(Tank_Playerscript));
+        tank.GetComponent<CharacterController>().size = new Vector3(2f, 2f, 2f);
+        Child(tank, "barrelSpawnPoint", new Vector3(0f, 0.5f, 1.5f));
+        if (twin) Child(tank, "barrelSpawnPoint2", new Vector3(0.6f, 0.5f, 1.5f));
+        Child(tank, "grenSpawnPoint", new Vector3(0f, 1f, 1f));
+        foreach (string part in new[] { "00shield", "grenMod", "barrel01" }) Child(tank, part, Vector3.zero, typeof(Renderer));
+        Tank_Playerscript s = tank.GetComponent<Tank_Playerscript>();
+        s.bulletPrefab1 = Round<standardRound>("round", "Untagged", r => r.explosion2 = boom.transform).transform;
+        s.bulletPrefab2 = Round<standardRound2>("rapidRound", "Untagged", r => r.explosion = boom.transform).transform;
+        s.minePrefab = Enumerable.Range(0, 4).Select(i => Round<mine>("mine", "minePrefab" + i, m => m.explosionPrefab = boom.transform).transform).ToArray();
+        foreach (GameObject m in s.minePrefab.Select(t => t.gameObject)) m.GetComponent<Collider>().isTrigger = true;
+        s.bouncePrefab = Round<bouncer>("bounceRound", "bouncerRound", r => r.explosion = boom.transform, typeof(Rigidbody)).transform;
+        s.grenPrefab = Round<standardRound3>("grenRound", "Untagged", r => { r.explosion = boom.transform; r.groundHit = new AudioClip[3]; }, typeof(Rigidbody)).transform;
+        s.plasmaPrefab = Round<standardRoundPlasma>("plasmaRound", "Untagged", r => r.explosion = boom.transform).transform;
+        s.smartWave = P("smartWave", "Untagged").transform;
+        s.slowWave = P("slowWave", "Untagged").transform;
+        s.exitEffect = P("exitEffect", "Untagged").transform;
+        s.explosion = wreck.transform;
+        s.errorSound = new AudioClip("error");
+        s.emptyChamber = new AudioClip("empty");
+        s.powerup01 = new AudioClip("powerup");
+        s.flash = new AudioClip("flash");
+        Transform[] p = pickupPrefabs.Select(g => g.transform).ToArray();
+        s.rapidFirePrefab = p[0]; s.shieldPickupPrefab = p[1]; s.minePickupPrefab = p[2]; s.smartBombPrefab = p[3]; s.slowDownPrefab = p[4];
+        s.bouncerpickup = p[5]; s.turboPrefab = p[6]; s.grenadePrefab = p[7]; s.plasmaPickup = p[8];
+        return tank;
+    }
+
+    protected LevelScene()
+    {
+        boom = P("boom", "Untagged", typeof(TimedObjectDestroyer));
+        boom.GetComponent<TimedObjectDestroyer>().timeOut = 1f;
+        wreck = P("wreck", "Untagged", typeof(TankDestroyed));
+        wreck.GetComponent<TankDestroyed>().timeOut = 3f;
+        pickupPrefabs = PickupTags.Select(t => P(t, t, Net.Concat(new[] { typeof(Pickup) }).ToArray())).ToArray();
+        foreach (GameObject p in pickupPrefabs) p.GetComponent<Collider>().isTrigger = true;
+        GameObject single = TankPrefab(false), twin = TankPrefab(true);
+        tankBank = new[] { single, single, single, twin, twin };
+        exit0 = P("exit0", "exit0", typeof(NetworkView));
+        Child(exit0, "trigger", Vector3.zero, typeof(Collider)).tag = "trigger0";
+        exit0.transform.Find("trigger").GetComponent<Collider>().isTrigger = true;
+        exit0.transform.Find("trigger").GetComponent<Collider>().size = new Vector3(3f, 8f, 3f);
+        Host.sceneBuilder = Build;
+    }
+
+    /// <summary>What the level's scene holds.</summary>
+    protected virtual void Build(int level)
+    {
+        Make("global", typeof(global));
+        camera = Make("Main Camera", typeof(Camera), typeof(SmoothFollow));
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0f, 10f, -10f);
+        Make("SettingsGUI", typeof(AudioSource), typeof(settingsGUI));
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject spawn = new GameObject("spawn" + i);
+            spawn.tag = "spawn" + i;
+            spawn.transform.position = new Vector3(i * 30f, 1.7f, 0f);
+            new GameObject("exit" + i + "spawn").transform.position = new Vector3(10f + i * 30f, 0f, 0f);
+        }
+        Scene<precache>("precache", Vector3.zero, p =>
+        {
+            p.cachePrefab = P("cache", "Untagged", typeof(Camera)).transform;
+            p.preCacheSP = new[] { boom.transform, pickupPrefabs[0].transform };
+            p.preCacheMP = new Transform[0];
+        });
+        Scene<Tank_Spawnscript>("TankSpawner", Vector3.zero, s => s.tankBank = tankBank.Select(t => t.transform).ToArray(), typeof(NetworkView));
+        Scene<Exits>("Exits", Vector3.zero, e => e.exit0 = e.exit1 = e.exit2 = e.exit3 = exit0.transform, typeof(NetworkView));
+        orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), null, typeof(Renderer), typeof(Collider), typeof(NetworkView)).gameObject;
+        orb.GetComponent<Collider>().isTrigger = true;
+        Scene<HUD>("HUD", Vector3.zero, h => { h.HUDObject = HudPrefab().transform; h.loadScreen = new Texture("loadScreen"); });
+        Scene<GameOverMan>("GameOverMan", Vector3.zero, g =>
+        {
+            g.tick = new Texture("tick"); g.cross = new Texture("cross"); g.warcoin = new Texture("warcoin");
+            g.cupGold = new Texture("gold"); g.cupSilver = new Texture("silver"); g.cupBronze = new Texture("bronze");
+        }, typeof(NetworkView), typeof(AudioSource));
+    }
+
+    private static GameObject HudPrefab()
+    {
+        GameObject hud = P("HUDObject", "Untagged");
+        Child(hud, "backplate", Vector3.zero, typeof(GUITexture), typeof(HUD_backplate));
+        Child(hud, "ammobar", Vector3.zero, typeof(GUITexture), typeof(HUD_ammobar)).GetComponent<HUD_ammobar>().ammobar = Bar("ammo");
+        Child(hud, "countdown", Vector3.zero, typeof(GUIText), typeof(AudioSource), typeof(HUD_coutdown)).GetComponent<HUD_coutdown>().alarmSound = new AudioClip("alarm");
+        HUD_currentweapon w = Child(hud, "weapon", Vector3.zero, typeof(GUITexture), typeof(HUD_currentweapon)).GetComponent<HUD_currentweapon>();
+        string[] names = { "cannon", "rapidFire", "mine", "smartBomb", "bouncer", "grenade", "plasma" };
+        Texture[] t = names.Select(n => new Texture(n)).ToArray();
+        w.cannon = t[0]; w.rapidFire = t[1]; w.mine = t[2]; w.smartBomb = t[3]; w.bouncer = t[4]; w.grenade = t[5]; w.plasma = t[6];
+        w.GetComponent<GUITexture>().texture = t[0];
+        Child(hud, "enemybar", Vector3.zero, typeof(GUITexture), typeof(HUD_enemybar)).GetComponent<HUD_enemybar>().enemybar = Bar("enemy");
+        Child(hud, "warcoin", Vector3.zero, typeof(GUIText), typeof(HUD_warcoin));
+        Child(hud, "coins", Vector3.zero, typeof(GUITexture), typeof(HUD_CoinRemain)).GetComponent<HUD_CoinRemain>().coinbar = Bar("coins");
+        Child(hud, "joypads", Vector3.zero, typeof(GUITexture), typeof(HUD_Joypads));
+        Child(hud, "fps", Vector3.zero, typeof(GUIText), typeof(fpsguitext));
+        return hud;
+    }
+
+    /// <summary>Loads the level and runs the frames until the tank is spawned.</summary>
+    protected GameObject Load()
+    {
+        Host.LoadLevel(6);
+        Host.Run(2);
+        return GameObject.FindWithTag("tank0");
+    }
+
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 1E-3f, "expected " + expected + ", was " + actual);
+    }
+
+    protected static GameObject Coin(Vector3 at)
+    {
+        GameObject coin = Make("coin", typeof(AudioSource), typeof(Collider), typeof(WarCoins));
+        coin.GetComponent<Collider>().isTrigger = true;
+        coin.transform.position = at;
+        return coin;
+    }
+}
+
+public class LevelTest : LevelScene
+{
+    [Fact]
+    public void TheLevelSpawnsTheSavedTankAtSpawn0AndTheCameraFollowsIt()
+    {
+        PlayerPrefs.SetInt("TANKTYPE", 3);
+        PlayerPrefs.SetFloat("CAMERA", 12f);
+        GameObject tank = Load();
+        Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.transform.position);
+        Assert.NotNull(tank.transform.Find("barrelSpawnPoint2"));
+        Assert.True(Network.isServer);
+        Assert.Equal(6, global.CURRENTLEVEL);
+        Assert.True(global.PLAYERSPAWNED);
+        Assert.Equal(Time.time, global.ROUNDTIMER);
+        Assert.Equal(1, global.MESSAGE);
+        Host.Step();
+        Assert.True(Shows("find the key!"));
+        Host.RunFor(6f);
+        Vector3 behind = camera.transform.position - tank.transform.position;
+        Assert.Equal(0f, behind.x, 2);
+        Assert.Equal(-12f, behind.z, 1);
+        Assert.Equal(8f, behind.y, 1);
+
+        global.FPS = true;
+        Host.Step();
+        Assert.Equal(tank.transform.position + Vector3.up, camera.transform.position);
+        Assert.Equal(10f, camera.transform.eulerAngles.x, 3);
+    }
+
+    [Fact]
+    public void AxesDriveAndSteerAfterTheSpawnFreezeAndTrainingFlagsBlockEachPart()
+    {
+        PlayerPrefs.SetFloat("tankSpeed0", 3f);
+        GameObject tank = Load();
+        Input.SetAxis("Vertical", 1f);
+        Input.SetAxis("Mouse X", 1f);
+        Host.RunFor(2.9f);
+        Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.transform.position);
+        Assert.Equal(0f, tank.transform.eulerAngles.y);
+        Input.SetAxis("Mouse X", 0f);
+        Host.RunFor(0.2f);
+        Vector3 from = tank.transform.position;
+        Host.RunFor(1f);
+        // Type 0 with a saved speed upgrade of 3: 7 + 3 / 1.5 + 0.5 units a second.
+        Near(new Vector3(0f, 0f, 9.5f), tank.transform.position - from);
+
+        Input.SetAxis("Horizontal", 1f);
+        global.CANMOVEFWD = false;
+        from = tank.transform.position;
+        Host.Step();
+        Near(new Vector3(0.19f, 0f, 0f), tank.transform.position - from);
+        global.CANSTRAFE = false;
+        global.CANMOVEFWD = true;
+        from = tank.transform.position;
+        Host.Step();
+        Near(new Vector3(0f, 0f, 0.19f), tank.transform.position - from);
+        global.CANSTEER = false;
+        Input.SetAxis("Mouse X", 1f);
+        from = tank.transform.position;
+        Host.Step();
+        Assert.Equal(from, tank.transform.position);
+        Assert.Equal(0f, tank.transform.eulerAngles.y);
+        global.CANSTEER = true;
+        Input.SetAxis("Vertical", 0f);
+        Host.Step();
+        Assert.Equal(3f, tank.transform.eulerAngles.y, 3);
+
+        global.CANFIRE = false;
+        Input.PressButton("Fire1");
+        Host.Step();
+        Assert.Equal(100, global.AMMO);
+    }
+
+    [Fact]
+    public void TouchSwipesSteerATapFiresTheTiltDrivesAndTheLeftPadStrafes()
+    {
+        global.PLATFORM = 2;
+        Input.acceleration = new Vector3(-0.76f, 0f, -0.65f);
+        GameObject tank = Load();
+        Host.RunFor(3.1f);
+        Vector3 from = tank.transform.position;
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(500f, 200f), phase = TouchPhase.Began });
+        Host.Step();
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(530f, 200f), phase = TouchPhase.Moved });
+        Host.Step();
+        Assert.Equal(10f, tank.transform.eulerAngles.y, 3);
+        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(530f, 200f), phase = TouchPhase.Ended });
+        Host.Step();
+        Assert.Equal(99, global.AMMO);
+        Assert.Equal(from, tank.transform.position);
+
+        Input.acceleration = new Vector3(-0.6f, 0f, -0.8f);
+        Host.RunFor(1f);
+        Assert.True(Vector3.Distance(from, tank.transform.position) > 4f);
+
+        global.CONTROLTYPE = 1;
+        Input.acceleration = new Vector3(-0.76f, 0f, -0.65f);
+        Host.RunFor(1f);
+        from = tank.transform.position;
+        // Half way from the left pad's centre to its edge: half speed sideways.
+        Input.SetTouches(new Touch { fingerId = 2, position = new Vector2(117f, 100.8f), phase = TouchPhase.Began });
+        Host.Step();
+        Assert.Equal(7.5f * 0.5f * 0.02f, Vector3.Distance(from, tank.transform.position), 3);
+    }
+}
