@@ -57,7 +57,7 @@ public abstract class LevelScene : GameTest
         GameObject tank = P("tank", "Untagged", typeof(NetworkView), typeof(AudioSource), typeof(CharacterController), typeof(Renderer), typeof(Tank_Playerscript));
         tank.GetComponent<CharacterController>().size = new Vector3(2f, 2f, 2f);
         Child(tank, "barrelSpawnPoint", new Vector3(0f, 0.5f, 1.5f));
-        if (twin) Child(tank, "barrelSpawnPoint2", new Vector3(0.6f, 0.5f, 1.5f));
+        if (twin) Child(tank, "barrelSpawnPoint2", new Vector3(1.5f, 0.5f, 1.5f));
         Child(tank, "grenSpawnPoint", new Vector3(0f, 1f, 1f));
         foreach (string part in new[] { "00shield", "grenMod", "barrel01" }) Child(tank, part, Vector3.zero, typeof(Renderer));
         Tank_Playerscript s = tank.GetComponent<Tank_Playerscript>();
@@ -163,6 +163,27 @@ public abstract class LevelScene : GameTest
     {
         Assert.True(Vector3.Distance(expected, actual) < 1E-3f, "expected " + expected + ", was " + actual);
     }
+
+    protected static void Fire()
+    {
+        Input.PressButton("Fire1");
+        Host.Step();
+    }
+
+    /// <summary>A pickup made where the tank stands: the tank touches it in the next frame.</summary>
+    protected GameObject Take(GameObject tank, string tag)
+    {
+        GameObject pickup = Drop(tag, tank.transform.position);
+        Host.Step();
+        return pickup;
+    }
+
+    protected GameObject Drop(string tag, Vector3 at)
+    {
+        return ((Transform)UnityEngine.Object.Instantiate(pickupPrefabs[Array.IndexOf(PickupTags, tag)].transform, at, Quaternion.identity)).gameObject;
+    }
+
+    protected static int Count(Type script) { return Host.FindAll<MonoBehaviour>().Count(c => c.GetType() == script); }
 
     protected static GameObject Coin(Vector3 at)
     {
@@ -276,5 +297,116 @@ public class LevelTest : LevelScene
         Input.SetTouches(new Touch { fingerId = 2, position = new Vector2(117f, 100.8f), phase = TouchPhase.Began });
         Host.Step();
         Assert.Equal(7.5f * 0.5f * 0.02f, Vector3.Distance(from, tank.transform.position), 3);
+    }
+
+    [Fact]
+    public void Fire1FiresEachWeaponFromItsBarrelsAtItsRateWhileAmmoLasts()
+    {
+        PlayerPrefs.SetInt("TANKTYPE", 3);
+        GameObject tank = Load();
+        Host.RunFor(3.1f);
+        Fire();
+        Assert.Equal(98, global.AMMO);
+        Near(tank.transform.Find("barrelSpawnPoint").position, Host.FindAll<standardRound>()[0].transform.position);
+        Near(tank.transform.Find("barrelSpawnPoint2").position, Host.FindAll<standardRound>()[1].transform.position);
+        Fire();
+        Assert.Equal(2, Count(typeof(standardRound)));
+        Host.RunFor(0.8f);
+        Fire();
+        Assert.Equal(96, global.AMMO);
+
+        Take(tank, "smartBomb");
+        Assert.Equal(3, global.WEAPON);
+        Fire();
+        Assert.Single(Host.FindAll<Transform>(), t => t.name == "smartWave");
+        Assert.Equal(0, global.WEAPON);
+        Assert.Equal(96, global.AMMO);
+
+        while (global.AMMO > 0)
+        {
+            Host.RunFor(0.8f);
+            Fire();
+        }
+        Host.RunFor(0.8f);
+        Fire();
+        Assert.Equal("empty", tank.GetComponent<AudioSource>().played.Last().name);
+        Host.Step();
+        Assert.True(Shows("out of ammo"));
+
+        var weapons = new (string tag, int weapon, Type round, int shots, int ammoLeft)[]
+        {
+            ("rapidFire", 1, typeof(standardRound2), 2, 24), ("plasma", 6, typeof(standardRoundPlasma), 2, 24),
+            ("bouncepickup", 4, typeof(bouncer), 2, 18), ("grenade", 5, typeof(standardRound3), 1, 9), ("mine", 2, typeof(mine), 1, 4)
+        };
+        foreach (var w in weapons)
+        {
+            Take(tank, w.tag);
+            Assert.Equal(w.weapon, global.WEAPON);
+            Host.RunFor(0.5f);
+            Fire();
+            Assert.Equal(w.shots, Count(w.round));
+            Assert.Equal(w.ammoLeft, global.AMMO);
+        }
+    }
+
+    [Fact]
+    public void PickupsGiveAShieldASlowWaveAndTurboAndAPickupGrowsSettlesAndExpires()
+    {
+        GameObject tank = Load();
+        GameObject loose = Drop("mine", new Vector3(50f, 7f, 50f));
+        Host.RunFor(1f);
+        Assert.InRange(loose.transform.localScale.x, 1.2f, 1.27f);
+        Assert.Equal(7f - 3f, loose.transform.position.y, 1);
+        Host.RunFor(1f);
+        Assert.InRange(loose.transform.position.y, 2.44f, 2.5f);
+
+        Host.RunFor(4.1f);
+        Assert.False(global.SHIELD);
+        Take(tank, "shield");
+        Host.RunFor(9.9f);
+        Assert.True(global.SHIELD);
+        Host.RunFor(0.2f);
+        Assert.False(global.SHIELD);
+
+        Take(tank, "slow");
+        Assert.Contains(Network.sent, r => r.name == "SlowMeDown" && r.mode == RPCMode.Others);
+        Assert.Single(Host.FindAll<Transform>(), t => t.name == "slowWave");
+        Take(tank, "turbo");
+        Input.SetAxis("Vertical", -1f);
+        Vector3 from = tank.transform.position;
+        Host.RunFor(1f);
+        Near(new Vector3(0f, 0f, -7.5f * 1.75f), tank.transform.position - from);
+        Input.SetAxis("Vertical", 0f);
+        Host.RunFor(19f);
+        Input.SetAxis("Vertical", -1f);
+        from = tank.transform.position;
+        Host.RunFor(1f);
+        Near(new Vector3(0f, 0f, -7.5f), tank.transform.position - from);
+        Host.RunFor(45f - Time.time - 0.1f);
+        Assert.True(loose != null);
+        Host.RunFor(0.2f);
+        Assert.True(loose == null);
+    }
+
+    [Fact]
+    public void WhileHoldingTheKeyOnlyTankType1TakesPickupsAndTheOthersHearTheErrorSound()
+    {
+        foreach (int type in new[] { 0, 1 })
+        {
+            ResetGame();
+            Host.sceneBuilder = Build;
+            PlayerPrefs.SetInt("TANKTYPE", type);
+            GameObject tank = Load();
+            Host.RunFor(6.1f);
+            Input.SetAxis("Vertical", 1f);
+            Host.RunFor(3f);
+            Input.SetAxis("Vertical", 0f);
+            Assert.True(global.LOCALPLAYERKEY);
+            GameObject plasma = Take(tank, "plasma");
+            Host.Step();
+            Assert.Equal(type == 1, plasma == null);
+            Assert.Equal(type == 1 ? 6 : 0, global.WEAPON);
+            Assert.Equal(type == 1 ? "powerup" : "error", tank.GetComponent<AudioSource>().played.Last().name);
+        }
     }
 }
