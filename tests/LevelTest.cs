@@ -9,6 +9,7 @@ public abstract class LevelScene : GameTest
     protected GameObject[] tankBank = new GameObject[5];
     protected GameObject camera, orb, exit0, boom, wreck;
     protected GameObject[] pickupPrefabs;
+    protected Vector3[] coins = new Vector3[0];
     protected static readonly string[] PickupTags = { "rapidFire", "shield", "mine", "smartBomb", "slow", "bouncepickup", "turbo", "grenade", "plasma" };
 
     protected static GameObject P(string name, string tag, params Type[] parts)
@@ -75,6 +76,8 @@ public abstract class LevelScene : GameTest
         s.errorSound = new AudioClip("error");
         s.emptyChamber = new AudioClip("empty");
         s.powerup01 = new AudioClip("powerup");
+        s.lift = new AudioClip("lift");
+        s.shrink = new AudioClip("shrink");
         s.flash = new AudioClip("flash");
         Transform[] p = pickupPrefabs.Select(g => g.transform).ToArray();
         s.rapidFirePrefab = p[0]; s.shieldPickupPrefab = p[1]; s.minePickupPrefab = p[2]; s.smartBombPrefab = p[3]; s.slowDownPrefab = p[4];
@@ -124,6 +127,7 @@ public abstract class LevelScene : GameTest
         Scene<Exits>("Exits", Vector3.zero, e => e.exit0 = e.exit1 = e.exit2 = e.exit3 = exit0.transform, typeof(NetworkView));
         orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), null, typeof(Renderer), typeof(Collider), typeof(NetworkView)).gameObject;
         orb.GetComponent<Collider>().isTrigger = true;
+        foreach (Vector3 at in coins) Coin(at);
         Scene<HUD>("HUD", Vector3.zero, h => { h.HUDObject = HudPrefab().transform; h.loadScreen = new Texture("loadScreen"); });
         Scene<GameOverMan>("GameOverMan", Vector3.zero, g =>
         {
@@ -181,6 +185,23 @@ public abstract class LevelScene : GameTest
     protected GameObject Drop(string tag, Vector3 at)
     {
         return ((Transform)UnityEngine.Object.Instantiate(pickupPrefabs[Array.IndexOf(PickupTags, tag)].transform, at, Quaternion.identity)).gameObject;
+    }
+
+    /// <summary>Waits out the spawn shield and drives forward into the key orb.</summary>
+    protected static void TakeTheKey(GameObject tank)
+    {
+        Host.RunFor(6.1f);
+        Input.SetAxis("Vertical", 1f);
+        while (!global.LOCALPLAYERKEY) Host.Step();
+        Input.SetAxis("Vertical", 0f);
+    }
+
+    protected static void Hazard(string tag, bool trigger, GameObject tank)
+    {
+        GameObject hazard = Make(tag, typeof(Collider));
+        hazard.tag = tag;
+        hazard.GetComponent<Collider>().isTrigger = trigger;
+        hazard.transform.position = tank.transform.position;
     }
 
     protected static int Count(Type script) { return Host.FindAll<MonoBehaviour>().Count(c => c.GetType() == script); }
@@ -408,5 +429,109 @@ public class LevelTest : LevelScene
             Assert.Equal(type == 1 ? 6 : 0, global.WEAPON);
             Assert.Equal(type == 1 ? "powerup" : "error", tank.GetComponent<AudioSource>().played.Last().name);
         }
+    }
+
+    [Fact]
+    public void AnEnemyRoundDestroysTheUnshieldedTankAndFailsTheMission()
+    {
+        GameObject tank = Load();
+        GameObject shot = P("enemyRound", "Untagged", typeof(NetworkView), typeof(AudioSource), typeof(Collider), typeof(standardRoundEnemyPlasma));
+        shot.GetComponent<standardRoundEnemyPlasma>().explosion = boom.transform;
+        Host.RunFor(6.1f);
+        Renderer[] parts = tank.transform.GetComponentsInChildren(typeof(Renderer)).Cast<Renderer>().ToArray();
+        UnityEngine.Object.Instantiate(shot, new Vector3(0f, 1.7f, 10f), Quaternion.LookRotation(-Vector3.forward));
+        Host.RunFor(0.5f);
+        Assert.True(tank == null);
+        Assert.All(parts, r => Assert.False(r.enabled));
+        Assert.Single(Host.FindAll<TankDestroyed>());
+        Assert.True(global.GAMEOVERMAN);
+        Assert.Equal(5, global.WINNER);
+    }
+
+    [Fact]
+    public void BounceBotsFallsAndTheClockKillEvenShieldedSpinnersAndOtherMinesOnlyUnshieldedOwnMinesNever()
+    {
+        Action<GameObject> fall = t => t.transform.position = new Vector3(0f, -11f, 0f);
+        var causes = new (Action<GameObject> hit, int kills)[]
+        {
+            (t => Hazard("bounceBot", false, t), 2), (fall, 2), (t => Host.RunFor(global.ROUNDLENGTH), 2),
+            (t => Hazard("spinnerKiller", false, t), 1), (t => Hazard("minePrefab1", true, t), 1), (t => Hazard("minePrefab0", true, t), 0)
+        };
+        foreach (var cause in causes)
+        {
+            ResetGame();
+            Host.sceneBuilder = Build;
+            GameObject tank = Load();
+            cause.hit(tank);
+            Host.Step();
+            Assert.Equal(cause.kills == 2, global.GAMEOVERMAN);
+            if (cause.kills == 2) continue;
+            Host.RunFor(6.1f);
+            cause.hit(tank);
+            Host.Step();
+            Assert.Equal(cause.kills == 1, global.GAMEOVERMAN);
+        }
+    }
+
+    [Fact]
+    public void TheKeyOpensTheExitAndTouchingItsTriggerWinsAndLiftsTheTankOut()
+    {
+        GameObject tank = Load();
+        TakeTheKey(tank);
+        Assert.Equal(0, global.KEY);
+        Host.Step();
+        Assert.True(Shows("get to your exit!"));
+        Near(new Vector3(10f, 4.7f, 0f), GameObject.FindWithTag("exit0").transform.position);
+
+        Input.SetAxis("Vertical", -1f);
+        while (tank.transform.position.z > 0f) Host.Step();
+        Input.SetAxis("Vertical", 0f);
+        Input.SetAxis("Horizontal", 1f);
+        while (!global.GAMEOVERMAN) Host.Step();
+        Assert.Equal(0, global.WINNER);
+        Assert.Equal(Time.time - 0.04f, global.FINISHINGTIME, 2);
+        Assert.Contains(Network.sent, r => r.name == "WhoWon" && (int)r.args[0] == 0);
+        Host.RunFor(8f);
+        Assert.Equal(new[] { "lift", "shrink", "flash" }, tank.GetComponent<AudioSource>().played.Select(c => c?.name).Where(n => n == "lift" || n == "shrink" || n == "flash"));
+        Assert.True(tank.transform.localScale.y <= 0.01f);
+        Assert.False(tank.GetComponent<Tank_Playerscript>().enabled);
+        Assert.Single(Host.FindAll<Transform>(), t => t.name == "exitEffect");
+    }
+
+    [Fact]
+    public void LosingTheKeyClosesTheExitAndTheOrbStandsWhereTheHolderDied()
+    {
+        GameObject tank = Load();
+        TakeTheKey(tank);
+        Host.Step();
+        Vector3 died = tank.transform.position;
+        Hazard("bounceBot", false, tank);
+        Host.Step();
+        Host.Step();
+        Assert.Equal(4, global.KEY);
+        Assert.Null(GameObject.FindWithTag("exit0"));
+        Assert.Equal(died, orb.transform.position);
+        Assert.True(orb.GetComponent<Renderer>().enabled);
+    }
+
+    [Fact]
+    public void EachCoinCountsItselfAndATouchingTankShrinksItAwayForAWarCoinUpTo9999()
+    {
+        PlayerPrefs.SetInt("WARCOINS", 9998);
+        coins = new[] { new Vector3(0f, 1.7f, 8f), new Vector3(0f, 1.7f, 12f) };
+        GameObject tank = Load();
+        Assert.Equal(2, global.COINCOUNT);
+        GameObject first = Host.FindAll<WarCoins>()[0].gameObject;
+        Host.RunFor(3.1f);
+        Input.SetAxis("Vertical", 1f);
+        while (first.transform.localScale.x == 1f) Host.Step();
+        Assert.Equal(9998, global.WARCOINS);
+        Host.RunFor(0.3f);
+        Assert.True(first == null);
+        Assert.Equal(9999, global.WARCOINS);
+        Host.RunFor(1f);
+        Assert.Empty(Host.FindAll<WarCoins>());
+        Assert.Equal(9999, global.WARCOINS);
+        Assert.Equal(2, global.COINLEVELCOLLECTED);
     }
 }
