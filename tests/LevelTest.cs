@@ -105,6 +105,7 @@ public abstract class LevelScene : GameTest
     /// <summary>What the level's scene holds.</summary>
     protected virtual void Build(int level)
     {
+        if (level <= global.LEVELSTART) return;
         Make("global", typeof(global));
         camera = Make("Main Camera", typeof(Camera), typeof(SmoothFollow));
         camera.tag = "MainCamera";
@@ -194,6 +195,17 @@ public abstract class LevelScene : GameTest
         Input.SetAxis("Vertical", 1f);
         while (!global.LOCALPLAYERKEY) Host.Step();
         Input.SetAxis("Vertical", 0f);
+    }
+
+    /// <summary>With the key, drives back and strafes into the exit's trigger.</summary>
+    protected static void DriveIntoTheExit(GameObject tank)
+    {
+        Input.SetAxis("Vertical", -1f);
+        while (tank.transform.position.z > 0f) Host.Step();
+        Input.SetAxis("Vertical", 0f);
+        Input.SetAxis("Horizontal", 1f);
+        while (!global.GAMEOVERMAN) Host.Step();
+        Input.SetAxis("Horizontal", 0f);
     }
 
     protected static void Hazard(string tag, bool trigger, GameObject tank)
@@ -483,11 +495,7 @@ public class LevelTest : LevelScene
         Assert.True(Shows("get to your exit!"));
         Near(new Vector3(10f, 4.7f, 0f), GameObject.FindWithTag("exit0").transform.position);
 
-        Input.SetAxis("Vertical", -1f);
-        while (tank.transform.position.z > 0f) Host.Step();
-        Input.SetAxis("Vertical", 0f);
-        Input.SetAxis("Horizontal", 1f);
-        while (!global.GAMEOVERMAN) Host.Step();
+        DriveIntoTheExit(tank);
         Assert.Equal(0, global.WINNER);
         Assert.Equal(Time.time - 0.04f, global.FINISHINGTIME, 2);
         Assert.Contains(Network.sent, r => r.name == "WhoWon" && (int)r.args[0] == 0);
