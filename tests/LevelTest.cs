@@ -110,7 +110,7 @@ public abstract class LevelScene : GameTest
         camera = Make("Main Camera", typeof(Camera), typeof(SmoothFollow));
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0f, 10f, -10f);
-        Make("SettingsGUI", typeof(AudioSource), typeof(settingsGUI));
+        Scene<settingsGUI>("SettingsGUI", Vector3.zero, s => s.exitArena = new Texture("exitArena"), typeof(AudioSource));
         for (int i = 0; i < 4; i++)
         {
             GameObject spawn = new GameObject("spawn" + i);
