@@ -19,8 +19,6 @@ public class fpsguitext : MonoBehaviour
 		}
 		timeleft = updateInterval;
 		this.guiText.text = string.Empty;
-		// Start leaves the component disabled, so it only counts once something enables it.
-		this.enabled = false;
 	}
 
 	public void Update()

@@ -9,7 +9,7 @@ public abstract class LevelScene : GameTest
     protected GameObject[] tankBank = new GameObject[5];
     protected GameObject camera, orb, exit0, boom, wreck;
     protected GameObject[] pickupPrefabs;
-    protected Vector3[] coins = new Vector3[0];
+    protected Vector3[] coins = new Vector3[0], turrets = new Vector3[0];
     protected static readonly string[] PickupTags = { "rapidFire", "shield", "mine", "smartBomb", "slow", "bouncepickup", "turbo", "grenade", "plasma" };
 
     protected static GameObject P(string name, string tag, params Type[] parts)
@@ -62,7 +62,7 @@ public abstract class LevelScene : GameTest
         Child(tank, "grenSpawnPoint", new Vector3(0f, 1f, 1f));
         foreach (string part in new[] { "00shield", "grenMod", "barrel01" }) Child(tank, part, Vector3.zero, typeof(Renderer));
         Tank_Playerscript s = tank.GetComponent<Tank_Playerscript>();
-        s.bulletPrefab1 = Round<standardRound>("round", "Untagged", r => r.explosion2 = boom.transform).transform;
+        s.bulletPrefab1 = Round<standardRound>("round", "standardRound", r => r.explosion2 = boom.transform, typeof(Rigidbody)).transform;
         s.bulletPrefab2 = Round<standardRound2>("rapidRound", "Untagged", r => r.explosion = boom.transform).transform;
         s.minePrefab = Enumerable.Range(0, 4).Select(i => Round<mine>("mine", "minePrefab" + i, m => m.explosionPrefab = boom.transform).transform).ToArray();
         foreach (GameObject m in s.minePrefab.Select(t => t.gameObject)) m.GetComponent<Collider>().isTrigger = true;
@@ -129,6 +129,18 @@ public abstract class LevelScene : GameTest
         orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), null, typeof(Renderer), typeof(Collider), typeof(NetworkView)).gameObject;
         orb.GetComponent<Collider>().isTrigger = true;
         foreach (Vector3 at in coins) Coin(at);
+        GameObject turret = P("turret", "badGuy", typeof(Collider), typeof(AudioSource), typeof(TurretControl));
+        turret.GetComponent<TurretControl>().explosion = boom.transform;
+        foreach (Vector3 at in turrets) Scene<turrets>("turrets", at, t => t.turretToSpawn = turret.transform);
+        Scene<SinglePlayerPickups>("SinglePlayerPickups", Vector3.zero, s =>
+        {
+            Transform[] p = pickupPrefabs.Select(g => g.transform).ToArray();
+            s.rapidFirePrefab = p[0]; s.shieldPickupPrefab = p[1]; s.minePickupPrefab = p[2]; s.bouncerpickup = p[5]; s.turboPrefab = p[6]; s.grenadePrefab = p[7]; s.plasmaPickupPrefab = p[8];
+        });
+        Scene<soundtrack_ingame>("soundtrack", Vector3.zero, m =>
+        {
+            m.sound1 = new AudioClip("layer1", 28f); m.sound2 = new AudioClip("layer2", 28f); m.sound3 = new AudioClip("layer3", 28f); m.sound4 = new AudioClip("layer4", 28f);
+        }, typeof(AudioSource));
         Scene<HUD>("HUD", Vector3.zero, h => { h.HUDObject = HudPrefab().transform; h.loadScreen = new Texture("loadScreen"); });
         Scene<GameOverMan>("GameOverMan", Vector3.zero, g =>
         {
@@ -541,5 +553,98 @@ public class LevelTest : LevelScene
         Assert.Empty(Host.FindAll<WarCoins>());
         Assert.Equal(9999, global.WARCOINS);
         Assert.Equal(2, global.COINLEVELCOLLECTED);
+    }
+
+    [Fact]
+    public void KillsDropABonusAndThePadSpawnsOneAfter15sAndTheTankSpawnsAtMostOneIn7s()
+    {
+        turrets = new[] { new Vector3(0f, 0f, 6f), new Vector3(0f, 0f, 12f) };
+        GameObject tank = Load();
+        GameObject pad = new GameObject("bonusEmmiter");
+        pad.active = false;
+        pad.transform.position = new Vector3(0f, 0f, -10f);
+        foreach (string part in new[] { "lights", "groundlightGreen", "bonusSpawnPoint" })
+        {
+            GameObject child = new GameObject(part);
+            child.transform.parent = pad.transform;
+            child.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        }
+        pad.AddComponent<bonusEmmiter>().bonusToSpawn = pickupPrefabs[1].transform;
+        pad.active = true;
+        GameObject lights = pad.transform.Find("lights").gameObject;
+        Func<int> flashes = () => Enumerable.Range(0, 50).Count(i => { bool was = lights.active; Host.Step(); return lights.active != was; });
+
+        Host.RunFor(3.1f);
+        Fire();
+        Host.RunFor(1f);
+        Fire();
+        Host.RunFor(6.9f - Time.time);
+        Assert.Equal(2, global.KILLCOUNT);
+        Assert.Empty(Host.FindAll<Pickup>());
+        Host.RunFor(0.2f);
+        Assert.Single(Host.FindAll<Pickup>());
+        Assert.Equal(8, flashes());
+        Host.RunFor(15.1f - Time.time);
+        Pickup bonus = Host.FindAll<Pickup>().Single(p => p.tag == "shield");
+        Assert.True(bonus.doesNotExpire);
+        Assert.Equal(3, flashes());
+        Input.SetAxis("Vertical", -1f);
+        while (bonus != null) Host.Step();
+        Input.SetAxis("Vertical", 0f);
+        Host.Run(2);
+        Assert.Equal(0, flashes());
+        Assert.False(lights.active);
+
+        NetworkView view = tank.GetComponent<NetworkView>();
+        Func<int> fresh = () => Host.FindAll<Pickup>().Count(p => p.transform.position.y > tank.transform.position.y + 6.9f);
+        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
+        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
+        Assert.Equal(1, fresh());
+        Host.RunFor(6.9f);
+        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
+        Assert.Equal(0, fresh());
+        Host.RunFor(0.2f);
+        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
+        Assert.Equal(1, fresh());
+    }
+
+    [Fact]
+    public void ThePrecacheHoldsTheSpawnAFrameTheFpsReadoutCountsBlastsAndWrecksGoAndTheSoundtrackLayersAndFades()
+    {
+        turrets = new[] { new Vector3(0f, 0f, 6f) };
+        Host.LoadLevel(6);
+        Transform cache = GameObject.Find("cache").transform;
+        Assert.Equal(new Vector3(-25f, 25f, 25f), cache.position);
+        Assert.Equal(new[] { "boom", "rapidFire" }, cache.Cast<Transform>().Select(t => t.name));
+        Host.Step();
+        Assert.True(global.PRECACHING);
+        Assert.Null(GameObject.FindWithTag("tank0"));
+        Host.Step();
+        Assert.False(global.PRECACHING);
+        Assert.True(cache == null);
+        GameObject tank = GameObject.FindWithTag("tank0");
+        Host.RunFor(1.1f);
+        Assert.Equal("50.00", GameObject.Find("fps").GetComponent<GUIText>().text);
+
+        Host.RunFor(2f);
+        Fire();
+        Host.RunFor(0.5f);
+        Assert.Equal(1, global.KILLCOUNT);
+        Assert.NotEmpty(Host.FindAll<TimedObjectDestroyer>());
+        Host.RunFor(1f);
+        Assert.Empty(Host.FindAll<TimedObjectDestroyer>());
+        TakeTheKey(tank);
+        AudioSource music = GameObject.Find("soundtrack").GetComponent<AudioSource>();
+        Host.RunFor(28.5f - Time.time);
+        Assert.Equal(new[] { "layer1", "layer2", "layer3" }, music.played.Select(c => c.name));
+        Host.RunFor(113.9f - Time.time);
+        Assert.Equal("layer4", music.played.Last().name);
+        Host.RunFor(120.1f - Time.time);
+        Assert.True(global.GAMEOVERMAN);
+        Assert.Single(Host.FindAll<TankDestroyed>());
+        Host.RunFor(3f);
+        Assert.Empty(Host.FindAll<TankDestroyed>());
+        Assert.False(music.isPlaying);
+        Assert.True(music.volume < 0.02f);
     }
 }
