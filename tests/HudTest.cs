@@ -4,23 +4,20 @@ using Xunit;
 
 public class HudTest : LevelScene
 {
-    private static GUITexture Part(string name) { return GameObject.Find(name).GetComponent<GUITexture>(); }
+    private static readonly string[] Parts = { "HUD_backplate", "HUD_ammobar", "HUD_currentweapon", "HUD_enemybar", "HUD_CoinRemain", "HUD_Joypads", "HUD_coutdown", "HUD_warcoin" };
 
-    private static GUIText Text(string name) { return GameObject.Find(name).GetComponent<GUIText>(); }
+    private static Behaviour Part(string name) { return (Behaviour)GameObject.Find(name).GetComponent<GUITexture>() ?? GameObject.Find(name).GetComponent<GUIText>(); }
 
-    private static string[] Shown()
-    {
-        return new[] { "backplate", "ammobar", "weapon", "enemybar", "coins", "joypads" }.Where(n => Part(n).enabled)
-            .Concat(new[] { "countdown", "warcoin" }.Where(n => Text(n).enabled)).ToArray();
-    }
+    private static string Show(string name) { return Part(name) is GUIText text ? text.text : ((GUITexture)Part(name)).texture.name; }
+
+    private static string[] Shown() { return Parts.Where(n => Part(n).enabled).ToArray(); }
 
     [Fact]
     public void TheScreensComeInTurnAndEachBannerStays3s()
     {
         Host.LoadLevel(6);
         Host.Step();
-        Assert.True(Shows("prepare for battle"));
-        Assert.Contains(GUI.drawn, d => d.texture != null && d.texture.name == "loadScreen");
+        Assert.True(Shows("prepare for battle") && Has("loadScreen"));
         Host.Step();
         Assert.False(Shows("prepare for battle"));
         Assert.True(Shows("find the key!"));
@@ -31,7 +28,6 @@ public class HudTest : LevelScene
         orb.GetComponent<NetworkView>().Receive("TakeKey", new NetworkPlayer(), 1);
         Host.Step();
         Assert.True(Shows("red has the key!"));
-
         Input.PressKey(KeyCode.Escape);
         Host.Step();
         Assert.False(Shows("red has the key!"));
@@ -43,8 +39,7 @@ public class HudTest : LevelScene
         Host.sceneBuilder = Build;
         global.SINGLEPLAYER = false;
         Network.JoinAsClient(1);
-        Host.LoadLevel(6);
-        Host.Run(2);
+        Load();
         Assert.True(Shows("synchronising"));
     }
 
@@ -54,28 +49,23 @@ public class HudTest : LevelScene
         PlayerPrefs.SetInt("WARCOINS", 7);
         coins = new[] { new Vector3(0f, 1.7f, 8f), new Vector3(50f, 1.7f, 50f) };
         GameObject tank = Load();
-        string[] all = { "backplate", "ammobar", "weapon", "enemybar", "coins", "countdown", "warcoin" };
+        string[] all = Parts.Where(n => n != "HUD_Joypads").ToArray();
         Assert.Equal(all, Shown());
-        Assert.Equal(new[] { "ammo10", "cannon", "enemy0", "coins0" }, new[] { "ammobar", "weapon", "enemybar", "coins" }.Select(n => Part(n).texture.name));
-        Assert.Equal("7", Text("warcoin").text);
-        Assert.Equal("2:00", Text("countdown").text);
-
+        Assert.Equal(new[] { "ammobar10", "cannon", "enemybar0", "coinbar0", "2:00", "7" }, all.Skip(1).Select(Show));
         Host.RunFor(3.1f);
         Fire();
-        Assert.Equal("ammo9", Part("ammobar").texture.name);
+        Assert.Equal("ammobar9", Show("HUD_ammobar"));
         Take(tank, "rapidFire");
-        Assert.Equal("ammo10", Part("ammobar").texture.name);
-        Assert.Equal("rapidFire", Part("weapon").texture.name);
-        Input.SetAxis("Vertical", 1f);
+        Assert.Equal(new[] { "ammobar10", "rapidFire" }, new[] { "HUD_ammobar", "HUD_currentweapon" }.Select(Show));
+        Axes(1f);
         Host.RunFor(1.5f);
-        Input.SetAxis("Vertical", 0f);
-        Assert.Equal("coins5", Part("coins").texture.name);
-        Assert.Equal("8", Text("warcoin").text);
+        Axes(0f);
+        Assert.Equal(new[] { "coinbar5", "8" }, new[] { "HUD_CoinRemain", "HUD_warcoin" }.Select(Show));
 
         global.PLATFORM = 2;
         global.CONTROLTYPE = 1;
         Host.Step();
-        Assert.True(Part("joypads").enabled);
+        Assert.True(Part("HUD_Joypads").enabled);
         global.PLATFORM = 0;
         global.HUD = false;
         Host.Step();
@@ -88,15 +78,16 @@ public class HudTest : LevelScene
         Host.Step();
         Assert.Equal(all, Shown());
 
+        GUIText countdown = (GUIText)Part("HUD_coutdown");
         Host.RunFor(global.ROUNDLENGTH + global.ROUNDTIMER - Time.time - 29.9f);
-        Assert.Equal("0:29", Text("countdown").text);
-        Assert.Equal("alarm", GameObject.Find("countdown").GetComponent<AudioSource>().played.Single().name);
-        Color[] flashing = Enumerable.Range(0, 20).Select(i => { Host.Step(); return Text("countdown").material.color; }).Distinct().ToArray();
+        Assert.Equal("0:29", countdown.text);
+        Assert.Equal("alarmSound", countdown.audio.played.Single().name);
+        Color[] flashing = Enumerable.Range(0, 20).Select(i => { Host.Step(); return countdown.material.color; }).Distinct().ToArray();
         Assert.Equal(new[] { Color.red, Color.white }, flashing.OrderBy(c => c.g));
         Host.RunFor(5f);
-        Assert.Equal(Color.red, Text("countdown").material.color);
+        Assert.Equal(Color.red, countdown.material.color);
         Host.RunFor(global.ROUNDLENGTH + global.ROUNDTIMER - Time.time - 0.5f);
-        Assert.Equal("0:00", Text("countdown").text);
+        Assert.Equal("0:00", countdown.text);
         Host.RunFor(1f);
         Assert.True(global.GAMEOVERMAN);
         Assert.Empty(Shown());

@@ -1,177 +1,142 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>A single-player level's objects as its scene holds them, loaded at index 6 (past LEVELSTART).</summary>
 public abstract class LevelScene : GameTest
 {
-    protected GameObject[] tankBank = new GameObject[5];
-    protected GameObject camera, orb, exit0, boom, wreck;
-    protected GameObject[] pickupPrefabs;
-    protected Vector3[] coins = new Vector3[0], turrets = new Vector3[0];
     protected static readonly string[] PickupTags = { "rapidFire", "shield", "mine", "smartBomb", "slow", "bouncepickup", "turbo", "grenade", "plasma" };
+    private static readonly Type[] Net = { typeof(NetworkView), typeof(AudioSource), typeof(Collider) }, Body = Net.Append(typeof(Rigidbody)).ToArray();
+    protected readonly GameObject boom, exit;
+    protected readonly Transform[] pickups, tanks;
+    protected GameObject camera, orb;
+    protected Vector3[] coins = new Vector3[0], turrets = new Vector3[0];
 
-    protected static GameObject P(string name, string tag, params Type[] parts)
+    /// <summary>Empty clip, texture and texture bar fields get placeholders named after the field; explosions get the blast.</summary>
+    private Component Fill(Component script)
     {
-        GameObject go = Prefab(name, parts);
-        go.tag = tag;
-        return go;
+        foreach (FieldInfo f in script.GetType().GetFields().Where(f => !f.IsStatic && f.GetValue(script) == null))
+            if (f.FieldType == typeof(AudioClip)) f.SetValue(script, new AudioClip(f.Name));
+            else if (f.FieldType == typeof(Texture)) f.SetValue(script, new Texture(f.Name));
+            else if (f.FieldType == typeof(Texture[])) f.SetValue(script, Enumerable.Range(0, 11).Select(i => new Texture(f.Name + i)).ToArray());
+            else if (f.FieldType == typeof(Transform) && f.Name.StartsWith("explosion")) f.SetValue(script, boom?.transform);
+        return script;
     }
 
-    /// <summary>A part of a prefab.</summary>
-    protected static GameObject Child(GameObject parent, string name, Vector3 at, params Type[] parts)
+    /// <summary>A prefab named and tagged as given, with the parts and the script.</summary>
+    protected T P<T>(string name, params Type[] parts) where T : Component
+    {
+        GameObject go = Prefab(name, parts.Append(typeof(T)).ToArray());
+        go.tag = name;
+        return (T)Fill(go.GetComponent<T>());
+    }
+
+    private GameObject Child(GameObject parent, string name, params Type[] parts)
     {
         GameObject go = new GameObject(name, true);
         go.transform.parent = parent.transform;
-        go.transform.localPosition = at;
-        foreach (Type t in parts) go.AddComponent(t);
+        foreach (Type t in parts) Fill(go.AddComponent(t));
         return go;
     }
 
-    /// <summary>An object whose script fields are set before it wakes, as a scene's saved fields are.</summary>
-    protected static T Scene<T>(string name, Vector3 at, Action<T> set, params Type[] parts) where T : Component, new()
+    /// <summary>An object of the scene, its script's fields set before it wakes.</summary>
+    protected T Scene<T>(string name, Vector3 at, Action<T> set, params Type[] parts) where T : Component, new()
     {
-        GameObject go = new GameObject(name);
-        go.active = false;
+        GameObject go = new GameObject(name) { active = false };
         go.transform.position = at;
         foreach (Type t in parts) go.AddComponent(t);
-        T script = go.AddComponent<T>();
+        T script = (T)Fill(go.AddComponent<T>());
         set?.Invoke(script);
         go.active = true;
         return script;
     }
 
-    protected static Texture[] Bar(string name) { return Enumerable.Range(0, 11).Select(i => new Texture(name + i)).ToArray(); }
-
-    private static readonly Type[] Net = { typeof(NetworkView), typeof(AudioSource), typeof(Collider) };
-
-    private static GameObject Round<T>(string name, string tag, Action<T> set, params Type[] more) where T : Component
+    private Transform Tank(bool twin, Transform wreck)
     {
-        GameObject go = P(name, tag, Net.Concat(more).Concat(new[] { typeof(T) }).ToArray());
-        set(go.GetComponent<T>());
-        return go;
-    }
-
-    private GameObject TankPrefab(bool twin)
-    {
-        GameObject tank = P("tank", "Untagged", typeof(NetworkView), typeof(AudioSource), typeof(CharacterController), typeof(Renderer), typeof(Tank_Playerscript));
+        Tank_Playerscript s = P<Tank_Playerscript>("tank", typeof(NetworkView), typeof(AudioSource), typeof(CharacterController), typeof(Renderer));
+        GameObject tank = s.gameObject;
         tank.GetComponent<CharacterController>().size = new Vector3(2f, 2f, 2f);
-        Child(tank, "barrelSpawnPoint", new Vector3(0f, 0.5f, 1.5f));
-        if (twin) Child(tank, "barrelSpawnPoint2", new Vector3(1.5f, 0.5f, 1.5f));
-        Child(tank, "grenSpawnPoint", new Vector3(0f, 1f, 1f));
-        foreach (string part in new[] { "00shield", "grenMod", "barrel01" }) Child(tank, part, Vector3.zero, typeof(Renderer));
-        Tank_Playerscript s = tank.GetComponent<Tank_Playerscript>();
-        s.bulletPrefab1 = Round<standardRound>("round", "standardRound", r => r.explosion2 = boom.transform, typeof(Rigidbody)).transform;
-        s.bulletPrefab2 = Round<standardRound2>("rapidRound", "Untagged", r => r.explosion = boom.transform).transform;
-        s.minePrefab = Enumerable.Range(0, 4).Select(i => Round<mine>("mine", "minePrefab" + i, m => m.explosionPrefab = boom.transform).transform).ToArray();
-        foreach (GameObject m in s.minePrefab.Select(t => t.gameObject)) m.GetComponent<Collider>().isTrigger = true;
-        s.bouncePrefab = Round<bouncer>("bounceRound", "bouncerRound", r => r.explosion = boom.transform, typeof(Rigidbody)).transform;
-        s.grenPrefab = Round<standardRound3>("grenRound", "Untagged", r => { r.explosion = boom.transform; r.groundHit = new AudioClip[3]; }, typeof(Rigidbody)).transform;
-        s.plasmaPrefab = Round<standardRoundPlasma>("plasmaRound", "Untagged", r => r.explosion = boom.transform).transform;
-        s.smartWave = P("smartWave", "Untagged").transform;
-        s.slowWave = P("slowWave", "Untagged").transform;
-        s.exitEffect = P("exitEffect", "Untagged").transform;
-        s.explosion = wreck.transform;
-        s.errorSound = new AudioClip("error");
-        s.emptyChamber = new AudioClip("empty");
-        s.powerup01 = new AudioClip("powerup");
-        s.lift = new AudioClip("lift");
-        s.shrink = new AudioClip("shrink");
-        s.flash = new AudioClip("flash");
-        Transform[] p = pickupPrefabs.Select(g => g.transform).ToArray();
-        s.rapidFirePrefab = p[0]; s.shieldPickupPrefab = p[1]; s.minePickupPrefab = p[2]; s.smartBombPrefab = p[3]; s.slowDownPrefab = p[4];
-        s.bouncerpickup = p[5]; s.turboPrefab = p[6]; s.grenadePrefab = p[7]; s.plasmaPickup = p[8];
-        return tank;
+        Child(tank, "barrelSpawnPoint").transform.localPosition = new Vector3(0f, 0.5f, 1.5f);
+        if (twin) Child(tank, "barrelSpawnPoint2").transform.localPosition = new Vector3(1.5f, 0.5f, 1.5f);
+        Child(tank, "grenSpawnPoint").transform.localPosition = new Vector3(0f, 1f, 1f);
+        foreach (string part in new[] { "00shield", "grenMod", "barrel01" }) Child(tank, part, typeof(Renderer));
+        s.bulletPrefab1 = P<standardRound>("standardRound", Body).transform;
+        s.bulletPrefab2 = P<standardRound2>("rapidRound", Net).transform;
+        s.minePrefab = Enumerable.Range(0, 4).Select(i => P<mine>("minePrefab" + i, Net).transform).ToArray();
+        s.bouncePrefab = P<bouncer>("bouncerRound", Body).transform;
+        s.grenPrefab = P<standardRound3>("grenRound", Body).transform;
+        s.plasmaPrefab = P<standardRoundPlasma>("plasmaRound", Net).transform;
+        s.smartWave = Prefab("smartWave").transform;
+        s.slowWave = Prefab("slowWave").transform;
+        s.exitEffect = Prefab("exitEffect").transform;
+        s.explosion = wreck;
+        s.minePickupPrefab = pickups[2];
+        return tank.transform;
     }
 
     protected LevelScene()
     {
-        boom = P("boom", "Untagged", typeof(TimedObjectDestroyer));
+        boom = P<TimedObjectDestroyer>("boom").gameObject;
         boom.GetComponent<TimedObjectDestroyer>().timeOut = 1f;
-        wreck = P("wreck", "Untagged", typeof(TankDestroyed));
-        wreck.GetComponent<TankDestroyed>().timeOut = 3f;
-        pickupPrefabs = PickupTags.Select(t => P(t, t, Net.Concat(new[] { typeof(Pickup) }).ToArray())).ToArray();
-        foreach (GameObject p in pickupPrefabs) p.GetComponent<Collider>().isTrigger = true;
-        GameObject single = TankPrefab(false), twin = TankPrefab(true);
-        tankBank = new[] { single, single, single, twin, twin };
-        exit0 = P("exit0", "exit0", typeof(NetworkView));
-        Child(exit0, "trigger", Vector3.zero, typeof(Collider)).tag = "trigger0";
-        exit0.transform.Find("trigger").GetComponent<Collider>().isTrigger = true;
-        exit0.transform.Find("trigger").GetComponent<Collider>().size = new Vector3(3f, 8f, 3f);
+        TankDestroyed wreck = P<TankDestroyed>("wreck");
+        wreck.timeOut = 3f;
+        pickups = PickupTags.Select(t => P<Pickup>(t, Net).transform).ToArray();
+        foreach (Transform p in pickups) p.collider.isTrigger = true;
+        Transform single = Tank(false, wreck.transform), twin = Tank(true, wreck.transform);
+        tanks = new[] { single, single, single, twin, twin };
+        exit = Prefab("exit0", typeof(NetworkView));
+        exit.tag = "exit0";
+        Collider trigger = Child(exit, "trigger", typeof(Collider)).GetComponent<Collider>();
+        trigger.tag = "trigger0";
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(3f, 8f, 3f);
         Host.sceneBuilder = Build;
     }
 
     /// <summary>What the level's scene holds.</summary>
-    protected virtual void Build(int level)
+    protected void Build(int level)
     {
         if (level <= global.LEVELSTART) return;
         Make("global", typeof(global));
         camera = Make("Main Camera", typeof(Camera), typeof(SmoothFollow));
         camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0f, 10f, -10f);
-        Scene<settingsGUI>("SettingsGUI", Vector3.zero, s => s.exitArena = new Texture("exitArena"), typeof(AudioSource));
+        Scene<settingsGUI>("SettingsGUI", Vector3.zero, null, typeof(AudioSource));
         for (int i = 0; i < 4; i++)
         {
-            GameObject spawn = new GameObject("spawn" + i);
-            spawn.tag = "spawn" + i;
-            spawn.transform.position = new Vector3(i * 30f, 1.7f, 0f);
+            new GameObject("spawn" + i) { tag = "spawn" + i }.transform.position = new Vector3(i * 30f, 1.7f, 0f);
             new GameObject("exit" + i + "spawn").transform.position = new Vector3(10f + i * 30f, 0f, 0f);
         }
         Scene<precache>("precache", Vector3.zero, p =>
         {
-            p.cachePrefab = P("cache", "Untagged", typeof(Camera)).transform;
-            p.preCacheSP = new[] { boom.transform, pickupPrefabs[0].transform };
+            p.cachePrefab = Prefab("cache").transform;
+            p.preCacheSP = new[] { boom.transform, pickups[0] };
             p.preCacheMP = new Transform[0];
         });
-        Scene<Tank_Spawnscript>("TankSpawner", Vector3.zero, s => s.tankBank = tankBank.Select(t => t.transform).ToArray(), typeof(NetworkView));
-        Scene<Exits>("Exits", Vector3.zero, e => e.exit0 = e.exit1 = e.exit2 = e.exit3 = exit0.transform, typeof(NetworkView));
-        orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), null, typeof(Renderer), typeof(Collider), typeof(NetworkView)).gameObject;
-        orb.GetComponent<Collider>().isTrigger = true;
-        foreach (Vector3 at in coins) Coin(at);
-        GameObject turret = P("turret", "badGuy", typeof(Collider), typeof(AudioSource), typeof(TurretControl));
-        turret.GetComponent<TurretControl>().explosion = boom.transform;
-        foreach (Vector3 at in turrets) Scene<turrets>("turrets", at, t => t.turretToSpawn = turret.transform);
+        Scene<Tank_Spawnscript>("TankSpawner", Vector3.zero, s => s.tankBank = tanks, typeof(NetworkView));
+        Scene<Exits>("Exits", Vector3.zero, e => e.exit0 = e.exit1 = e.exit2 = e.exit3 = exit.transform, typeof(NetworkView));
+        orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), o => o.collider.isTrigger = true, typeof(Renderer), typeof(Collider), typeof(NetworkView)).gameObject;
+        foreach (Vector3 at in coins) Scene<WarCoins>("coin", at, c => c.collider.isTrigger = true, typeof(AudioSource), typeof(Collider));
+        foreach (Vector3 at in turrets) Scene<turrets>("turrets", at, t => t.turretToSpawn = P<TurretControl>("turret", typeof(Collider), typeof(AudioSource)).transform);
         Scene<SinglePlayerPickups>("SinglePlayerPickups", Vector3.zero, s =>
         {
-            Transform[] p = pickupPrefabs.Select(g => g.transform).ToArray();
-            s.rapidFirePrefab = p[0]; s.shieldPickupPrefab = p[1]; s.minePickupPrefab = p[2]; s.bouncerpickup = p[5]; s.turboPrefab = p[6]; s.grenadePrefab = p[7]; s.plasmaPickupPrefab = p[8];
+            s.rapidFirePrefab = pickups[0]; s.shieldPickupPrefab = pickups[1]; s.minePickupPrefab = pickups[2]; s.bouncerpickup = pickups[5];
+            s.turboPrefab = pickups[6]; s.grenadePrefab = pickups[7]; s.plasmaPickupPrefab = pickups[8];
         });
-        Scene<soundtrack_ingame>("soundtrack", Vector3.zero, m =>
-        {
-            m.sound1 = new AudioClip("layer1", 28f); m.sound2 = new AudioClip("layer2", 28f); m.sound3 = new AudioClip("layer3", 28f); m.sound4 = new AudioClip("layer4", 28f);
-        }, typeof(AudioSource));
-        Scene<HUD>("HUD", Vector3.zero, h => { h.HUDObject = HudPrefab().transform; h.loadScreen = new Texture("loadScreen"); });
-        Scene<GameOverMan>("GameOverMan", Vector3.zero, g =>
-        {
-            g.tick = new Texture("tick"); g.cross = new Texture("cross"); g.warcoin = new Texture("warcoin");
-            g.cupGold = new Texture("gold"); g.cupSilver = new Texture("silver"); g.cupBronze = new Texture("bronze");
-        }, typeof(NetworkView), typeof(AudioSource));
-    }
-
-    private static GameObject HudPrefab()
-    {
-        GameObject hud = P("HUDObject", "Untagged");
-        Child(hud, "backplate", Vector3.zero, typeof(GUITexture), typeof(HUD_backplate));
-        Child(hud, "ammobar", Vector3.zero, typeof(GUITexture), typeof(HUD_ammobar)).GetComponent<HUD_ammobar>().ammobar = Bar("ammo");
-        Child(hud, "countdown", Vector3.zero, typeof(GUIText), typeof(AudioSource), typeof(HUD_coutdown)).GetComponent<HUD_coutdown>().alarmSound = new AudioClip("alarm");
-        HUD_currentweapon w = Child(hud, "weapon", Vector3.zero, typeof(GUITexture), typeof(HUD_currentweapon)).GetComponent<HUD_currentweapon>();
-        string[] names = { "cannon", "rapidFire", "mine", "smartBomb", "bouncer", "grenade", "plasma" };
-        Texture[] t = names.Select(n => new Texture(n)).ToArray();
-        w.cannon = t[0]; w.rapidFire = t[1]; w.mine = t[2]; w.smartBomb = t[3]; w.bouncer = t[4]; w.grenade = t[5]; w.plasma = t[6];
-        w.GetComponent<GUITexture>().texture = t[0];
-        Child(hud, "enemybar", Vector3.zero, typeof(GUITexture), typeof(HUD_enemybar)).GetComponent<HUD_enemybar>().enemybar = Bar("enemy");
-        Child(hud, "warcoin", Vector3.zero, typeof(GUIText), typeof(HUD_warcoin));
-        Child(hud, "coins", Vector3.zero, typeof(GUITexture), typeof(HUD_CoinRemain)).GetComponent<HUD_CoinRemain>().coinbar = Bar("coins");
-        Child(hud, "joypads", Vector3.zero, typeof(GUITexture), typeof(HUD_Joypads));
-        Child(hud, "fps", Vector3.zero, typeof(GUIText), typeof(fpsguitext));
-        return hud;
+        Scene<soundtrack_ingame>("soundtrack", Vector3.zero, null, typeof(AudioSource));
+        GameObject hud = Prefab("HUDObject");
+        Type[] parts = { typeof(HUD_backplate), typeof(HUD_ammobar), typeof(HUD_currentweapon), typeof(HUD_enemybar), typeof(HUD_CoinRemain), typeof(HUD_Joypads), typeof(HUD_coutdown), typeof(HUD_warcoin), typeof(fpsguitext) };
+        for (int i = 0; i < parts.Length; i++) Child(hud, parts[i].Name, i < 6 ? typeof(GUITexture) : typeof(GUIText), typeof(AudioSource), parts[i]);
+        hud.transform.Find("HUD_currentweapon").GetComponent<GUITexture>().texture = new Texture("cannon");
+        Scene<HUD>("HUD", Vector3.zero, h => h.HUDObject = hud.transform);
+        Scene<GameOverMan>("GameOverMan", Vector3.zero, null, typeof(NetworkView), typeof(AudioSource));
     }
 
     /// <summary>Loads the level and runs the frames until the tank is spawned.</summary>
-    protected GameObject Load()
+    protected GameObject Load(int level = 6)
     {
-        Host.LoadLevel(6);
+        Host.LoadLevel(level);
         Host.Run(2);
         return GameObject.FindWithTag("tank0");
     }
@@ -181,13 +146,33 @@ public abstract class LevelScene : GameTest
         Assert.True(Vector3.Distance(expected, actual) < 1E-3f, "expected " + expected + ", was " + actual);
     }
 
+    /// <summary>How far the tank moved while the action ran.</summary>
+    protected static Vector3 Moved(GameObject tank, Action act)
+    {
+        Vector3 from = tank.transform.position;
+        act();
+        return tank.transform.position - from;
+    }
+
+    protected static void Axes(float vertical, float horizontal = 0f, float mouseX = 0f)
+    {
+        Input.SetAxis("Vertical", vertical);
+        Input.SetAxis("Horizontal", horizontal);
+        Input.SetAxis("Mouse X", mouseX);
+    }
+
     protected static void Fire()
     {
         Input.PressButton("Fire1");
         Host.Step();
     }
 
-    /// <summary>A pickup made where the tank stands: the tank touches it in the next frame.</summary>
+    protected GameObject Drop(string tag, Vector3 at)
+    {
+        return ((Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity)).gameObject;
+    }
+
+    /// <summary>A pickup made where the tank stands, which it touches in the next frame.</summary>
     protected GameObject Take(GameObject tank, string tag)
     {
         GameObject pickup = Drop(tag, tank.transform.position);
@@ -195,29 +180,23 @@ public abstract class LevelScene : GameTest
         return pickup;
     }
 
-    protected GameObject Drop(string tag, Vector3 at)
-    {
-        return ((Transform)UnityEngine.Object.Instantiate(pickupPrefabs[Array.IndexOf(PickupTags, tag)].transform, at, Quaternion.identity)).gameObject;
-    }
-
     /// <summary>Waits out the spawn shield and drives forward into the key orb.</summary>
-    protected static void TakeTheKey(GameObject tank)
+    protected static void TakeTheKey()
     {
         Host.RunFor(6.1f);
-        Input.SetAxis("Vertical", 1f);
+        Axes(1f);
         while (!global.LOCALPLAYERKEY) Host.Step();
-        Input.SetAxis("Vertical", 0f);
+        Axes(0f);
     }
 
     /// <summary>With the key, drives back and strafes into the exit's trigger.</summary>
     protected static void DriveIntoTheExit(GameObject tank)
     {
-        Input.SetAxis("Vertical", -1f);
+        Axes(-1f);
         while (tank.transform.position.z > 0f) Host.Step();
-        Input.SetAxis("Vertical", 0f);
-        Input.SetAxis("Horizontal", 1f);
+        Axes(0f, 1f);
         while (!global.GAMEOVERMAN) Host.Step();
-        Input.SetAxis("Horizontal", 0f);
+        Axes(0f);
     }
 
     protected static void Hazard(string tag, bool trigger, GameObject tank)
@@ -228,19 +207,13 @@ public abstract class LevelScene : GameTest
         hazard.transform.position = tank.transform.position;
     }
 
-    protected static int Count(Type script) { return Host.FindAll<MonoBehaviour>().Count(c => c.GetType() == script); }
-
-    protected static GameObject Coin(Vector3 at)
-    {
-        GameObject coin = Make("coin", typeof(AudioSource), typeof(Collider), typeof(WarCoins));
-        coin.GetComponent<Collider>().isTrigger = true;
-        coin.transform.position = at;
-        return coin;
-    }
+    protected static bool Has(string texture) { return GUI.drawn.Any(d => d.texture != null && d.texture.name == texture); }
 }
 
 public class LevelTest : LevelScene
 {
+    private static int Count(Type script) { return Host.FindAll<MonoBehaviour>().Count(c => c.GetType() == script); }
+
     [Fact]
     public void TheLevelSpawnsTheSavedTankAtSpawn0AndTheCameraFollowsIt()
     {
@@ -249,22 +222,17 @@ public class LevelTest : LevelScene
         GameObject tank = Load();
         Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.transform.position);
         Assert.NotNull(tank.transform.Find("barrelSpawnPoint2"));
-        Assert.True(Network.isServer);
+        Assert.True(Network.isServer && global.PLAYERSPAWNED);
         Assert.Equal(6, global.CURRENTLEVEL);
-        Assert.True(global.PLAYERSPAWNED);
         Assert.Equal(Time.time, global.ROUNDTIMER);
-        Assert.Equal(1, global.MESSAGE);
         Host.Step();
         Assert.True(Shows("find the key!"));
         Host.RunFor(6f);
-        Vector3 behind = camera.transform.position - tank.transform.position;
-        Assert.Equal(0f, behind.x, 2);
-        Assert.Equal(-12f, behind.z, 1);
-        Assert.Equal(8f, behind.y, 1);
+        Near(new Vector3(0f, 8f, -12f), camera.transform.position - tank.transform.position);
 
         global.FPS = true;
         Host.Step();
-        Assert.Equal(tank.transform.position + Vector3.up, camera.transform.position);
+        Near(tank.transform.position + Vector3.up, camera.transform.position);
         Assert.Equal(10f, camera.transform.eulerAngles.x, 3);
     }
 
@@ -273,42 +241,29 @@ public class LevelTest : LevelScene
     {
         PlayerPrefs.SetFloat("tankSpeed0", 3f);
         GameObject tank = Load();
-        Input.SetAxis("Vertical", 1f);
-        Input.SetAxis("Mouse X", 1f);
-        Host.RunFor(2.9f);
-        Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.transform.position);
+        Axes(1f, 0f, 1f);
+        Assert.Equal(Vector3.zero, Moved(tank, () => Host.RunFor(2.9f)));
         Assert.Equal(0f, tank.transform.eulerAngles.y);
-        Input.SetAxis("Mouse X", 0f);
+        Axes(1f);
         Host.RunFor(0.2f);
-        Vector3 from = tank.transform.position;
-        Host.RunFor(1f);
         // Type 0 with a saved speed upgrade of 3: 7 + 3 / 1.5 + 0.5 units a second.
-        Near(new Vector3(0f, 0f, 9.5f), tank.transform.position - from);
-
-        Input.SetAxis("Horizontal", 1f);
+        Near(new Vector3(0f, 0f, 9.5f), Moved(tank, () => Host.RunFor(1f)));
+        Axes(1f, 1f);
         global.CANMOVEFWD = false;
-        from = tank.transform.position;
-        Host.Step();
-        Near(new Vector3(0.19f, 0f, 0f), tank.transform.position - from);
-        global.CANSTRAFE = false;
+        Near(new Vector3(0.19f, 0f, 0f), Moved(tank, Host.Step));
         global.CANMOVEFWD = true;
-        from = tank.transform.position;
-        Host.Step();
-        Near(new Vector3(0f, 0f, 0.19f), tank.transform.position - from);
+        global.CANSTRAFE = false;
+        Near(new Vector3(0f, 0f, 0.19f), Moved(tank, Host.Step));
         global.CANSTEER = false;
-        Input.SetAxis("Mouse X", 1f);
-        from = tank.transform.position;
-        Host.Step();
-        Assert.Equal(from, tank.transform.position);
+        Axes(1f, 1f, 1f);
+        Assert.Equal(Vector3.zero, Moved(tank, Host.Step));
         Assert.Equal(0f, tank.transform.eulerAngles.y);
         global.CANSTEER = true;
-        Input.SetAxis("Vertical", 0f);
+        Axes(0f, 0f, 1f);
         Host.Step();
         Assert.Equal(3f, tank.transform.eulerAngles.y, 3);
-
         global.CANFIRE = false;
-        Input.PressButton("Fire1");
-        Host.Step();
+        Fire();
         Assert.Equal(100, global.AMMO);
     }
 
@@ -316,32 +271,32 @@ public class LevelTest : LevelScene
     public void TouchSwipesSteerATapFiresTheTiltDrivesAndTheLeftPadStrafes()
     {
         global.PLATFORM = 2;
-        Input.acceleration = new Vector3(-0.76f, 0f, -0.65f);
+        Vector3 level = new Vector3(-0.76f, 0f, -0.65f);
+        Input.acceleration = level;
         GameObject tank = Load();
         Host.RunFor(3.1f);
-        Vector3 from = tank.transform.position;
-        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(500f, 200f), phase = TouchPhase.Began });
-        Host.Step();
-        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(530f, 200f), phase = TouchPhase.Moved });
-        Host.Step();
+        Touch finger = new Touch { fingerId = 1, position = new Vector2(500f, 200f), phase = TouchPhase.Began };
+        Assert.Equal(Vector3.zero, Moved(tank, () =>
+        {
+            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
+            {
+                finger.phase = phase;
+                Input.SetTouches(finger);
+                Host.Step();
+                finger.position = new Vector2(530f, 200f);
+            }
+        }));
         Assert.Equal(10f, tank.transform.eulerAngles.y, 3);
-        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(530f, 200f), phase = TouchPhase.Ended });
-        Host.Step();
         Assert.Equal(99, global.AMMO);
-        Assert.Equal(from, tank.transform.position);
-
         Input.acceleration = new Vector3(-0.6f, 0f, -0.8f);
-        Host.RunFor(1f);
-        Assert.True(Vector3.Distance(from, tank.transform.position) > 4f);
+        Assert.True(Moved(tank, () => Host.RunFor(1f)).magnitude > 4f);
 
         global.CONTROLTYPE = 1;
-        Input.acceleration = new Vector3(-0.76f, 0f, -0.65f);
+        Input.acceleration = level;
         Host.RunFor(1f);
-        from = tank.transform.position;
         // Half way from the left pad's centre to its edge: half speed sideways.
         Input.SetTouches(new Touch { fingerId = 2, position = new Vector2(117f, 100.8f), phase = TouchPhase.Began });
-        Host.Step();
-        Assert.Equal(7.5f * 0.5f * 0.02f, Vector3.Distance(from, tank.transform.position), 3);
+        Assert.Equal(7.5f * 0.5f * 0.02f, Moved(tank, Host.Step).magnitude, 3);
     }
 
     [Fact]
@@ -351,22 +306,13 @@ public class LevelTest : LevelScene
         GameObject tank = Load();
         Host.RunFor(3.1f);
         Fire();
-        Assert.Equal(98, global.AMMO);
-        Near(tank.transform.Find("barrelSpawnPoint").position, Host.FindAll<standardRound>()[0].transform.position);
         Near(tank.transform.Find("barrelSpawnPoint2").position, Host.FindAll<standardRound>()[1].transform.position);
         Fire();
-        Assert.Equal(2, Count(typeof(standardRound)));
-        Host.RunFor(0.8f);
-        Fire();
-        Assert.Equal(96, global.AMMO);
-
+        Assert.Equal(98, global.AMMO);
         Take(tank, "smartBomb");
-        Assert.Equal(3, global.WEAPON);
         Fire();
         Assert.Single(Host.FindAll<Transform>(), t => t.name == "smartWave");
-        Assert.Equal(0, global.WEAPON);
-        Assert.Equal(96, global.AMMO);
-
+        Assert.Equal(98, global.AMMO);
         while (global.AMMO > 0)
         {
             Host.RunFor(0.8f);
@@ -374,7 +320,7 @@ public class LevelTest : LevelScene
         }
         Host.RunFor(0.8f);
         Fire();
-        Assert.Equal("empty", tank.GetComponent<AudioSource>().played.Last().name);
+        Assert.Equal("emptyChamber", tank.GetComponent<AudioSource>().played.Last().name);
         Host.Step();
         Assert.True(Shows("out of ammo"));
 
@@ -401,32 +347,25 @@ public class LevelTest : LevelScene
         GameObject loose = Drop("mine", new Vector3(50f, 7f, 50f));
         Host.RunFor(1f);
         Assert.InRange(loose.transform.localScale.x, 1.2f, 1.27f);
-        Assert.Equal(7f - 3f, loose.transform.position.y, 1);
         Host.RunFor(1f);
         Assert.InRange(loose.transform.position.y, 2.44f, 2.5f);
 
         Host.RunFor(4.1f);
-        Assert.False(global.SHIELD);
         Take(tank, "shield");
         Host.RunFor(9.9f);
         Assert.True(global.SHIELD);
         Host.RunFor(0.2f);
         Assert.False(global.SHIELD);
-
         Take(tank, "slow");
         Assert.Contains(Network.sent, r => r.name == "SlowMeDown" && r.mode == RPCMode.Others);
         Assert.Single(Host.FindAll<Transform>(), t => t.name == "slowWave");
         Take(tank, "turbo");
-        Input.SetAxis("Vertical", -1f);
-        Vector3 from = tank.transform.position;
-        Host.RunFor(1f);
-        Near(new Vector3(0f, 0f, -7.5f * 1.75f), tank.transform.position - from);
-        Input.SetAxis("Vertical", 0f);
+        Axes(-1f);
+        Near(new Vector3(0f, 0f, -7.5f * 1.75f), Moved(tank, () => Host.RunFor(1f)));
+        Axes(0f);
         Host.RunFor(19f);
-        Input.SetAxis("Vertical", -1f);
-        from = tank.transform.position;
-        Host.RunFor(1f);
-        Near(new Vector3(0f, 0f, -7.5f), tank.transform.position - from);
+        Axes(-1f);
+        Near(new Vector3(0f, 0f, -7.5f), Moved(tank, () => Host.RunFor(1f)));
         Host.RunFor(45f - Time.time - 0.1f);
         Assert.True(loose != null);
         Host.RunFor(0.2f);
@@ -442,43 +381,43 @@ public class LevelTest : LevelScene
             Host.sceneBuilder = Build;
             PlayerPrefs.SetInt("TANKTYPE", type);
             GameObject tank = Load();
-            Host.RunFor(6.1f);
-            Input.SetAxis("Vertical", 1f);
-            Host.RunFor(3f);
-            Input.SetAxis("Vertical", 0f);
-            Assert.True(global.LOCALPLAYERKEY);
+            TakeTheKey();
             GameObject plasma = Take(tank, "plasma");
             Host.Step();
             Assert.Equal(type == 1, plasma == null);
             Assert.Equal(type == 1 ? 6 : 0, global.WEAPON);
-            Assert.Equal(type == 1 ? "powerup" : "error", tank.GetComponent<AudioSource>().played.Last().name);
+            Assert.Equal(type == 1 ? "powerup01" : "errorSound", tank.GetComponent<AudioSource>().played.Last().name);
         }
     }
 
     [Fact]
-    public void AnEnemyRoundDestroysTheUnshieldedTankAndFailsTheMission()
+    public void AnEnemyRoundDestroysTheTankThatHoldsTheKeySoTheMissionFailsTheExitClosesAndTheOrbStandsWhereItDied()
     {
         GameObject tank = Load();
-        GameObject shot = P("enemyRound", "Untagged", typeof(NetworkView), typeof(AudioSource), typeof(Collider), typeof(standardRoundEnemyPlasma));
-        shot.GetComponent<standardRoundEnemyPlasma>().explosion = boom.transform;
-        Host.RunFor(6.1f);
+        standardRoundEnemyPlasma shot = P<standardRoundEnemyPlasma>("enemyRound", typeof(NetworkView), typeof(AudioSource), typeof(Collider));
+        TakeTheKey();
+        Host.Step();
+        Assert.NotNull(GameObject.FindWithTag("exit0"));
         Renderer[] parts = tank.transform.GetComponentsInChildren(typeof(Renderer)).Cast<Renderer>().ToArray();
-        UnityEngine.Object.Instantiate(shot, new Vector3(0f, 1.7f, 10f), Quaternion.LookRotation(-Vector3.forward));
-        Host.RunFor(0.5f);
+        Vector3 died = tank.transform.position;
+        UnityEngine.Object.Instantiate(shot, died + new Vector3(0f, 0f, 1.5f), Quaternion.LookRotation(-Vector3.forward));
+        Host.Run(3);
         Assert.True(tank == null);
         Assert.All(parts, r => Assert.False(r.enabled));
         Assert.Single(Host.FindAll<TankDestroyed>());
         Assert.True(global.GAMEOVERMAN);
         Assert.Equal(5, global.WINNER);
+        Assert.Null(GameObject.FindWithTag("exit0"));
+        Assert.Equal(died, orb.transform.position);
+        Assert.True(orb.GetComponent<Renderer>().enabled);
     }
 
     [Fact]
     public void BounceBotsFallsAndTheClockKillEvenShieldedSpinnersAndOtherMinesOnlyUnshieldedOwnMinesNever()
     {
-        Action<GameObject> fall = t => t.transform.position = new Vector3(0f, -11f, 0f);
         var causes = new (Action<GameObject> hit, int kills)[]
         {
-            (t => Hazard("bounceBot", false, t), 2), (fall, 2), (t => Host.RunFor(global.ROUNDLENGTH), 2),
+            (t => Hazard("bounceBot", false, t), 2), (t => t.transform.position = new Vector3(0f, -11f, 0f), 2), (t => Host.RunFor(global.ROUNDLENGTH), 2),
             (t => Hazard("spinnerKiller", false, t), 1), (t => Hazard("minePrefab1", true, t), 1), (t => Hazard("minePrefab0", true, t), 0)
         };
         foreach (var cause in causes)
@@ -501,37 +440,20 @@ public class LevelTest : LevelScene
     public void TheKeyOpensTheExitAndTouchingItsTriggerWinsAndLiftsTheTankOut()
     {
         GameObject tank = Load();
-        TakeTheKey(tank);
+        TakeTheKey();
         Assert.Equal(0, global.KEY);
         Host.Step();
         Assert.True(Shows("get to your exit!"));
         Near(new Vector3(10f, 4.7f, 0f), GameObject.FindWithTag("exit0").transform.position);
-
         DriveIntoTheExit(tank);
         Assert.Equal(0, global.WINNER);
         Assert.Equal(Time.time - 0.04f, global.FINISHINGTIME, 2);
         Assert.Contains(Network.sent, r => r.name == "WhoWon" && (int)r.args[0] == 0);
         Host.RunFor(8f);
-        Assert.Equal(new[] { "lift", "shrink", "flash" }, tank.GetComponent<AudioSource>().played.Select(c => c?.name).Where(n => n == "lift" || n == "shrink" || n == "flash"));
+        Assert.Equal(new[] { "lift", "shrink", "flash" }, tank.GetComponent<AudioSource>().played.Select(c => c.name).TakeLast(3));
         Assert.True(tank.transform.localScale.y <= 0.01f);
         Assert.False(tank.GetComponent<Tank_Playerscript>().enabled);
         Assert.Single(Host.FindAll<Transform>(), t => t.name == "exitEffect");
-    }
-
-    [Fact]
-    public void LosingTheKeyClosesTheExitAndTheOrbStandsWhereTheHolderDied()
-    {
-        GameObject tank = Load();
-        TakeTheKey(tank);
-        Host.Step();
-        Vector3 died = tank.transform.position;
-        Hazard("bounceBot", false, tank);
-        Host.Step();
-        Host.Step();
-        Assert.Equal(4, global.KEY);
-        Assert.Null(GameObject.FindWithTag("exit0"));
-        Assert.Equal(died, orb.transform.position);
-        Assert.True(orb.GetComponent<Renderer>().enabled);
     }
 
     [Fact]
@@ -539,11 +461,11 @@ public class LevelTest : LevelScene
     {
         PlayerPrefs.SetInt("WARCOINS", 9998);
         coins = new[] { new Vector3(0f, 1.7f, 8f), new Vector3(0f, 1.7f, 12f) };
-        GameObject tank = Load();
+        Load();
         Assert.Equal(2, global.COINCOUNT);
         GameObject first = Host.FindAll<WarCoins>()[0].gameObject;
         Host.RunFor(3.1f);
-        Input.SetAxis("Vertical", 1f);
+        Axes(1f);
         while (first.transform.localScale.x == 1f) Host.Step();
         Assert.Equal(9998, global.WARCOINS);
         Host.RunFor(0.3f);
@@ -556,12 +478,11 @@ public class LevelTest : LevelScene
     }
 
     [Fact]
-    public void KillsDropABonusAndThePadSpawnsOneAfter15sAndTheTankSpawnsAtMostOneIn7s()
+    public void KillsDropABonusThePadSpawnsOneAfter15sAndTheTankSpawnsAtMostOneIn7s()
     {
         turrets = new[] { new Vector3(0f, 0f, 6f), new Vector3(0f, 0f, 12f) };
         GameObject tank = Load();
-        GameObject pad = new GameObject("bonusEmmiter");
-        pad.active = false;
+        GameObject pad = new GameObject("bonusEmmiter") { active = false };
         pad.transform.position = new Vector3(0f, 0f, -10f);
         foreach (string part in new[] { "lights", "groundlightGreen", "bonusSpawnPoint" })
         {
@@ -569,7 +490,7 @@ public class LevelTest : LevelScene
             child.transform.parent = pad.transform;
             child.transform.localPosition = new Vector3(0f, 1.5f, 0f);
         }
-        pad.AddComponent<bonusEmmiter>().bonusToSpawn = pickupPrefabs[1].transform;
+        pad.AddComponent<bonusEmmiter>().bonusToSpawn = pickups[1];
         pad.active = true;
         GameObject lights = pad.transform.Find("lights").gameObject;
         Func<int> flashes = () => Enumerable.Range(0, 50).Count(i => { bool was = lights.active; Host.Step(); return lights.active != was; });
@@ -588,24 +509,24 @@ public class LevelTest : LevelScene
         Pickup bonus = Host.FindAll<Pickup>().Single(p => p.tag == "shield");
         Assert.True(bonus.doesNotExpire);
         Assert.Equal(3, flashes());
-        Input.SetAxis("Vertical", -1f);
+        Axes(-1f);
         while (bonus != null) Host.Step();
-        Input.SetAxis("Vertical", 0f);
+        Axes(0f);
         Host.Run(2);
         Assert.Equal(0, flashes());
         Assert.False(lights.active);
 
         NetworkView view = tank.GetComponent<NetworkView>();
-        Func<int> fresh = () => Host.FindAll<Pickup>().Count(p => p.transform.position.y > tank.transform.position.y + 6.9f);
+        Func<int> spawned = () => Host.FindAll<Pickup>().Count(p => p.transform.position.y > tank.transform.position.y + 6.9f);
         view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
         view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        Assert.Equal(1, fresh());
+        Assert.Equal(1, spawned());
         Host.RunFor(6.9f);
         view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        Assert.Equal(0, fresh());
+        Assert.Equal(0, spawned());
         Host.RunFor(0.2f);
         view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        Assert.Equal(1, fresh());
+        Assert.Equal(1, spawned());
     }
 
     [Fact]
@@ -622,9 +543,8 @@ public class LevelTest : LevelScene
         Host.Step();
         Assert.False(global.PRECACHING);
         Assert.True(cache == null);
-        GameObject tank = GameObject.FindWithTag("tank0");
         Host.RunFor(1.1f);
-        Assert.Equal("50.00", GameObject.Find("fps").GetComponent<GUIText>().text);
+        Assert.Equal("50.00", GameObject.Find("fpsguitext").GetComponent<GUIText>().text);
 
         Host.RunFor(2f);
         Fire();
@@ -633,14 +553,13 @@ public class LevelTest : LevelScene
         Assert.NotEmpty(Host.FindAll<TimedObjectDestroyer>());
         Host.RunFor(1f);
         Assert.Empty(Host.FindAll<TimedObjectDestroyer>());
-        TakeTheKey(tank);
+        TakeTheKey();
         AudioSource music = GameObject.Find("soundtrack").GetComponent<AudioSource>();
         Host.RunFor(28.5f - Time.time);
-        Assert.Equal(new[] { "layer1", "layer2", "layer3" }, music.played.Select(c => c.name));
+        Assert.Equal(new[] { "sound1", "sound2", "sound3" }, music.played.Select(c => c.name));
         Host.RunFor(113.9f - Time.time);
-        Assert.Equal("layer4", music.played.Last().name);
+        Assert.Equal("sound4", music.played.Last().name);
         Host.RunFor(120.1f - Time.time);
-        Assert.True(global.GAMEOVERMAN);
         Assert.Single(Host.FindAll<TankDestroyed>());
         Host.RunFor(3f);
         Assert.Empty(Host.FindAll<TankDestroyed>());

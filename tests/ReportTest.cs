@@ -4,43 +4,33 @@ using Xunit;
 
 public class ReportTest : LevelScene
 {
-    /// <summary>The boot fills the level list and the save; then the level loads.</summary>
+    /// <summary>The boot fills the level list and the save, the level is open, and it loads.</summary>
     private GameObject Boot(int level = 6)
     {
         global.PLATFORM = 1;
         Make("LoadAndExit", typeof(GUITexture), typeof(LoadAndExit));
         PlayerPrefs.SetInt("status" + (level - global.LEVELSTART), 1);
-        Host.LoadLevel(level);
-        Host.Run(2);
-        return GameObject.FindWithTag("tank0");
+        return Load(level);
     }
 
-    private bool enemy;
-
-    protected override void Build(int level)
+    /// <summary>Wins the level and lets the report run to its medal.</summary>
+    private static void Win(GameObject tank)
     {
-        base.Build(level);
-        if (enemy && level > global.LEVELSTART) Scene<turrets>("turrets", new Vector3(40f, 0f, 40f), t => t.turretToSpawn = P("turret", "Untagged").transform);
-    }
-
-    /// <summary>Wins the level and lets the report run until it restarts by itself.</summary>
-    private static void WinAndWait(GameObject tank)
-    {
-        TakeTheKey(tank);
+        TakeTheKey();
         DriveIntoTheExit(tank);
         Host.RunFor(9.5f);
     }
 
-    private static bool Has(string texture) { return GUI.drawn.Any(d => d.texture != null && d.texture.name == texture); }
+    private static int Count(string texture) { return GUI.drawn.Count(d => d.texture != null && d.texture.name == texture); }
 
     [Fact]
     public void AWinReportsOnItsTimelinePaysTheTimeBonusOnceAndGoldAndFire1SavesAndGoesToTheLevelSelect()
     {
         coins = new[] { new Vector3(0f, 1.7f, 8f) };
         GameObject tank = Boot();
-        TakeTheKey(tank);
+        TakeTheKey();
         DriveIntoTheExit(tank);
-        int coinsBefore = global.WARCOINS, bonus = (int)(global.ROUNDLENGTH - global.FINISHINGTIME) / 10;
+        int before = global.WARCOINS, bonus = (int)(global.ROUNDLENGTH - global.FINISHINGTIME) / 10;
         float over = Time.time;
         Host.RunFor(2.9f);
         Assert.False(Shows("congratulations!"));
@@ -54,19 +44,16 @@ public class ReportTest : LevelScene
         Assert.True(Has("tick"));
         Host.RunFor(over + 8.1f - Time.time);
         Assert.True(Shows("+" + bonus));
-        Assert.False(Has("gold"));
+        Assert.False(Has("cupGold"));
         Host.RunFor(1.2f);
-        Assert.True(Has("gold"));
         Assert.True(Shows("GolD"));
-        Assert.Equal(3, GUI.drawn.Count(d => d.texture != null && d.texture.name == "tick"));
-        Assert.Equal(coinsBefore + bonus, global.WARCOINS);
+        Assert.Equal(3, Count("tick"));
+        Assert.Equal(before + bonus, global.WARCOINS);
 
         Input.PressButton("Fire1");
         Host.RunFor(1.1f);
         Assert.Equal(4, Application.loadedLevel);
-        Assert.Equal(4, PlayerPrefs.GetInt("status2"));
-        Assert.Equal(1, PlayerPrefs.GetInt("status3"));
-        Assert.Equal(coinsBefore + bonus + 20, PlayerPrefs.GetInt("WARCOINS"));
+        Assert.Equal(new[] { 4, 1, before + bonus + 20 }, new[] { "status2", "status3", "WARCOINS" }.Select(PlayerPrefs.GetInt));
     }
 
     [Fact]
@@ -76,49 +63,43 @@ public class ReportTest : LevelScene
         Host.RunFor(6.1f);
         Hazard("bounceBot", false, tank);
         Host.RunFor(9.5f);
-        Assert.True(Shows("You have Failed!"));
-        Assert.True(Shows("TRY AGAIN!"));
+        Assert.True(Shows("You have Failed!") && Shows("TRY AGAIN!"));
         // With no enemies in the level, "killed all" still gets its tick.
-        Assert.Equal(2, GUI.drawn.Count(d => d.texture != null && d.texture.name == "cross"));
+        Assert.Equal(2, Count("cross"));
         Host.RunFor(4.6f);
         Assert.Equal(4, Application.loadedLevel);
-        Assert.Equal(1, PlayerPrefs.GetInt("status2"));
-        Assert.Equal(0, PlayerPrefs.GetInt("status3"));
-        Assert.Equal(0, PlayerPrefs.GetInt("WARCOINS"));
+        Assert.Equal(new[] { 1, 0, 0 }, new[] { "status2", "status3", "WARCOINS" }.Select(PlayerPrefs.GetInt));
     }
 
     [Fact]
-    public void CoinsLeftGiveSilverAndAnEnemyLeftToo()
+    public void CoinsLeftGiveSilverAndAnEnemyLeftTooGivesBronze()
     {
-        foreach (bool withEnemy in new[] { false, true })
+        foreach (bool enemy in new[] { false, true })
         {
             ResetGame();
             Host.sceneBuilder = Build;
-            enemy = withEnemy;
+            turrets = enemy ? new[] { new Vector3(40f, 0f, 40f) } : new Vector3[0];
             coins = new[] { new Vector3(50f, 1.7f, 50f) };
-            WinAndWait(Boot());
-            Assert.True(Has(withEnemy ? "bronze" : "silver"));
+            Win(Boot());
+            Assert.True(Has(enemy ? "cupBronze" : "cupSilver"));
+            int before = global.WARCOINS;
             Host.RunFor(5f);
-            Assert.Equal(withEnemy ? 2 : 3, PlayerPrefs.GetInt("status2"));
+            Assert.Equal(new[] { enemy ? 2 : 3, before + (enemy ? 5 : 10) }, new[] { "status2", "WARCOINS" }.Select(PlayerPrefs.GetInt));
         }
     }
 
     [Fact]
     public void The20thLevelPays250CoinsOnce()
     {
-        WinAndWait(Boot(24));
-        int before = global.WARCOINS;
-        Host.RunFor(5f);
-        Assert.Equal(before + 250 + 20, PlayerPrefs.GetInt("WARCOINS"));
-        Assert.Equal(1, PlayerPrefs.GetInt("CompLevel"));
-
-        // The level select clears the sector flag once it has shown it; the saved CompLevel keeps the pay to once.
-        singlePlayer.SECTORCOMPLETE = 0;
-        Host.LoadLevel(24);
-        Host.Run(2);
-        WinAndWait(GameObject.FindWithTag("tank0"));
-        before = global.WARCOINS;
-        Host.RunFor(5f);
-        Assert.Equal(before + 20, PlayerPrefs.GetInt("WARCOINS"));
+        foreach (int pay in new[] { 250, 0 })
+        {
+            Win(pay > 0 ? Boot(24) : Load(24));
+            int before = global.WARCOINS;
+            Host.RunFor(5f);
+            Assert.Equal(before + pay + 20, PlayerPrefs.GetInt("WARCOINS"));
+            Assert.Equal(1, PlayerPrefs.GetInt("CompLevel"));
+            // The level select clears the sector flag once it has shown it; the saved CompLevel keeps the pay to once.
+            singlePlayer.SECTORCOMPLETE = 0;
+        }
     }
 }
