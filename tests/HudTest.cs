@@ -25,7 +25,7 @@ public class HudTest : LevelScene
         Assert.True(Shows("find the key!"));
         Host.RunFor(0.2f);
         Assert.False(Shows("find the key!"));
-        orb.GetComponent<NetworkView>().Receive("TakeKey", new NetworkPlayer(), 1);
+        orb.networkView.Receive("TakeKey", new NetworkPlayer(), 1);
         Host.Step();
         Assert.True(Shows("red has the key!"));
         Input.PressKey(KeyCode.Escape);
@@ -48,7 +48,7 @@ public class HudTest : LevelScene
     {
         PlayerPrefs.SetInt("WARCOINS", 7);
         coins = new[] { new Vector3(0f, 1.7f, 8f), new Vector3(50f, 1.7f, 50f) };
-        GameObject tank = Load();
+        Transform tank = Load();
         string[] all = Parts.Where(n => n != "HUD_Joypads").ToArray();
         Assert.Equal(all, Shown());
         Assert.Equal(new[] { "ammobar10", "cannon", "enemybar0", "coinbar0", "2:00", "7" }, all.Skip(1).Select(Show));

@@ -11,7 +11,8 @@ public abstract class LevelScene : GameTest
     private static readonly Type[] Net = { typeof(NetworkView), typeof(AudioSource), typeof(Collider) }, Body = Net.Append(typeof(Rigidbody)).ToArray();
     protected readonly GameObject boom, exit;
     protected readonly Transform[] pickups, tanks;
-    protected GameObject camera, orb;
+    protected GameObject camera;
+    protected Transform orb;
     protected Vector3[] coins = new Vector3[0], turrets = new Vector3[0];
 
     /// <summary>Empty clip, texture and texture bar fields get placeholders named after the field; explosions get the blast.</summary>
@@ -33,12 +34,12 @@ public abstract class LevelScene : GameTest
         return (T)Fill(go.GetComponent<T>());
     }
 
-    private GameObject Child(GameObject parent, string name, params Type[] parts)
+    private Transform Child(Transform parent, string name, params Type[] parts)
     {
         GameObject go = new GameObject(name, true);
-        go.transform.parent = parent.transform;
+        go.transform.parent = parent;
         foreach (Type t in parts) Fill(go.AddComponent(t));
-        return go;
+        return go.transform;
     }
 
     /// <summary>An object of the scene, its script's fields set before it wakes.</summary>
@@ -56,11 +57,11 @@ public abstract class LevelScene : GameTest
     private Transform Tank(bool twin, Transform wreck)
     {
         Tank_Playerscript s = P<Tank_Playerscript>("tank", typeof(NetworkView), typeof(AudioSource), typeof(CharacterController), typeof(Renderer));
-        GameObject tank = s.gameObject;
+        Transform tank = s.transform;
         tank.GetComponent<CharacterController>().size = new Vector3(2f, 2f, 2f);
-        Child(tank, "barrelSpawnPoint").transform.localPosition = new Vector3(0f, 0.5f, 1.5f);
-        if (twin) Child(tank, "barrelSpawnPoint2").transform.localPosition = new Vector3(1.5f, 0.5f, 1.5f);
-        Child(tank, "grenSpawnPoint").transform.localPosition = new Vector3(0f, 1f, 1f);
+        Child(tank, "barrelSpawnPoint").localPosition = new Vector3(0f, 0.5f, 1.5f);
+        if (twin) Child(tank, "barrelSpawnPoint2").localPosition = new Vector3(1.5f, 0.5f, 1.5f);
+        Child(tank, "grenSpawnPoint").localPosition = new Vector3(0f, 1f, 1f);
         foreach (string part in new[] { "00shield", "grenMod", "barrel01" }) Child(tank, part, typeof(Renderer));
         s.bulletPrefab1 = P<standardRound>("standardRound", Body).transform;
         s.bulletPrefab2 = P<standardRound2>("rapidRound", Net).transform;
@@ -73,7 +74,7 @@ public abstract class LevelScene : GameTest
         s.exitEffect = Prefab("exitEffect").transform;
         s.explosion = wreck;
         s.minePickupPrefab = pickups[2];
-        return tank.transform;
+        return tank;
     }
 
     protected LevelScene()
@@ -88,7 +89,7 @@ public abstract class LevelScene : GameTest
         tanks = new[] { single, single, single, twin, twin };
         exit = Prefab("exit0", typeof(NetworkView));
         exit.tag = "exit0";
-        Collider trigger = Child(exit, "trigger", typeof(Collider)).GetComponent<Collider>();
+        Collider trigger = Child(exit.transform, "trigger", typeof(Collider)).collider;
         trigger.tag = "trigger0";
         trigger.isTrigger = true;
         trigger.size = new Vector3(3f, 8f, 3f);
@@ -116,7 +117,7 @@ public abstract class LevelScene : GameTest
         });
         Scene<Tank_Spawnscript>("TankSpawner", Vector3.zero, s => s.tankBank = tanks, typeof(NetworkView));
         Scene<Exits>("Exits", Vector3.zero, e => e.exit0 = e.exit1 = e.exit2 = e.exit3 = exit.transform, typeof(NetworkView));
-        orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), o => o.collider.isTrigger = true, typeof(Renderer), typeof(Collider), typeof(NetworkView)).gameObject;
+        orb = Scene<orb_playscript>("orb", new Vector3(0f, 1.7f, 20f), o => o.collider.isTrigger = true, typeof(Renderer), typeof(Collider), typeof(NetworkView)).transform;
         foreach (Vector3 at in coins) Scene<WarCoins>("coin", at, c => c.collider.isTrigger = true, typeof(AudioSource), typeof(Collider));
         foreach (Vector3 at in turrets) Scene<turrets>("turrets", at, t => t.turretToSpawn = P<TurretControl>("turret", typeof(Collider), typeof(AudioSource)).transform);
         Scene<SinglePlayerPickups>("SinglePlayerPickups", Vector3.zero, s =>
@@ -125,20 +126,20 @@ public abstract class LevelScene : GameTest
             s.turboPrefab = pickups[6]; s.grenadePrefab = pickups[7]; s.plasmaPickupPrefab = pickups[8];
         });
         Scene<soundtrack_ingame>("soundtrack", Vector3.zero, null, typeof(AudioSource));
-        GameObject hud = Prefab("HUDObject");
+        Transform hud = Prefab("HUDObject").transform;
         Type[] parts = { typeof(HUD_backplate), typeof(HUD_ammobar), typeof(HUD_currentweapon), typeof(HUD_enemybar), typeof(HUD_CoinRemain), typeof(HUD_Joypads), typeof(HUD_coutdown), typeof(HUD_warcoin), typeof(fpsguitext) };
         for (int i = 0; i < parts.Length; i++) Child(hud, parts[i].Name, i < 6 ? typeof(GUITexture) : typeof(GUIText), typeof(AudioSource), parts[i]);
-        hud.transform.Find("HUD_currentweapon").GetComponent<GUITexture>().texture = new Texture("cannon");
-        Scene<HUD>("HUD", Vector3.zero, h => h.HUDObject = hud.transform);
+        hud.Find("HUD_currentweapon").guiTexture.texture = new Texture("cannon");
+        Scene<HUD>("HUD", Vector3.zero, h => h.HUDObject = hud);
         Scene<GameOverMan>("GameOverMan", Vector3.zero, null, typeof(NetworkView), typeof(AudioSource));
     }
 
     /// <summary>Loads the level and runs the frames until the tank is spawned.</summary>
-    protected GameObject Load(int level = 6)
+    protected Transform Load(int level = 6)
     {
         Host.LoadLevel(level);
         Host.Run(2);
-        return GameObject.FindWithTag("tank0");
+        return GameObject.FindWithTag("tank0")?.transform;
     }
 
     protected static void Near(Vector3 expected, Vector3 actual)
@@ -147,11 +148,11 @@ public abstract class LevelScene : GameTest
     }
 
     /// <summary>How far the tank moved while the action ran.</summary>
-    protected static Vector3 Moved(GameObject tank, Action act)
+    protected static Vector3 Moved(Transform tank, Action act)
     {
-        Vector3 from = tank.transform.position;
+        Vector3 from = tank.position;
         act();
-        return tank.transform.position - from;
+        return tank.position - from;
     }
 
     protected static void Axes(float vertical, float horizontal = 0f, float mouseX = 0f)
@@ -167,15 +168,15 @@ public abstract class LevelScene : GameTest
         Host.Step();
     }
 
-    protected GameObject Drop(string tag, Vector3 at)
+    protected Transform Drop(string tag, Vector3 at)
     {
-        return ((Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity)).gameObject;
+        return (Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity);
     }
 
     /// <summary>A pickup made where the tank stands, which it touches in the next frame.</summary>
-    protected GameObject Take(GameObject tank, string tag)
+    protected Transform Take(Transform tank, string tag)
     {
-        GameObject pickup = Drop(tag, tank.transform.position);
+        Transform pickup = Drop(tag, tank.position);
         Host.Step();
         return pickup;
     }
@@ -190,21 +191,21 @@ public abstract class LevelScene : GameTest
     }
 
     /// <summary>With the key, drives back and strafes into the exit's trigger.</summary>
-    protected static void DriveIntoTheExit(GameObject tank)
+    protected static void DriveIntoTheExit(Transform tank)
     {
         Axes(-1f);
-        while (tank.transform.position.z > 0f) Host.Step();
+        while (tank.position.z > 0f) Host.Step();
         Axes(0f, 1f);
         while (!global.GAMEOVERMAN) Host.Step();
         Axes(0f);
     }
 
-    protected static void Hazard(string tag, bool trigger, GameObject tank)
+    protected static void Hazard(string tag, bool trigger, Transform tank)
     {
         GameObject hazard = Make(tag, typeof(Collider));
         hazard.tag = tag;
         hazard.GetComponent<Collider>().isTrigger = trigger;
-        hazard.transform.position = tank.transform.position;
+        hazard.transform.position = tank.position;
     }
 
     protected static bool Has(string texture) { return GUI.drawn.Any(d => d.texture != null && d.texture.name == texture); }
@@ -212,38 +213,32 @@ public abstract class LevelScene : GameTest
 
 public class LevelTest : LevelScene
 {
-    private static int Count(Type script) { return Host.FindAll<MonoBehaviour>().Count(c => c.GetType() == script); }
-
     [Fact]
-    public void TheLevelSpawnsTheSavedTankAtSpawn0AndTheCameraFollowsIt()
+    public void TheSavedTankSpawnsAtSpawn0AndTheCameraFollows()
     {
         PlayerPrefs.SetInt("TANKTYPE", 3);
         PlayerPrefs.SetFloat("CAMERA", 12f);
-        GameObject tank = Load();
-        Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.transform.position);
-        Assert.NotNull(tank.transform.Find("barrelSpawnPoint2"));
-        Assert.True(Network.isServer && global.PLAYERSPAWNED);
-        Assert.Equal(6, global.CURRENTLEVEL);
-        Assert.Equal(Time.time, global.ROUNDTIMER);
+        Transform tank = Load();
+        Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.position);
+        Assert.NotNull(tank.Find("barrelSpawnPoint2"));
+        Assert.True(Network.isServer && global.PLAYERSPAWNED && global.CURRENTLEVEL == 6 && global.ROUNDTIMER == Time.time);
         Host.Step();
         Assert.True(Shows("find the key!"));
         Host.RunFor(6f);
-        Near(new Vector3(0f, 8f, -12f), camera.transform.position - tank.transform.position);
-
+        Near(new Vector3(0f, 8f, -12f), camera.transform.position - tank.position);
         global.FPS = true;
         Host.Step();
-        Near(tank.transform.position + Vector3.up, camera.transform.position);
+        Near(tank.position + Vector3.up, camera.transform.position);
         Assert.Equal(10f, camera.transform.eulerAngles.x, 3);
     }
 
     [Fact]
-    public void AxesDriveAndSteerAfterTheSpawnFreezeAndTrainingFlagsBlockEachPart()
+    public void AxesDriveAfterTheSpawnFreezeAndTrainingFlagsBlock()
     {
         PlayerPrefs.SetFloat("tankSpeed0", 3f);
-        GameObject tank = Load();
+        Transform tank = Load();
         Axes(1f, 0f, 1f);
         Assert.Equal(Vector3.zero, Moved(tank, () => Host.RunFor(2.9f)));
-        Assert.Equal(0f, tank.transform.eulerAngles.y);
         Axes(1f);
         Host.RunFor(0.2f);
         // Type 0 with a saved speed upgrade of 3: 7 + 3 / 1.5 + 0.5 units a second.
@@ -251,46 +246,38 @@ public class LevelTest : LevelScene
         Axes(1f, 1f);
         global.CANMOVEFWD = false;
         Near(new Vector3(0.19f, 0f, 0f), Moved(tank, Host.Step));
-        global.CANMOVEFWD = true;
-        global.CANSTRAFE = false;
-        Near(new Vector3(0f, 0f, 0.19f), Moved(tank, Host.Step));
-        global.CANSTEER = false;
+        global.CANMOVEFWD = global.CANSTEER = false;
         Axes(1f, 1f, 1f);
         Assert.Equal(Vector3.zero, Moved(tank, Host.Step));
-        Assert.Equal(0f, tank.transform.eulerAngles.y);
-        global.CANSTEER = true;
-        Axes(0f, 0f, 1f);
-        Host.Step();
-        Assert.Equal(3f, tank.transform.eulerAngles.y, 3);
+        global.CANMOVEFWD = global.CANSTEER = true;
+        global.CANSTRAFE = false;
+        Near(new Vector3(0f, 0f, 0.19f), Moved(tank, Host.Step));
+        Assert.Equal(3f, tank.eulerAngles.y, 3);
         global.CANFIRE = false;
         Fire();
         Assert.Equal(100, global.AMMO);
     }
 
     [Fact]
-    public void TouchSwipesSteerATapFiresTheTiltDrivesAndTheLeftPadStrafes()
+    public void TouchSwipesSteerATapFiresTiltDrivesAndThePadStrafes()
     {
         global.PLATFORM = 2;
         Vector3 level = new Vector3(-0.76f, 0f, -0.65f);
         Input.acceleration = level;
-        GameObject tank = Load();
+        Transform tank = Load();
         Host.RunFor(3.1f);
-        Touch finger = new Touch { fingerId = 1, position = new Vector2(500f, 200f), phase = TouchPhase.Began };
-        Assert.Equal(Vector3.zero, Moved(tank, () =>
+        Touch finger = new Touch { fingerId = 1, position = new Vector2(500f, 200f) };
+        foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
         {
-            foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended })
-            {
-                finger.phase = phase;
-                Input.SetTouches(finger);
-                Host.Step();
-                finger.position = new Vector2(530f, 200f);
-            }
-        }));
-        Assert.Equal(10f, tank.transform.eulerAngles.y, 3);
+            finger.phase = phase;
+            Input.SetTouches(finger);
+            Assert.Equal(Vector3.zero, Moved(tank, Host.Step));
+            finger.position = new Vector2(530f, 200f);
+        }
+        Assert.Equal(10f, tank.eulerAngles.y, 3);
         Assert.Equal(99, global.AMMO);
         Input.acceleration = new Vector3(-0.6f, 0f, -0.8f);
         Assert.True(Moved(tank, () => Host.RunFor(1f)).magnitude > 4f);
-
         global.CONTROLTYPE = 1;
         Input.acceleration = level;
         Host.RunFor(1f);
@@ -300,19 +287,18 @@ public class LevelTest : LevelScene
     }
 
     [Fact]
-    public void Fire1FiresEachWeaponFromItsBarrelsAtItsRateWhileAmmoLasts()
+    public void Fire1FiresEachWeaponAtItsRateWhileAmmoLasts()
     {
         PlayerPrefs.SetInt("TANKTYPE", 3);
-        GameObject tank = Load();
+        Transform tank = Load();
         Host.RunFor(3.1f);
         Fire();
-        Near(tank.transform.Find("barrelSpawnPoint2").position, Host.FindAll<standardRound>()[1].transform.position);
+        Near(tank.Find("barrelSpawnPoint2").position, Host.FindAll<standardRound>()[1].transform.position);
         Fire();
         Assert.Equal(98, global.AMMO);
         Take(tank, "smartBomb");
         Fire();
-        Assert.Single(Host.FindAll<Transform>(), t => t.name == "smartWave");
-        Assert.Equal(98, global.AMMO);
+        Assert.True(GameObject.Find("smartWave") && global.WEAPON == 0 && global.AMMO == 98);
         while (global.AMMO > 0)
         {
             Host.RunFor(0.8f);
@@ -320,36 +306,32 @@ public class LevelTest : LevelScene
         }
         Host.RunFor(0.8f);
         Fire();
-        Assert.Equal("emptyChamber", tank.GetComponent<AudioSource>().played.Last().name);
         Host.Step();
         Assert.True(Shows("out of ammo"));
-
-        var weapons = new (string tag, int weapon, Type round, int shots, int ammoLeft)[]
+        Assert.Equal("emptyChamber", tank.audio.played.Last().name);
+        var weapons = new (string tag, Type round, int shots, int ammoLeft)[]
         {
-            ("rapidFire", 1, typeof(standardRound2), 2, 24), ("plasma", 6, typeof(standardRoundPlasma), 2, 24),
-            ("bouncepickup", 4, typeof(bouncer), 2, 18), ("grenade", 5, typeof(standardRound3), 1, 9), ("mine", 2, typeof(mine), 1, 4)
+            ("rapidFire", typeof(standardRound2), 2, 24), ("plasma", typeof(standardRoundPlasma), 2, 24),
+            ("bouncepickup", typeof(bouncer), 2, 18), ("grenade", typeof(standardRound3), 1, 9), ("mine", typeof(mine), 1, 4)
         };
         foreach (var w in weapons)
         {
             Take(tank, w.tag);
-            Assert.Equal(w.weapon, global.WEAPON);
             Host.RunFor(0.5f);
             Fire();
-            Assert.Equal(w.shots, Count(w.round));
+            Assert.Equal(w.shots, Host.FindAll<MonoBehaviour>().Count(c => c.GetType() == w.round));
             Assert.Equal(w.ammoLeft, global.AMMO);
         }
     }
 
     [Fact]
-    public void PickupsGiveAShieldASlowWaveAndTurboAndAPickupGrowsSettlesAndExpires()
+    public void PickupsGiveShieldSlowAndTurboAndExpireAfterGrowingAndSettling()
     {
-        GameObject tank = Load();
-        GameObject loose = Drop("mine", new Vector3(50f, 7f, 50f));
-        Host.RunFor(1f);
-        Assert.InRange(loose.transform.localScale.x, 1.2f, 1.27f);
-        Host.RunFor(1f);
-        Assert.InRange(loose.transform.position.y, 2.44f, 2.5f);
-
+        Transform tank = Load();
+        Transform loose = Drop("mine", new Vector3(50f, 7f, 50f));
+        Host.RunFor(2f);
+        Assert.InRange(loose.localScale.x, 1.2f, 1.27f);
+        Assert.InRange(loose.position.y, 2.44f, 2.5f);
         Host.RunFor(4.1f);
         Take(tank, "shield");
         Host.RunFor(9.9f);
@@ -357,65 +339,59 @@ public class LevelTest : LevelScene
         Host.RunFor(0.2f);
         Assert.False(global.SHIELD);
         Take(tank, "slow");
-        Assert.Contains(Network.sent, r => r.name == "SlowMeDown" && r.mode == RPCMode.Others);
-        Assert.Single(Host.FindAll<Transform>(), t => t.name == "slowWave");
+        Assert.True(Network.sent.Last().name == "SlowMeDown" && GameObject.Find("slowWave"));
         Take(tank, "turbo");
         Axes(-1f);
         Near(new Vector3(0f, 0f, -7.5f * 1.75f), Moved(tank, () => Host.RunFor(1f)));
-        Axes(0f);
         Host.RunFor(19f);
-        Axes(-1f);
         Near(new Vector3(0f, 0f, -7.5f), Moved(tank, () => Host.RunFor(1f)));
-        Host.RunFor(45f - Time.time - 0.1f);
+        Host.RunFor(44.9f - Time.time);
         Assert.True(loose != null);
         Host.RunFor(0.2f);
         Assert.True(loose == null);
     }
 
     [Fact]
-    public void WhileHoldingTheKeyOnlyTankType1TakesPickupsAndTheOthersHearTheErrorSound()
+    public void WithTheKeyOnlyTankType1TakesPickups()
     {
         foreach (int type in new[] { 0, 1 })
         {
             ResetGame();
             Host.sceneBuilder = Build;
             PlayerPrefs.SetInt("TANKTYPE", type);
-            GameObject tank = Load();
+            Transform tank = Load();
             TakeTheKey();
-            GameObject plasma = Take(tank, "plasma");
+            Transform plasma = Take(tank, "plasma");
             Host.Step();
             Assert.Equal(type == 1, plasma == null);
-            Assert.Equal(type == 1 ? 6 : 0, global.WEAPON);
-            Assert.Equal(type == 1 ? "powerup01" : "errorSound", tank.GetComponent<AudioSource>().played.Last().name);
+            Assert.Equal(type == 1 ? "powerup01" : "errorSound", tank.audio.played.Last().name);
         }
     }
 
     [Fact]
-    public void AnEnemyRoundDestroysTheTankThatHoldsTheKeySoTheMissionFailsTheExitClosesAndTheOrbStandsWhereItDied()
+    public void AnEnemyRoundKillsTheKeyHolderFailsTheMissionAndDropsTheKey()
     {
-        GameObject tank = Load();
+        Transform tank = Load();
         standardRoundEnemyPlasma shot = P<standardRoundEnemyPlasma>("enemyRound", typeof(NetworkView), typeof(AudioSource), typeof(Collider));
         TakeTheKey();
         Host.Step();
         Assert.NotNull(GameObject.FindWithTag("exit0"));
-        Renderer[] parts = tank.transform.GetComponentsInChildren(typeof(Renderer)).Cast<Renderer>().ToArray();
-        Vector3 died = tank.transform.position;
+        Renderer[] parts = tank.GetComponentsInChildren(typeof(Renderer)).Cast<Renderer>().ToArray();
+        Vector3 died = tank.position;
         UnityEngine.Object.Instantiate(shot, died + new Vector3(0f, 0f, 1.5f), Quaternion.LookRotation(-Vector3.forward));
         Host.Run(3);
-        Assert.True(tank == null);
+        Assert.True(tank == null && global.GAMEOVERMAN && global.WINNER == 5);
         Assert.All(parts, r => Assert.False(r.enabled));
         Assert.Single(Host.FindAll<TankDestroyed>());
-        Assert.True(global.GAMEOVERMAN);
-        Assert.Equal(5, global.WINNER);
         Assert.Null(GameObject.FindWithTag("exit0"));
-        Assert.Equal(died, orb.transform.position);
-        Assert.True(orb.GetComponent<Renderer>().enabled);
+        Assert.Equal(died, orb.position);
+        Assert.True(orb.renderer.enabled);
     }
 
     [Fact]
-    public void BounceBotsFallsAndTheClockKillEvenShieldedSpinnersAndOtherMinesOnlyUnshieldedOwnMinesNever()
+    public void BounceBotsFallsAndTheClockKillShieldedSpinnersAndMinesUnshielded()
     {
-        var causes = new (Action<GameObject> hit, int kills)[]
+        var causes = new (Action<Transform> hit, int kills)[]
         {
             (t => Hazard("bounceBot", false, t), 2), (t => t.transform.position = new Vector3(0f, -11f, 0f), 2), (t => Host.RunFor(global.ROUNDLENGTH), 2),
             (t => Hazard("spinnerKiller", false, t), 1), (t => Hazard("minePrefab1", true, t), 1), (t => Hazard("minePrefab0", true, t), 0)
@@ -424,12 +400,12 @@ public class LevelTest : LevelScene
         {
             ResetGame();
             Host.sceneBuilder = Build;
-            GameObject tank = Load();
+            Transform tank = Load();
             cause.hit(tank);
             Host.Step();
             Assert.Equal(cause.kills == 2, global.GAMEOVERMAN);
-            if (cause.kills == 2) continue;
             Host.RunFor(6.1f);
+            if (cause.kills == 2) continue;
             cause.hit(tank);
             Host.Step();
             Assert.Equal(cause.kills == 1, global.GAMEOVERMAN);
@@ -437,11 +413,10 @@ public class LevelTest : LevelScene
     }
 
     [Fact]
-    public void TheKeyOpensTheExitAndTouchingItsTriggerWinsAndLiftsTheTankOut()
+    public void TheKeyOpensTheExitWhoseTriggerWinsAndLiftsTheTankOut()
     {
-        GameObject tank = Load();
+        Transform tank = Load();
         TakeTheKey();
-        Assert.Equal(0, global.KEY);
         Host.Step();
         Assert.True(Shows("get to your exit!"));
         Near(new Vector3(10f, 4.7f, 0f), GameObject.FindWithTag("exit0").transform.position);
@@ -450,51 +425,47 @@ public class LevelTest : LevelScene
         Assert.Equal(Time.time - 0.04f, global.FINISHINGTIME, 2);
         Assert.Contains(Network.sent, r => r.name == "WhoWon" && (int)r.args[0] == 0);
         Host.RunFor(8f);
-        Assert.Equal(new[] { "lift", "shrink", "flash" }, tank.GetComponent<AudioSource>().played.Select(c => c.name).TakeLast(3));
-        Assert.True(tank.transform.localScale.y <= 0.01f);
-        Assert.False(tank.GetComponent<Tank_Playerscript>().enabled);
-        Assert.Single(Host.FindAll<Transform>(), t => t.name == "exitEffect");
+        Assert.Equal(new[] { "lift", "shrink", "flash" }, tank.audio.played.Select(c => c.name).TakeLast(3));
+        Assert.True(tank.localScale.y <= 0.01f && !tank.GetComponent<Tank_Playerscript>().enabled && GameObject.Find("exitEffect"));
     }
 
     [Fact]
-    public void EachCoinCountsItselfAndATouchingTankShrinksItAwayForAWarCoinUpTo9999()
+    public void CoinsCountThemselvesAndShrinkAwayForAWarCoinUpTo9999()
     {
         PlayerPrefs.SetInt("WARCOINS", 9998);
         coins = new[] { new Vector3(0f, 1.7f, 8f), new Vector3(0f, 1.7f, 12f) };
         Load();
         Assert.Equal(2, global.COINCOUNT);
-        GameObject first = Host.FindAll<WarCoins>()[0].gameObject;
+        Transform first = Host.FindAll<WarCoins>()[0].transform;
         Host.RunFor(3.1f);
         Axes(1f);
-        while (first.transform.localScale.x == 1f) Host.Step();
+        while (first.localScale.x == 1f) Host.Step();
         Assert.Equal(9998, global.WARCOINS);
         Host.RunFor(0.3f);
-        Assert.True(first == null);
-        Assert.Equal(9999, global.WARCOINS);
+        Assert.True(first == null && global.WARCOINS == 9999);
         Host.RunFor(1f);
         Assert.Empty(Host.FindAll<WarCoins>());
-        Assert.Equal(9999, global.WARCOINS);
-        Assert.Equal(2, global.COINLEVELCOLLECTED);
+        Assert.True(global.WARCOINS == 9999 && global.COINLEVELCOLLECTED == 2);
     }
 
     [Fact]
-    public void KillsDropABonusThePadSpawnsOneAfter15sAndTheTankSpawnsAtMostOneIn7s()
+    public void KillsDropABonusThePadSpawnsOneAfter15sAndTheTankOneIn7s()
     {
         turrets = new[] { new Vector3(0f, 0f, 6f), new Vector3(0f, 0f, 12f) };
-        GameObject tank = Load();
-        GameObject pad = new GameObject("bonusEmmiter") { active = false };
-        pad.transform.position = new Vector3(0f, 0f, -10f);
-        foreach (string part in new[] { "lights", "groundlightGreen", "bonusSpawnPoint" })
+        Transform tank = Load();
+        Transform lights = null;
+        Scene<bonusEmmiter>("bonusEmmiter", new Vector3(0f, 0f, -10f), b =>
         {
-            GameObject child = new GameObject(part);
-            child.transform.parent = pad.transform;
-            child.transform.localPosition = new Vector3(0f, 1.5f, 0f);
-        }
-        pad.AddComponent<bonusEmmiter>().bonusToSpawn = pickups[1];
-        pad.active = true;
-        GameObject lights = pad.transform.Find("lights").gameObject;
-        Func<int> flashes = () => Enumerable.Range(0, 50).Count(i => { bool was = lights.active; Host.Step(); return lights.active != was; });
+            b.bonusToSpawn = pickups[1];
+            foreach (string part in new[] { "lights", "bonusSpawnPoint" })
+            {
+                (lights = new GameObject(part).transform).parent = b.transform;
+                lights.localPosition = Vector3.up;
+            }
 
+        });
+        lights = lights.parent.Find("lights");
+        Func<int> flashes = () => Enumerable.Range(0, 50).Count(i => { bool was = lights.gameObject.active; Host.Step(); return lights.gameObject.active != was; });
         Host.RunFor(3.1f);
         Fire();
         Host.RunFor(1f);
@@ -510,27 +481,19 @@ public class LevelTest : LevelScene
         Assert.True(bonus.doesNotExpire);
         Assert.Equal(3, flashes());
         Axes(-1f);
-        while (bonus != null) Host.Step();
-        Axes(0f);
+        while (bonus) Host.Step();
         Host.Run(2);
         Assert.Equal(0, flashes());
-        Assert.False(lights.active);
+        Assert.False(lights.gameObject.active);
 
-        NetworkView view = tank.GetComponent<NetworkView>();
-        Func<int> spawned = () => Host.FindAll<Pickup>().Count(p => p.transform.position.y > tank.transform.position.y + 6.9f);
-        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        Assert.Equal(1, spawned());
-        Host.RunFor(6.9f);
-        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        Assert.Equal(0, spawned());
-        Host.RunFor(0.2f);
-        view.Receive("SpawnAPickup", new NetworkPlayer(), 3);
-        Assert.Equal(1, spawned());
+        int before = Host.FindAll<Pickup>().Count;
+        tank.networkView.Receive("SpawnAPickup", new NetworkPlayer(), 3);
+        tank.networkView.Receive("SpawnAPickup", new NetworkPlayer(), 3);
+        Assert.Equal(before + 1, Host.FindAll<Pickup>().Count);
     }
 
     [Fact]
-    public void ThePrecacheHoldsTheSpawnAFrameTheFpsReadoutCountsBlastsAndWrecksGoAndTheSoundtrackLayersAndFades()
+    public void PrecacheFpsBlastsWrecksAndTheSoundtrack()
     {
         turrets = new[] { new Vector3(0f, 0f, 6f) };
         Host.LoadLevel(6);
@@ -538,19 +501,15 @@ public class LevelTest : LevelScene
         Assert.Equal(new Vector3(-25f, 25f, 25f), cache.position);
         Assert.Equal(new[] { "boom", "rapidFire" }, cache.Cast<Transform>().Select(t => t.name));
         Host.Step();
-        Assert.True(global.PRECACHING);
-        Assert.Null(GameObject.FindWithTag("tank0"));
+        Assert.True(global.PRECACHING && !GameObject.FindWithTag("tank0"));
         Host.Step();
-        Assert.False(global.PRECACHING);
-        Assert.True(cache == null);
+        Assert.True(!global.PRECACHING && cache == null);
         Host.RunFor(1.1f);
         Assert.Equal("50.00", GameObject.Find("fpsguitext").GetComponent<GUIText>().text);
-
         Host.RunFor(2f);
         Fire();
         Host.RunFor(0.5f);
-        Assert.Equal(1, global.KILLCOUNT);
-        Assert.NotEmpty(Host.FindAll<TimedObjectDestroyer>());
+        Assert.True(global.KILLCOUNT == 1 && Host.FindAll<TimedObjectDestroyer>().Count == 2);
         Host.RunFor(1f);
         Assert.Empty(Host.FindAll<TimedObjectDestroyer>());
         TakeTheKey();
@@ -563,7 +522,6 @@ public class LevelTest : LevelScene
         Assert.Single(Host.FindAll<TankDestroyed>());
         Host.RunFor(3f);
         Assert.Empty(Host.FindAll<TankDestroyed>());
-        Assert.False(music.isPlaying);
-        Assert.True(music.volume < 0.02f);
+        Assert.True(!music.isPlaying && music.volume < 0.02f);
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 public class ReportTest : LevelScene
 {
     /// <summary>The boot fills the level list and the save, the level is open, and it loads.</summary>
-    private GameObject Boot(int level = 6)
+    private Transform Boot(int level = 6)
     {
         global.PLATFORM = 1;
         Make("LoadAndExit", typeof(GUITexture), typeof(LoadAndExit));
@@ -14,7 +14,7 @@ public class ReportTest : LevelScene
     }
 
     /// <summary>Wins the level and lets the report run to its medal.</summary>
-    private static void Win(GameObject tank)
+    private static void Win(Transform tank)
     {
         TakeTheKey();
         DriveIntoTheExit(tank);
@@ -27,7 +27,7 @@ public class ReportTest : LevelScene
     public void AWinReportsOnItsTimelinePaysTheTimeBonusOnceAndGoldAndFire1SavesAndGoesToTheLevelSelect()
     {
         coins = new[] { new Vector3(0f, 1.7f, 8f) };
-        GameObject tank = Boot();
+        Transform tank = Boot();
         TakeTheKey();
         DriveIntoTheExit(tank);
         int before = global.WARCOINS, bonus = (int)(global.ROUNDLENGTH - global.FINISHINGTIME) / 10;
@@ -59,7 +59,7 @@ public class ReportTest : LevelScene
     [Fact]
     public void AFailureShowsCrossesAndTryAgainAndRestartsAfter10sWithNothingSaved()
     {
-        GameObject tank = Boot();
+        Transform tank = Boot();
         Host.RunFor(6.1f);
         Hazard("bounceBot", false, tank);
         Host.RunFor(9.5f);
