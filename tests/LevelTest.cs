@@ -79,8 +79,9 @@ public abstract class LevelScene : GameTest
 
     protected LevelScene()
     {
-        boom = P<TimedObjectDestroyer>("boom").gameObject;
-        boom.GetComponent<TimedObjectDestroyer>().timeOut = 1f;
+        TimedObjectDestroyer blast = P<TimedObjectDestroyer>("boom");
+        blast.timeOut = 1f;
+        boom = blast.gameObject;
         TankDestroyed wreck = P<TankDestroyed>("wreck");
         wreck.timeOut = 3f;
         pickups = PickupTags.Select(t => P<Pickup>(t, Net).transform).ToArray();
@@ -122,8 +123,8 @@ public abstract class LevelScene : GameTest
         foreach (Vector3 at in turrets) Scene<turrets>("turrets", at, t => t.turretToSpawn = P<TurretControl>("turret", typeof(Collider), typeof(AudioSource)).transform);
         Scene<SinglePlayerPickups>("SinglePlayerPickups", Vector3.zero, s =>
         {
-            s.rapidFirePrefab = pickups[0]; s.shieldPickupPrefab = pickups[1]; s.minePickupPrefab = pickups[2]; s.bouncerpickup = pickups[5];
-            s.turboPrefab = pickups[6]; s.grenadePrefab = pickups[7]; s.plasmaPickupPrefab = pickups[8];
+            s.rapidFirePrefab = pickups[0]; s.shieldPickupPrefab = pickups[1]; s.minePickupPrefab = pickups[2];
+            s.bouncerpickup = pickups[5]; s.turboPrefab = pickups[6]; s.grenadePrefab = pickups[7]; s.plasmaPickupPrefab = pickups[8];
         });
         Scene<soundtrack_ingame>("soundtrack", Vector3.zero, null, typeof(AudioSource));
         Transform hud = Prefab("HUDObject").transform;
@@ -142,10 +143,7 @@ public abstract class LevelScene : GameTest
         return GameObject.FindWithTag("tank0")?.transform;
     }
 
-    protected static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 1E-3f, "expected " + expected + ", was " + actual);
-    }
+    protected static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 1E-3f, expected + " " + actual); }
 
     /// <summary>How far the tank moved while the action ran.</summary>
     protected static Vector3 Moved(Transform tank, Action act)
@@ -162,16 +160,9 @@ public abstract class LevelScene : GameTest
         Input.SetAxis("Mouse X", mouseX);
     }
 
-    protected static void Fire()
-    {
-        Input.PressButton("Fire1");
-        Host.Step();
-    }
+    protected static void Fire() { Input.PressButton("Fire1"); Host.Step(); }
 
-    protected Transform Drop(string tag, Vector3 at)
-    {
-        return (Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity);
-    }
+    protected Transform Drop(string tag, Vector3 at) { return (Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity); }
 
     /// <summary>A pickup made where the tank stands, which it touches in the next frame.</summary>
     protected Transform Take(Transform tank, string tag)
@@ -200,13 +191,7 @@ public abstract class LevelScene : GameTest
         Axes(0f);
     }
 
-    protected static void Hazard(string tag, bool trigger, Transform tank)
-    {
-        GameObject hazard = Make(tag, typeof(Collider));
-        hazard.tag = tag;
-        hazard.GetComponent<Collider>().isTrigger = trigger;
-        hazard.transform.position = tank.position;
-    }
+    protected void Hazard(string tag, bool trigger, Transform tank) { Scene<Collider>(tag, tank.position, c => { c.tag = tag; c.isTrigger = trigger; }); }
 
     protected static bool Has(string texture) { return GUI.drawn.Any(d => d.texture != null && d.texture.name == texture); }
 }
@@ -393,7 +378,7 @@ public class LevelTest : LevelScene
     {
         var causes = new (Action<Transform> hit, int kills)[]
         {
-            (t => Hazard("bounceBot", false, t), 2), (t => t.transform.position = new Vector3(0f, -11f, 0f), 2), (t => Host.RunFor(global.ROUNDLENGTH), 2),
+            (t => Hazard("bounceBot", false, t), 2), (t => t.position = new Vector3(0f, -11f, 0f), 2), (t => Host.RunFor(global.ROUNDLENGTH), 2),
             (t => Hazard("spinnerKiller", false, t), 1), (t => Hazard("minePrefab1", true, t), 1), (t => Hazard("minePrefab0", true, t), 0)
         };
         foreach (var cause in causes)

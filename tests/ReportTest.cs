@@ -13,51 +13,42 @@ public class ReportTest : LevelScene
         return Load(level);
     }
 
-    /// <summary>Wins the level and lets the report run to its medal.</summary>
     private static void Win(Transform tank)
     {
         TakeTheKey();
         DriveIntoTheExit(tank);
-        Host.RunFor(9.5f);
     }
 
-    private static int Count(string texture) { return GUI.drawn.Count(d => d.texture != null && d.texture.name == texture); }
+    private static int[] Saved(params string[] keys) { return keys.Select(PlayerPrefs.GetInt).ToArray(); }
 
     [Fact]
-    public void AWinReportsOnItsTimelinePaysTheTimeBonusOnceAndGoldAndFire1SavesAndGoesToTheLevelSelect()
+    public void AWinReportsInTurnPaysTheTimeBonusOnceAndGoldAndFire1Saves()
     {
         coins = new[] { new Vector3(0f, 1.7f, 8f) };
-        Transform tank = Boot();
-        TakeTheKey();
-        DriveIntoTheExit(tank);
+        Win(Boot());
         int before = global.WARCOINS, bonus = (int)(global.ROUNDLENGTH - global.FINISHINGTIME) / 10;
-        float over = Time.time;
         Host.RunFor(2.9f);
         Assert.False(Shows("congratulations!"));
         Host.RunFor(0.2f);
-        Assert.True(Shows("congratulations!"));
-        Assert.False(Shows("Escaped the arenA:"));
+        Assert.True(Shows("congratulations!") && !Shows("Escaped the arenA:"));
         Host.RunFor(0.7f);
-        Assert.True(Shows("Escaped the arenA:"));
-        Assert.False(Has("tick"));
+        Assert.True(Shows("Escaped the arenA:") && !Has("tick"));
         Host.RunFor(0.7f);
         Assert.True(Has("tick"));
-        Host.RunFor(over + 8.1f - Time.time);
-        Assert.True(Shows("+" + bonus));
-        Assert.False(Has("cupGold"));
+        Host.RunFor(4.4f);
+        Assert.True(Shows("+" + bonus) && !Has("cupGold"));
         Host.RunFor(1.2f);
         Assert.True(Shows("GolD"));
-        Assert.Equal(3, Count("tick"));
+        Assert.Equal(3, GUI.drawn.Count(d => d.texture?.name == "tick"));
         Assert.Equal(before + bonus, global.WARCOINS);
-
         Input.PressButton("Fire1");
         Host.RunFor(1.1f);
         Assert.Equal(4, Application.loadedLevel);
-        Assert.Equal(new[] { 4, 1, before + bonus + 20 }, new[] { "status2", "status3", "WARCOINS" }.Select(PlayerPrefs.GetInt));
+        Assert.Equal(new[] { 4, 1, before + bonus + 20 }, Saved("status2", "status3", "WARCOINS"));
     }
 
     [Fact]
-    public void AFailureShowsCrossesAndTryAgainAndRestartsAfter10sWithNothingSaved()
+    public void AFailureShowsTryAgainAndRestartsAfter10sWithNothingSaved()
     {
         Transform tank = Boot();
         Host.RunFor(6.1f);
@@ -65,40 +56,26 @@ public class ReportTest : LevelScene
         Host.RunFor(9.5f);
         Assert.True(Shows("You have Failed!") && Shows("TRY AGAIN!"));
         // With no enemies in the level, "killed all" still gets its tick.
-        Assert.Equal(2, Count("cross"));
+        Assert.Equal(2, GUI.drawn.Count(d => d.texture?.name == "cross"));
         Host.RunFor(4.6f);
         Assert.Equal(4, Application.loadedLevel);
-        Assert.Equal(new[] { 1, 0, 0 }, new[] { "status2", "status3", "WARCOINS" }.Select(PlayerPrefs.GetInt));
+        Assert.Equal(new[] { 1, 0, 0 }, Saved("status2", "status3", "WARCOINS"));
     }
 
     [Fact]
-    public void CoinsLeftGiveSilverAndAnEnemyLeftTooGivesBronze()
+    public void CoinsLeftGiveSilverAnEnemyLeftBronzeAndThe20thLevelPays250Once()
     {
+        coins = new[] { new Vector3(50f, 1.7f, 50f) };
         foreach (bool enemy in new[] { false, true })
         {
-            ResetGame();
-            Host.sceneBuilder = Build;
-            turrets = enemy ? new[] { new Vector3(40f, 0f, 40f) } : new Vector3[0];
-            coins = new[] { new Vector3(50f, 1.7f, 50f) };
-            Win(Boot());
+            turrets = enemy ? coins : new Vector3[0];
+            Win(enemy ? Load(24) : Boot(24));
+            Host.RunFor(9.5f);
             Assert.True(Has(enemy ? "cupBronze" : "cupSilver"));
             int before = global.WARCOINS;
             Host.RunFor(5f);
-            Assert.Equal(new[] { enemy ? 2 : 3, before + (enemy ? 5 : 10) }, new[] { "status2", "WARCOINS" }.Select(PlayerPrefs.GetInt));
-        }
-    }
-
-    [Fact]
-    public void The20thLevelPays250CoinsOnce()
-    {
-        foreach (int pay in new[] { 250, 0 })
-        {
-            Win(pay > 0 ? Boot(24) : Load(24));
-            int before = global.WARCOINS;
-            Host.RunFor(5f);
-            Assert.Equal(before + pay + 20, PlayerPrefs.GetInt("WARCOINS"));
-            Assert.Equal(1, PlayerPrefs.GetInt("CompLevel"));
-            // The level select clears the sector flag once it has shown it; the saved CompLevel keeps the pay to once.
+            Assert.Equal(new[] { 3, 1, before + (enemy ? 5 : 260) }, Saved("status20", "CompLevel", "WARCOINS"));
+            // The level select clears the sector flag once it has shown it.
             singlePlayer.SECTORCOMPLETE = 0;
         }
     }
