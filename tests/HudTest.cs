@@ -13,18 +13,9 @@ public class HudTest : LevelScene
     private static string[] Shown() { return Parts.Where(n => Part(n).enabled).ToArray(); }
 
     [Fact]
-    public void TheScreensComeInTurnAndEachBannerStays3s()
+    public void WhoHasTheKeyShowsUntilAMenuAndTheLoadingAndSynchronisingScreens()
     {
-        Host.LoadLevel(6);
-        Host.Step();
-        Assert.True(Shows("prepare for battle") && Has("loadScreen"));
-        Host.Step();
-        Assert.False(Shows("prepare for battle"));
-        Assert.True(Shows("find the key!"));
-        Host.RunFor(2.9f);
-        Assert.True(Shows("find the key!"));
-        Host.RunFor(0.2f);
-        Assert.False(Shows("find the key!"));
+        Load();
         orb.networkView.Receive("TakeKey", new NetworkPlayer(), 1);
         Host.Step();
         Assert.True(Shows("red has the key!"));

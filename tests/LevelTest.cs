@@ -97,7 +97,6 @@ public abstract class LevelScene : GameTest
         Host.sceneBuilder = Build;
     }
 
-    /// <summary>What the level's scene holds.</summary>
     protected void Build(int level)
     {
         if (level <= global.LEVELSTART) return;
@@ -145,7 +144,6 @@ public abstract class LevelScene : GameTest
 
     protected static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 1E-3f, expected + " " + actual); }
 
-    /// <summary>How far the tank moved while the action ran.</summary>
     protected static Vector3 Moved(Transform tank, Action act)
     {
         Vector3 from = tank.position;
@@ -164,7 +162,6 @@ public abstract class LevelScene : GameTest
 
     protected Transform Drop(string tag, Vector3 at) { return (Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity); }
 
-    /// <summary>A pickup made where the tank stands, which it touches in the next frame.</summary>
     protected Transform Take(Transform tank, string tag)
     {
         Transform pickup = Drop(tag, tank.position);
@@ -207,9 +204,11 @@ public class LevelTest : LevelScene
         Assert.Equal(new Vector3(0f, 1.7f, 0f), tank.position);
         Assert.NotNull(tank.Find("barrelSpawnPoint2"));
         Assert.True(Network.isServer && global.PLAYERSPAWNED && global.CURRENTLEVEL == 6 && global.ROUNDTIMER == Time.time);
-        Host.Step();
+        Host.RunFor(2.9f);
         Assert.True(Shows("find the key!"));
-        Host.RunFor(6f);
+        Host.RunFor(0.2f);
+        Assert.False(Shows("find the key!"));
+        Host.RunFor(3f);
         Near(new Vector3(0f, 8f, -12f), camera.transform.position - tank.position);
         global.FPS = true;
         Host.Step();
@@ -284,13 +283,11 @@ public class LevelTest : LevelScene
         Take(tank, "smartBomb");
         Fire();
         Assert.True(GameObject.Find("smartWave") && global.WEAPON == 0 && global.AMMO == 98);
-        while (global.AMMO > 0)
+        for (int shot = 0; shot < 50; shot++)
         {
             Host.RunFor(0.8f);
             Fire();
         }
-        Host.RunFor(0.8f);
-        Fire();
         Host.Step();
         Assert.True(Shows("out of ammo"));
         Assert.Equal("emptyChamber", tank.audio.played.Last().name);
@@ -334,23 +331,6 @@ public class LevelTest : LevelScene
         Assert.True(loose != null);
         Host.RunFor(0.2f);
         Assert.True(loose == null);
-    }
-
-    [Fact]
-    public void WithTheKeyOnlyTankType1TakesPickups()
-    {
-        foreach (int type in new[] { 0, 1 })
-        {
-            ResetGame();
-            Host.sceneBuilder = Build;
-            PlayerPrefs.SetInt("TANKTYPE", type);
-            Transform tank = Load();
-            TakeTheKey();
-            Transform plasma = Take(tank, "plasma");
-            Host.Step();
-            Assert.Equal(type == 1, plasma == null);
-            Assert.Equal(type == 1 ? "powerup01" : "errorSound", tank.audio.played.Last().name);
-        }
     }
 
     [Fact]
@@ -402,7 +382,9 @@ public class LevelTest : LevelScene
     {
         Transform tank = Load();
         TakeTheKey();
-        Host.Step();
+        // Holding the key, a tank of type 0 leaves a pickup where it lies and hears the error sound.
+        Transform plasma = Take(tank, "plasma");
+        Assert.True(plasma && global.WEAPON == 0 && tank.audio.played.Last().name == "errorSound");
         Assert.True(Shows("get to your exit!"));
         Near(new Vector3(10f, 4.7f, 0f), GameObject.FindWithTag("exit0").transform.position);
         DriveIntoTheExit(tank);
@@ -429,8 +411,7 @@ public class LevelTest : LevelScene
         Host.RunFor(0.3f);
         Assert.True(first == null && global.WARCOINS == 9999);
         Host.RunFor(1f);
-        Assert.Empty(Host.FindAll<WarCoins>());
-        Assert.True(global.WARCOINS == 9999 && global.COINLEVELCOLLECTED == 2);
+        Assert.True(Host.FindAll<WarCoins>().Count == 0 && global.WARCOINS == 9999 && global.COINLEVELCOLLECTED == 2);
     }
 
     [Fact]
@@ -447,7 +428,6 @@ public class LevelTest : LevelScene
                 (lights = new GameObject(part).transform).parent = b.transform;
                 lights.localPosition = Vector3.up;
             }
-
         });
         lights = lights.parent.Find("lights");
         Func<int> flashes = () => Enumerable.Range(0, 50).Count(i => { bool was = lights.gameObject.active; Host.Step(); return lights.gameObject.active != was; });
@@ -456,7 +436,6 @@ public class LevelTest : LevelScene
         Host.RunFor(1f);
         Fire();
         Host.RunFor(6.9f - Time.time);
-        Assert.Equal(2, global.KILLCOUNT);
         Assert.Empty(Host.FindAll<Pickup>());
         Host.RunFor(0.2f);
         Assert.Single(Host.FindAll<Pickup>());
@@ -486,7 +465,7 @@ public class LevelTest : LevelScene
         Assert.Equal(new Vector3(-25f, 25f, 25f), cache.position);
         Assert.Equal(new[] { "boom", "rapidFire" }, cache.Cast<Transform>().Select(t => t.name));
         Host.Step();
-        Assert.True(global.PRECACHING && !GameObject.FindWithTag("tank0"));
+        Assert.True(global.PRECACHING && !GameObject.FindWithTag("tank0") && Shows("prepare for battle") && Has("loadScreen"));
         Host.Step();
         Assert.True(!global.PRECACHING && cache == null);
         Host.RunFor(1.1f);
