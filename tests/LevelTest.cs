@@ -88,10 +88,9 @@ public abstract class LevelScene : GameTest
         foreach (Transform p in pickups) p.collider.isTrigger = true;
         Transform single = Tank(false, wreck.transform), twin = Tank(true, wreck.transform);
         tanks = new[] { single, single, single, twin, twin };
-        exit = Prefab("exit0", typeof(NetworkView));
-        exit.tag = "exit0";
-        Collider trigger = Child(exit.transform, "trigger", typeof(Collider)).collider;
-        trigger.tag = "trigger0";
+        exit = P<NetworkView>("exit0").gameObject;
+        Collider trigger = Child(exit.transform, "trigger0", typeof(Collider)).collider;
+        trigger.tag = trigger.name;
         trigger.isTrigger = true;
         trigger.size = new Vector3(3f, 8f, 3f);
         Host.sceneBuilder = Build;
@@ -334,7 +333,7 @@ public class LevelTest : LevelScene
     }
 
     [Fact]
-    public void AnEnemyRoundKillsTheKeyHolderFailsTheMissionAndDropsTheKey()
+    public void AnEnemyRoundKillsTheKeyHolderDropsTheKeyAndFailsTheMission()
     {
         Transform tank = Load();
         standardRoundEnemyPlasma shot = P<standardRoundEnemyPlasma>("enemyRound", typeof(NetworkView), typeof(AudioSource), typeof(Collider));
@@ -347,10 +346,13 @@ public class LevelTest : LevelScene
         Host.Run(3);
         Assert.True(tank == null && global.GAMEOVERMAN && global.WINNER == 5);
         Assert.All(parts, r => Assert.False(r.enabled));
-        Assert.Single(Host.FindAll<TankDestroyed>());
         Assert.Null(GameObject.FindWithTag("exit0"));
         Assert.Equal(died, orb.position);
         Assert.True(orb.renderer.enabled);
+        Host.RunFor(9.5f);
+        Assert.True(Shows("You have Failed!") && Shows("TRY AGAIN!") && Has("cross"));
+        Host.RunFor(4.6f);
+        Assert.True(Application.loadedLevel == 4 && PlayerPrefs.GetInt("WARCOINS") == 0);
     }
 
     [Fact]

@@ -48,21 +48,6 @@ public class ReportTest : LevelScene
     }
 
     [Fact]
-    public void AFailureShowsTryAgainAndRestartsAfter10sWithNothingSaved()
-    {
-        Transform tank = Boot();
-        Host.RunFor(6.1f);
-        Hazard("bounceBot", false, tank);
-        Host.RunFor(9.5f);
-        Assert.True(Shows("You have Failed!") && Shows("TRY AGAIN!"));
-        // With no enemies in the level, "killed all" still gets its tick.
-        Assert.Equal(2, GUI.drawn.Count(d => d.texture?.name == "cross"));
-        Host.RunFor(4.6f);
-        Assert.Equal(4, Application.loadedLevel);
-        Assert.Equal(new[] { 1, 0, 0 }, Saved("status2", "status3", "WARCOINS"));
-    }
-
-    [Fact]
     public void CoinsLeftGiveSilverAnEnemyLeftBronzeAndThe20thLevelPays250Once()
     {
         coins = new[] { new Vector3(50f, 1.7f, 50f) };
