@@ -159,6 +159,13 @@ public abstract class LevelScene : GameTest
 
     protected static void Fire() { Input.PressButton("Fire1"); Host.Step(); }
 
+    /// <summary>Runs frames until the condition holds, for at most 20 s.</summary>
+    protected static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 1000 && !done(); i++) Host.Step();
+        Assert.True(done());
+    }
+
     protected Transform Drop(string tag, Vector3 at) { return (Transform)UnityEngine.Object.Instantiate(pickups[Array.IndexOf(PickupTags, tag)], at, Quaternion.identity); }
 
     protected Transform Take(Transform tank, string tag)
@@ -173,7 +180,7 @@ public abstract class LevelScene : GameTest
     {
         Host.RunFor(6.1f);
         Axes(1f);
-        while (!global.LOCALPLAYERKEY) Host.Step();
+        Until(() => global.LOCALPLAYERKEY);
         Axes(0f);
     }
 
@@ -181,9 +188,9 @@ public abstract class LevelScene : GameTest
     protected static void DriveIntoTheExit(Transform tank)
     {
         Axes(-1f);
-        while (tank.position.z > 0f) Host.Step();
+        Until(() => tank.position.z <= 0f);
         Axes(0f, 1f);
-        while (!global.GAMEOVERMAN) Host.Step();
+        Until(() => global.GAMEOVERMAN);
         Axes(0f);
     }
 
@@ -408,7 +415,7 @@ public class LevelTest : LevelScene
         Transform first = Host.FindAll<WarCoins>()[0].transform;
         Host.RunFor(3.1f);
         Axes(1f);
-        while (first.localScale.x == 1f) Host.Step();
+        Until(() => first.localScale.x < 1f);
         Assert.Equal(9998, global.WARCOINS);
         Host.RunFor(0.3f);
         Assert.True(first == null && global.WARCOINS == 9999);
@@ -447,7 +454,7 @@ public class LevelTest : LevelScene
         Assert.True(bonus.doesNotExpire);
         Assert.Equal(3, flashes());
         Axes(-1f);
-        while (bonus) Host.Step();
+        Until(() => bonus == null);
         Host.Run(2);
         Assert.Equal(0, flashes());
         Assert.False(lights.gameObject.active);
