@@ -406,6 +406,17 @@ public class LevelTest : LevelScene
     }
 
     [Fact]
+    public void ATypeOneTankTakesPickupsWhileHoldingTheKey()
+    {
+        PlayerPrefs.SetInt("TANKTYPE", 1);
+        Transform tank = Load();
+        TakeTheKey();
+        Transform plasma = Take(tank, "plasma");
+        Host.Step();
+        Assert.True(!plasma && global.WEAPON == 6);
+    }
+
+    [Fact]
     public void CoinsCountThemselvesAndShrinkAwayForAWarCoinUpTo9999()
     {
         PlayerPrefs.SetInt("WARCOINS", 9998);
