@@ -85,7 +85,7 @@ public abstract class MultiplayerGame : GameTest
     /// <summary>This peer connects from the menu to a server that takes it as player 2.</summary>
     protected static void JoinServer()
     {
-        global.CONNECTTOIP = "192.168.1.1";
+        global.CONNECTTOIP = "127.0.0.1";
         Menu(4);
         Host.RunFor(0.6f);
         Press("menuTexConnect");
@@ -174,9 +174,9 @@ public class MultiplayerTest : MultiplayerGame
         Host.Step();
         Assert.True(Shows("ip address must be format x.x.x.x (eg 192.168.1.1)"));
 
-        Type(Drawn("10.0.0.300"), "192.168.1.9");
+        Type(Drawn("10.0.0.300"), "127.0.0.9");
         Press("menuTexConnect");
-        Assert.Equal("192.168.1.9", PlayerPrefs.GetString("CONNECTTOIP"));
+        Assert.Equal("127.0.0.9", PlayerPrefs.GetString("CONNECTTOIP"));
         Assert.Equal(2, Application.loadedLevel);
         Assert.Equal(NetworkPeerType.Connecting, Network.peerType);
         Host.Step();

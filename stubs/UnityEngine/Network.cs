@@ -255,7 +255,7 @@ namespace UnityEngine
             failPending = false;
             peerType = NetworkPeerType.Client;
             players.Clear();
-            players.Add(new NetworkPlayer { index = 0, ipAddress = "192.168.1.1", externalIP = "192.168.1.1" });
+            players.Add(new NetworkPlayer { index = 0, ipAddress = "127.0.0.1", externalIP = "127.0.0.1" });
             player = new NetworkPlayer { index = playerIndex, ipAddress = player.ipAddress, externalIP = player.externalIP };
             Engine.Broadcast("OnConnectedToServer");
         }
