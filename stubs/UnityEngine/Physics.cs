@@ -15,24 +15,14 @@ namespace UnityEngine
         public bool isTrigger;
         public bool enabled = true;
 
-        internal Vector3 min
+        /// <summary>The world box: center and size scaled by the transform (the rotation only moves the center).</summary>
+        internal void Bounds(out Vector3 min, out Vector3 max)
         {
-            get
-            {
-                Vector3 half = Vector3.Scale(transform.lossyScale, size) * 0.5f;
-                Vector3 c = transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
-                return c - new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
-            }
-        }
-
-        internal Vector3 max
-        {
-            get
-            {
-                Vector3 half = Vector3.Scale(transform.lossyScale, size) * 0.5f;
-                Vector3 c = transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
-                return c + new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
-            }
+            Vector3 half = Vector3.Scale(transform.lossyScale, size) * 0.5f;
+            Vector3 extent = new Vector3(Math.Abs(half.x), Math.Abs(half.y), Math.Abs(half.z));
+            Vector3 c = transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, center);
+            min = c - extent;
+            max = c + extent;
         }
 
         /// <summary>The rigidbody or character controller that moves this collider, on it or a parent.</summary>
@@ -131,7 +121,8 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-                if (Slab(origin, dir, c.min, c.max, out float enter) && enter <= distance && enter < best)
+                c.Bounds(out Vector3 min, out Vector3 max);
+                if (Slab(origin, dir, min, max, out float enter) && enter <= distance && enter < best)
                 {
                     best = enter;
                     hit = new RaycastHit { collider = c, distance = enter, point = origin + dir * enter };
@@ -170,9 +161,8 @@ namespace UnityEngine
             return tMin <= tMax && tMin > 0f;
         }
 
-        private static bool Overlap(Collider a, Collider b)
+        private static bool Overlap(Vector3 amin, Vector3 amax, Vector3 bmin, Vector3 bmax)
         {
-            Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
             return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
         }
 
@@ -182,15 +172,22 @@ namespace UnityEngine
             foreach (Rigidbody body in Host.FindAll<Rigidbody>())
                 body.transform.position = body.transform.position + body.velocity * Time.deltaTime;
             List<Collider> all = Colliders();
+            Vector3[] mins = new Vector3[all.Count], maxs = new Vector3[all.Count];
+            Component[] bodies = new Component[all.Count];
+            for (int i = 0; i < all.Count; i++)
+            {
+                all[i].Bounds(out mins[i], out maxs[i]);
+                bodies[i] = all[i].body;
+            }
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Component bodyA = a.body, bodyB = b.body;
+                    Component bodyA = bodies[i], bodyB = bodies[j];
                     if (bodyA == null && bodyB == null) continue;
                     if (bodyA != null && bodyA == bodyB) continue;
-                    if (ignored.Contains((a, b)) || !Overlap(a, b)) continue;
+                    if (ignored.Contains((a, b)) || !Overlap(mins[i], maxs[i], mins[j], maxs[j])) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
                     Contact(a, b);
