@@ -113,6 +113,7 @@ public class GameOverMan : MonoBehaviour
 	
 	[RPC]
 	public void YouveBeenKilled (string fromTank){
+		global.WINNER = 4;
 		global.GAMEOVERMAN = true;
 	}
 	

@@ -177,6 +177,7 @@ public class RoundTest : MultiplayerGame
         GameOver().Receive("YouveBeenKilled", server, "gameover");
         Host.Step();
         Assert.True(global.GAMEOVERMAN);
+        Assert.True(Shows("DraW!"));
         GameOver().Receive("RestartGame", server);
         Host.Step();
         Assert.Equal(2, Application.loadedLevel);
