@@ -483,7 +483,7 @@ public class LevelTest : LevelScene
         Host.LoadLevel(6);
         Transform cache = GameObject.Find("cache").transform;
         Assert.Equal(new Vector3(-25f, 25f, 25f), cache.position);
-        Assert.Equal(new[] { "boom", "rapidFire" }, cache.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(new[] { "boom", "rapidFire" }, Host.FindAll<Transform>().Where(t => t.parent == cache).Select(t => t.name));
         Host.Step();
         Assert.True(global.PRECACHING && !GameObject.FindWithTag("tank0") && Shows("prepare for battle") && Has("loadScreen"));
         Host.Step();

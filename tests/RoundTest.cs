@@ -150,6 +150,9 @@ public class RoundTest : MultiplayerGame
         Assert.Equal(2, Application.loadedLevel);
         Assert.Equal(6, global.CURRENTLEVEL);
         Assert.Equal("Ready", global.LOCALSTATUS);
+        // The round's group stays shut in the lounge: a late message from the guest's tank is dropped.
+        Remote(guest, 1).GetComponent<NetworkView>().Receive("WhoWon", guest, 1);
+        Assert.Equal(6, global.WINNER);
     }
 
     [Fact]

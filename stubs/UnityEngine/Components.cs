@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font(string name = "") { this.name = name; }
     }
 
     public class Material : Object

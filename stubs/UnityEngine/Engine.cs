@@ -159,8 +159,8 @@ namespace UnityEngine
         private static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
             for (Type t = type; t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                    if (!f.IsDefined(typeof(NonSerializedAttribute)))
                         yield return f;
         }
 
@@ -315,11 +315,6 @@ namespace UnityEngine
             foreach (MonoBehaviour script in Scripts())
                 if (Alive(script)) Call(script, message, args);
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
-    {
     }
 
     public static class Time

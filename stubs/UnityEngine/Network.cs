@@ -29,7 +29,6 @@ namespace UnityEngine
 
     public enum NetworkDisconnection
     {
-        LostConnection = 20,
         Disconnected = 19
     }
 
@@ -37,7 +36,6 @@ namespace UnityEngine
     {
         Server,
         Others,
-        OthersBuffered,
         All,
         AllBuffered
     }
@@ -65,8 +63,6 @@ namespace UnityEngine
 
     public struct NetworkMessageInfo
     {
-        public NetworkPlayer sender { get; internal set; }
-        public float timestamp { get; internal set; }
     }
 
     /// <summary>One serialization pass: writing records this peer's values, reading hands in received ones.</summary>
@@ -123,13 +119,16 @@ namespace UnityEngine
             bool here = mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && Network.isServer);
             if (mode != RPCMode.Server || !Network.isServer)
                 Network.sent.Add(new Network.SentRPC { view = this, name = name, mode = mode, args = args });
-            if (here) Deliver(name, Network.player, args);
+            if (here) Deliver(name, args);
         }
 
-        /// <summary>Host API: an RPC arriving on this view from another peer.</summary>
-        public void Receive(string name, NetworkPlayer sender, params object[] args) { Deliver(name, sender, args); }
+        /// <summary>Host API: an RPC arriving on this view from another peer, dropped while its group is turned off for that peer.</summary>
+        public void Receive(string name, NetworkPlayer sender, params object[] args)
+        {
+            if (!Network.receivingDisabled.Contains((sender, group))) Deliver(name, args);
+        }
 
-        private void Deliver(string name, NetworkPlayer sender, object[] args)
+        private void Deliver(string name, object[] args)
         {
             foreach (Component script in gameObject.components.OfType<MonoBehaviour>().ToArray())
             {
@@ -138,17 +137,18 @@ namespace UnityEngine
                 ParameterInfo[] parameters = method.GetParameters();
                 object[] values = args;
                 if (parameters.Length == args.Length + 1 && parameters[args.Length].ParameterType == typeof(NetworkMessageInfo))
-                    values = args.Concat(new object[] { new NetworkMessageInfo { sender = sender, timestamp = Time.time } }).ToArray();
+                    values = args.Concat(new object[] { new NetworkMessageInfo() }).ToArray();
                 Engine.Call(script, name, values);
             }
         }
 
-        /// <summary>Host API: state from the view's owner, handed to OnSerializeNetworkView as a reading stream.</summary>
+        /// <summary>Host API: state from the view's owner, handed to OnSerializeNetworkView as a reading stream unless its group is turned off for that peer.</summary>
         public void ReceiveState(NetworkPlayer sender, params object[] values)
         {
+            if (Network.receivingDisabled.Contains((sender, group))) return;
             BitStream stream = new BitStream(values);
             foreach (Component script in gameObject.components.OfType<MonoBehaviour>().ToArray())
-                Engine.Call(script, "OnSerializeNetworkView", stream, new NetworkMessageInfo { sender = sender, timestamp = Time.time });
+                Engine.Call(script, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
         }
 
         /// <summary>Host API: what this peer's scripts write for the others now.</summary>
@@ -156,7 +156,7 @@ namespace UnityEngine
         {
             BitStream stream = new BitStream(null);
             foreach (Component script in gameObject.components.OfType<MonoBehaviour>().ToArray())
-                Engine.Call(script, "OnSerializeNetworkView", stream, new NetworkMessageInfo { sender = Network.player, timestamp = Time.time });
+                Engine.Call(script, "OnSerializeNetworkView", stream, new NetworkMessageInfo());
             return stream.written;
         }
     }
@@ -165,7 +165,6 @@ namespace UnityEngine
     {
         public string gameType;
         public string gameName;
-        public string comment;
         public string[] ip;
         public int port;
         public int connectedPlayers;
@@ -300,16 +299,16 @@ namespace UnityEngine
 
         public static void RemoveRPCs(NetworkPlayer owner)
         {
-            sent.RemoveAll(r => r.view.owner == owner && (r.mode == RPCMode.AllBuffered || r.mode == RPCMode.OthersBuffered));
+            sent.RemoveAll(r => r.view.owner == owner && r.mode == RPCMode.AllBuffered);
         }
 
         public static void RemoveRPCs(NetworkViewID viewID)
         {
-            sent.RemoveAll(r => r.view.viewID.id == viewID.id && (r.mode == RPCMode.AllBuffered || r.mode == RPCMode.OthersBuffered));
+            sent.RemoveAll(r => r.view.viewID.id == viewID.id && r.mode == RPCMode.AllBuffered);
         }
 
-        /// <summary>Host API: groups a player's messages are no longer taken from.</summary>
-        public static readonly HashSet<(NetworkPlayer, int)> receivingDisabled = new HashSet<(NetworkPlayer, int)>();
+        /// <summary>Groups a player's messages are no longer taken from.</summary>
+        internal static readonly HashSet<(NetworkPlayer, int)> receivingDisabled = new HashSet<(NetworkPlayer, int)>();
 
         public static void SetReceivingEnabled(NetworkPlayer target, int group, bool enabled)
         {
@@ -347,7 +346,6 @@ namespace UnityEngine
             {
                 gameType = gameTypeName,
                 gameName = gameName,
-                comment = comment,
                 ip = new[] { Network.player.ipAddress },
                 port = Network.port,
                 connectedPlayers = Network.connections.Length + (dedicatedServer ? 0 : 1),

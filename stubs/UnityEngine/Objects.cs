@@ -1,6 +1,6 @@
 // Stand-in for the game engine's object model (no engine runs here): Object, GameObject, Component,
 // Transform, Behaviour and MonoBehaviour, with only the members the game calls plus the host API
-// (a GameObject constructor, AddComponent, name, parent, SetActive) that builds a scene.
+// (a GameObject constructor, AddComponent, name, parent, active) that builds a scene.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -232,7 +232,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform parentTransform;
@@ -332,8 +332,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
     }
 
     public class Behaviour : Component

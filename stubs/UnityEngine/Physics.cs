@@ -44,12 +44,11 @@ namespace UnityEngine
     {
         public Vector3 velocity = Vector3.zero;
         public Vector3 angularVelocity = Vector3.zero;
-        public float mass = 1f;
 
         /// <summary>A force in local space applied for one physics step of 0.02 s.</summary>
         public void AddRelativeForce(Vector3 force)
         {
-            velocity = velocity + transform.rotation * force * (0.02f / mass);
+            velocity = velocity + transform.rotation * force * 0.02f;
         }
     }
 
@@ -67,7 +66,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
@@ -125,7 +123,7 @@ namespace UnityEngine
                 if (Slab(origin, dir, min, max, out float enter) && enter <= distance && enter < best)
                 {
                     best = enter;
-                    hit = new RaycastHit { collider = c, distance = enter, point = origin + dir * enter };
+                    hit = new RaycastHit { collider = c, distance = enter };
                 }
             }
             return hit.collider != null;

@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
@@ -27,7 +26,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; }
         public static int height { get; private set; }
-        public static bool fullScreen { get; private set; }
         public static bool lockCursor { get; set; }
         public static bool showCursor { get; set; }
         public static int sleepTimeout { get; set; }
@@ -45,7 +43,6 @@ namespace UnityEngine
         {
             width = 800;
             height = 480;
-            fullScreen = false;
         }
 
         static Screen() { Reset(); }
@@ -54,7 +51,6 @@ namespace UnityEngine
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 
