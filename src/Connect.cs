@@ -516,7 +516,7 @@ public class Connect : MonoBehaviour
                     // The down arrow shows only when more than 7 games exist and the window of 8
                     // rows is not already at the bottom. With 10 games, listPosition can step from
                     // 0 up to 2, where rows 2 to 9 fill the list.
-                    if(listPosition != numberOfGames-8 && numberOfGames > 7)
+                    if(listPosition < numberOfGames-8 && numberOfGames > 7)
                     {
                         GUI.DrawTexture(new Rect(GuiOffsetX + 336, GuiOffsetY + 344, 128, 48), serverbrowseDown);
                         if(GUI.Button(new Rect(GuiOffsetX + 336, GuiOffsetY + 344, 128, 48), string.Empty, GUIStyle.none))
@@ -524,7 +524,7 @@ public class Connect : MonoBehaviour
                             // The same test is repeated inside the click, so a press registered in
                             // the same frame the limit was reached cannot step the list past the
                             // last full page.
-                            if(listPosition != numberOfGames-8 && numberOfGames > 7)
+                            if(listPosition < numberOfGames-8 && numberOfGames > 7)
                             {
                                 audio.PlayOneShot(clickSound);
 						        menuTimeOutTimer = Time.time;

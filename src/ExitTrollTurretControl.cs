@@ -90,6 +90,7 @@ public class ExitTrollTurretControl : MonoBehaviour
 					
 							// setup last facing
 							turretRotateLast = lookRotation;
+							focusTargetTimer = Time.time;
 					
 							RaycastHit hit2;
 

@@ -47,6 +47,7 @@ public class GameOverMan : MonoBehaviour
 	public AudioClip textStomp;
 	
 	private int warcoinsAwarded;
+	private bool continuing = false;
 
 	public void Awake () {
 		if (Application.loadedLevel < (global.LEVELSTART + 1)) {
@@ -86,8 +87,8 @@ public class GameOverMan : MonoBehaviour
 	
 	public void LateUpdate () {
 		// If every tank is gone after players have spawned in deathmatch, the round is called a
-		// draw.
-		if ((global.DEATHMATCH == 1) && 
+		// draw once.
+		if (!global.GAMEOVERMAN && (global.DEATHMATCH == 1) && 
 			(Network.peerType == NetworkPeerType.Server) &&
 			(global.PLAYERSPAWNED == true) &&
 			(GameObject.FindWithTag("tank0") == null) && 
@@ -446,7 +447,8 @@ public class GameOverMan : MonoBehaviour
 			}
 				
 			//Continue
-			if (Input.GetButtonDown("Fire1") || (textDelayTimer + textDelay10 < Time.time)){
+			if (!continuing && (Input.GetButtonDown("Fire1") || (textDelayTimer + textDelay10 < Time.time))){
+				continuing = true;
 				StartCoroutine(cancelDelays());
 			}
 		}

@@ -49,9 +49,8 @@ public class LoadAndExit : MonoBehaviour {
 		 		int resY = PlayerPrefs.GetInt("WarscapeResolutionHeight");
 		 		int resX = PlayerPrefs.GetInt("WarscapeResolutionWidth");
 		 		
-		 		// Both width and height must differ before the resolution is changed. A saved size
-		 		// that shares one dimension with the current screen is left as is.
-		 		if(resY != Screen.height && resX != Screen.width) {
+		 		// The resolution is changed when either width or height differs from the screen.
+		 		if(resY != Screen.height || resX != Screen.width) {
 					Debug.Log("Changing Rez to "+resX+"x"+resY);
 					outputLog += "Changing Rez to "+resX+"x"+resY + "\n";
 					Screen.SetResolution(resX, resY,true);

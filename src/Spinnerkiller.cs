@@ -104,6 +104,7 @@ public class Spinnerkiller : MonoBehaviour
 					}
 					else
 					{
+						idleTimeoutTimer = Time.time;
 						StartCoroutine(SelectPrimaryTarget());
 					}
 					break;
@@ -221,6 +222,14 @@ public class Spinnerkiller : MonoBehaviour
 								}
 							}
 						}
+						else
+						{
+							AIState = 1;
+						}
+					}
+					else
+					{
+						AIState = 1;
 					}
  				
 					break;
@@ -246,7 +255,7 @@ public class Spinnerkiller : MonoBehaviour
 
 	public void FindNearestNode(string targetString)
 	{
-		if(GameObject.FindWithTag(targetString) != null)
+		if(targetString != null && GameObject.FindWithTag(targetString) != null)
 		{
 			// if the target is found then go back to moving around node mode
 			AIState = 0;
@@ -267,7 +276,7 @@ public class Spinnerkiller : MonoBehaviour
 				// a clear path on myLayerMask2.
 				Physics.Linecast(transform.position + new Vector3(0.0f, 0.0f, 0.0f), waypointTransform.position, out hit , myLayerMask2);
 			
-				if(hit.transform != lastTarget && hit.transform != lastTarget2)
+				if(hit.transform != null && hit.transform != lastTarget && hit.transform != lastTarget2)
 				{
 					if(hit.transform.position == waypointTransform.position)
 					{
@@ -313,7 +322,8 @@ public class Spinnerkiller : MonoBehaviour
 				lastTarget2 = tmp;
 			}
 		
-			AIState = 2;
+			// With no node and no last node to go back to, it idles and searches again.
+			if(LookAtTarget != gameObject.transform) AIState = 2;
 		}
 		else
 		{
@@ -354,12 +364,13 @@ public class Spinnerkiller : MonoBehaviour
 		
 		
 		
-		if(hit.tag == minePrefabID)
+		if(hit.tag == minePrefabID && IAmDestroyed == false)
 		{
 			// destroy the prefab that hit the bad guy
 			Destroy(hit.gameObject);
 			
 			// make it dead
+			IAmDestroyed = true;
 			Destroyed();
 		}
 	}

@@ -91,6 +91,7 @@ public class TurretControl : MonoBehaviour
 					
 							// setup last facing
 							turretRotateLast = lookRotation;
+							focusTargetTimer = Time.time;
 					
 							RaycastHit hit2;
 

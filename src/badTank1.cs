@@ -74,10 +74,11 @@ public class badTank1 : MonoBehaviour {
 		if(!@global.GAMEOVERMAN && @global.PLAYERSPAWNED){
 		switch(AIState){
 			case 0:
-			// After idleTimeout seconds (10 by default) in state 0 a new target is rolled, but
-			// nothing here moves the state out of 0.
+			// After idleTimeout seconds (10 by default) in state 0 a new target is rolled and the
+			// node search starts again.
 			if(idleTimeout + idleTimeoutTimer < Time.time) {
 			    StartCoroutine(SelectPrimaryTarget());
+			    AIState = 1;
 			}
 			transform.Rotate(new Vector3(0, Time.deltaTime * 10, 0));
 			
@@ -189,7 +190,11 @@ public class badTank1 : MonoBehaviour {
 				}else{
 				AIState = 1;
   				}
+  			}else{
+  			AIState = 1;
   			}
+  			}else{
+  			AIState = 1;
   			}
 			break;
   		}
@@ -213,9 +218,9 @@ public class badTank1 : MonoBehaviour {
             
 	//FUNCTIONS
 	public void FindNearestNode(string targetString){
-			// When the target tag is not in the scene the state stays at 1 and the search repeats
-			// every frame.
-			if(GameObject.FindWithTag(targetString))
+			// When no target is rolled yet or its tag is not in the scene the state stays at 1 and
+			// the search repeats every frame.
+			if(targetString != null && GameObject.FindWithTag(targetString))
 			
 			{
   			AIState = 0;
@@ -246,7 +251,7 @@ public class badTank1 : MonoBehaviour {
   				Physics.Linecast(transform.Find("aimPoint3").transform.position, node.position, out hit3, myLayerMask2);
   				Physics.Linecast(transform.Find("aimPoint4").transform.position, node.position, out hit4, myLayerMask2);
   		
-	 			if(node != lastTarget){
+	 			if(node != lastTarget && hit1.transform && hit2.transform && hit3.transform && hit4.transform){
 	 			
 		 			if(hit1.transform.position == node.position
 		 			 && hit2.transform.position == node.position
@@ -301,7 +306,7 @@ public class badTank1 : MonoBehaviour {
 		if(transform.Find("barrelSpawnPoint2")!=null){
 			Transform bullit2;
 			
-			bullit2 = (Transform)Instantiate (bullitPrefab, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation);
+			bullit2 = (Transform)Network.Instantiate (bullitPrefab, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
 			Physics.IgnoreCollision(bullit2.collider, collider);
 			standardRound srscript2 = bullit2.GetComponent(typeof(standardRound)) as standardRound;
 		srscript2.bullet_speed = 20;
@@ -332,7 +337,8 @@ public IEnumerator OnCollisionEnter (Collision hit) {
 public void OnTriggerEnter (Collider hit) {
 
 			string playerBomb = "minePrefab" + @global.PLAYERID;
-			if (hit.tag == playerBomb) {
+			if (hit.tag == playerBomb && !IAmDestroyed) {
+			IAmDestroyed = true;
 			Destroyed();
 		}
 	}
@@ -391,8 +397,8 @@ if(GameObject.FindWithTag(@global.WHOAMI) && !@global.GAMEOVERMAN){
 }
 public IEnumerator SelectPrimaryTarget(){
 
-// The upper bound is exclusive, so rnd is only 0 or 1 and the exit case never runs.
-int rnd = Random.Range(0,2);
+// The upper bound is exclusive, so rnd is 0, 1 or 2.
+int rnd = Random.Range(0,3);
 			
 			switch(rnd){
 				case 0: //player

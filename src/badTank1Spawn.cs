@@ -10,9 +10,9 @@ public class badTank1Spawn : MonoBehaviour {
 	
 		if(!@global.SINGLEPLAYER){
 		Destroy(gameObject);
+		return;
 		}
-		// Counts the enemy even when the spawner is destroyed, because Destroy is deferred and
-		// this line still runs.
+		// Only a spawner that stays counts its enemy.
 		@global.NUMBEROFENEMIES+=1;
 		
 	}

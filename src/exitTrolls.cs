@@ -163,6 +163,7 @@ public class exitTrolls : MonoBehaviour {
 	 			&& node != lastTarget2
 	 			&& node != lastTarget3
 	 			&& node != lastTarget4
+	 			&& hit1.transform && hit2.transform && hit3.transform && hit4.transform
 	 			&& hit1.transform.position == node.position
 	 			&& hit2.transform.position == node.position
 	 			&& hit3.transform.position == node.position
@@ -240,7 +241,8 @@ public void OnCollisionEnter (Collision hit) {
 public void OnTriggerEnter (Collider hit) {
 
 		string playerBomb = "minePrefab" + @global.PLAYERID;
-			if (hit.tag == playerBomb) {
+			if (hit.tag == playerBomb && !IAmDestroyed) {
+			IAmDestroyed = true;
 			Destroyed();
 		}
 	}
@@ -255,8 +257,8 @@ public void OnTriggerEnter (Collider hit) {
 	}
 
 public IEnumerator SelectPrimaryTarget(){
-// Only 0 or 1 is rolled, so case 2 never runs.
-int rndNumber = Random.Range(0,2);
+// The upper bound is exclusive, so 0, 1 or 2 is rolled.
+int rndNumber = Random.Range(0,3);
 
 
 			switch(rndNumber){

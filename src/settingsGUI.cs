@@ -642,6 +642,9 @@ public class settingsGUI : MonoBehaviour
 					if (sensRange < 0.1f)
 						sensRange = 0.3f;
 					
+					if (tiltPoint > 1 - sensRange)
+						tiltPoint = 1 - sensRange;
+					
 					PlayerPrefs.SetFloat("gsensor.sensRange", sensRange);
 				}
 				

@@ -53,9 +53,9 @@ public class soundtrack_ingame : MonoBehaviour
 
 	public virtual void LateUpdate()
 	{
-		// Open only in the 0.05 s slot 28.444 s after the timer; opening resets the timer, so it
-		// lasts one frame per period.
-		if (triggerDelay + triggerDelayTimer >= Time.time || triggerDelay + triggerDelayTimer + 0.05f <= Time.time)
+		// Open on the first frame 28.444 s after the timer, however late that frame comes; opening
+		// resets the timer, so it lasts one frame per period.
+		if (triggerDelay + triggerDelayTimer >= Time.time)
 		{
 			triggerWindow = false;
 		}

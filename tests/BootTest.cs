@@ -68,6 +68,16 @@ public class BootTest : GameTest
     }
 
     [Fact]
+    public void ASavedResolutionThatSharesTheScreensHeightIsStillApplied()
+    {
+        global.PLATFORM = 1;
+        PlayerPrefs.SetInt("WarscapeResolutionWidth", 1024);
+        PlayerPrefs.SetInt("WarscapeResolutionHeight", Screen.height);
+        Boot();
+        Assert.Equal(1024, Screen.width);
+    }
+
+    [Fact]
     public void TheIntegrityCheckQuitsOnPlatformZero()
     {
         Boot();

@@ -175,6 +175,31 @@ public class EnemyTest : GameTest
     }
 
     [Fact]
+    public void AnExitGuardIdlesWithoutNodesThenHeadsForTheNodeNearestTheExitAndGoesOnWhenThePlayerItChasesIsGone()
+    {
+        Transform prefab = BadTank(), tank = null;
+        prefab.GetComponent<badTank1>().doesGuardExit = true;
+        GameObject player = null;
+        Level(() =>
+        {
+            player = Player(-30f, -30f);
+            Wall(-26f, -26f, 4f, 4f);
+            Thing("exit", "exit0", new Vector3(12f, 0f, 24f), Vector3.one);
+            UnityEngine.Random.generator = new System.Random(3); // its rolls come out 2: its player's exit
+            tank = Put(prefab, 0f, 1.7f, 0f);
+        });
+        global.PLAYERSPAWNED = true;
+        Host.RunFor(2f);
+        GameObject byExit = Node(8f, 12f), byPlayer = Node(-8f, -6f);
+        Assert.True(Reaches(tank, byExit, 15f));
+
+        player.transform.position = tank.position + tank.TransformDirection(Vector3.forward) * 8f;
+        Host.RunFor(0.5f);
+        Object.Destroy(player);
+        Assert.True(Reaches(tank, byPlayer, 15f));
+    }
+
+    [Fact]
     public void ABadTankThatSeesThePlayerClosesInFiresEveryRateOfFireAndDiesToAPlayerRound()
     {
         Transform prefab = BadTank(), tank = null;
@@ -244,7 +269,9 @@ public class EnemyTest : GameTest
         Assert.True(global.KILLED);
 
         player.transform.position = new Vector3(14f, 1f, 0f);
-        Host.Step();
+        Host.RunFor(2.4f);
+        Assert.NotEqual("powerdown", turret.audio.played.Last().name);
+        Host.RunFor(0.2f);
         Assert.Equal("powerdown", turret.audio.played.Last().name);
         float heading = turret.transform.eulerAngles.y;
         Host.RunFor(1f);
@@ -292,6 +319,7 @@ public class EnemyTest : GameTest
         {
             n1 = Node(0f, 10f);
             n2 = Node(10f, 10f);
+            Node(-10f, 30f).layer = 11; // off the navigation mask: no line test ends on it
             Orb(20f, 30f);
             player = PlayerTank(40f, 40f);
             Wall(34f, 34f, 4f, 4f);
@@ -420,6 +448,13 @@ public class EnemyTest : GameTest
         Host.RunFor(1.5f);
         Assert.True(global.KILLED);
         Assert.Single(Host.FindAll<standardRoundEnemyPlasma>());
+
+        // Out of sight behind a wall, it keeps its aim for the focus time, then turns back to rest.
+        Wall(3f, 4f, 1f, 1f);
+        Host.RunFor(2.4f);
+        Assert.InRange(turret.transform.eulerAngles.y, 36.5f, 37.2f);
+        Host.RunFor(1f);
+        Assert.InRange(Mathf.Repeat(turret.transform.eulerAngles.y + 1f, 360f), 0f, 2f);
 
         global.SINGLEPLAYER = false;
         Assert.False(Put(rig, 0f, 1.7f, -5f).transform.Find("trollTurret").GetComponent<ExitTrollTurretControl>().enabled);

@@ -498,7 +498,10 @@ public class LevelTest : LevelScene
         Assert.Empty(Host.FindAll<TimedObjectDestroyer>());
         TakeTheKey();
         AudioSource music = GameObject.Find("soundtrack").GetComponent<AudioSource>();
-        Host.RunFor(28.5f - Time.time);
+        Host.RunFor(28.42f - Time.time);
+        Host.frameTime = 0.1f; // one slow frame passes over the music's first 0.05 s slot
+        Host.Step();
+        Host.frameTime = 0.02f;
         Assert.Equal(new[] { "sound1", "sound2", "sound3" }, music.played.Select(c => c.name));
         Host.RunFor(113.9f - Time.time);
         Assert.Equal("sound4", music.played.Last().name);
