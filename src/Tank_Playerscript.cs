@@ -313,28 +313,27 @@ public class Tank_Playerscript : MonoBehaviour
 
 	public virtual void Update()
 	{
-		bool flag = true;
-		float num;
+		float timeLeft;
 		CharacterController characterController;
-		Vector3 vector = default(Vector3);
-		Vector3 vector2 = default(Vector3);
-		float axis = 0f;
-		float axis2 = 0f;
+		Vector3 forward = default(Vector3);
+		Vector3 right = default(Vector3);
+		float curSpeed = 0f;
+		float sideSpeed = 0f;
 		if (networkView.isMine)
 		{
 			if (!global.GAMEOVERMAN && global.DEAD == 0)
 			{
 				if (Network.peerType == NetworkPeerType.Client)
 				{
-					num = global.SERVERCOUNTDOWN;
+					timeLeft = global.SERVERCOUNTDOWN;
 				}
 				else
 				{
 					// The host works out the time left locally. Clients use the countdown value in
 					// global.SERVERCOUNTDOWN instead.
-					num = global.ROUNDLENGTH + global.ROUNDTIMER - Time.time;
+					timeLeft = global.ROUNDLENGTH + global.ROUNDTIMER - Time.time;
 				}
-				if (num < 0f)
+				if (timeLeft < 0f)
 				{
 					if (global.SINGLEPLAYER)
 					{
@@ -346,7 +345,7 @@ public class Tank_Playerscript : MonoBehaviour
 						global.GAMEOVERMAN = true;
 					}
 				}
-				if (global.KILLED == flag)
+				if (global.KILLED)
 				{
 					networkView.RPC("TankDestroyed", RPCMode.All);
 				}
@@ -405,17 +404,17 @@ public class Tank_Playerscript : MonoBehaviour
 					characterController = (CharacterController)GetComponent(typeof(CharacterController));
 					if (settingsGUI.menuLevel == 0)
 					{
-						vector = transform.TransformDirection(Vector3.forward);
-						vector2 = transform.TransformDirection(Vector3.right);
-						axis = 0f;
-						axis2 = 0f;
+						forward = transform.TransformDirection(Vector3.forward);
+						right = transform.TransformDirection(Vector3.right);
+						curSpeed = 0f;
+						sideSpeed = 0f;
 						if (global.PLATFORM < 2 && global.CANSTEER)
 						{
 							transform.Rotate(0f, Input.GetAxis("Mouse X") * global.ROTATESPEED, 0f);
 							transform.Rotate(0f, Input.GetAxis("Horizontal2") * global.ROTATESPEED, 0f);
 							transform.Rotate(0f, Input.GetAxis("HorizontalCursKeys") * global.ROTATESPEED, 0f);
-							axis = speed * Input.GetAxis("Vertical");
-							axis2 = speed * Input.GetAxis("Horizontal");
+							curSpeed = speed * Input.GetAxis("Vertical");
+							sideSpeed = speed * Input.GetAxis("Horizontal");
 						}
 						else if (global.PLATFORM >= 2 && global.CANSTEER)
 						{
@@ -480,73 +479,73 @@ public class Tank_Playerscript : MonoBehaviour
 										transform.eulerAngles = eulerAngles3;
 									}
 								}
-								axis2 = speed * settingsGUI.outAxis.x;
-								axis = (0f - speed) * settingsGUI.outAxis.y;
+								sideSpeed = speed * settingsGUI.outAxis.x;
+								curSpeed = (0f - speed) * settingsGUI.outAxis.y;
 								break;
 							case 1:
 								if (Input.touchCount > 0)
 								{
-									Touch[] touches2 = Input.touches;
-									int index2 = 0;
-									for (int length2 = touches2.Length; index2 < length2; index2++)
+									Touch[] touches = Input.touches;
+									int index = 0;
+									for (int length = touches.Length; index < length; index++)
 									{
 										// In control type 1 the left third of the screen is the
 										// movement pad and the right half is the turning swipe
 										// area. A finger is latched to only one of them.
-										if (!(touches2[index2].position.x >= (float)(Screen.width / 3)))
+										if (!(touches[index].position.x >= Screen.width / 3))
 										{
-											if (touches2[index2].fingerId != latchPadSwipe && touches2[index2].fingerId != latchPadRight && latchPadLeft == -1)
+											if (touches[index].fingerId != latchPadSwipe && touches[index].fingerId != latchPadRight && latchPadLeft == -1)
 											{
-												latchPadLeft = touches2[index2].fingerId;
+												latchPadLeft = touches[index].fingerId;
 											}
-											if (touches2[index2].fingerId == latchPadLeft && touches2[index2].phase != TouchPhase.Ended)
+											if (touches[index].fingerId == latchPadLeft && touches[index].phase != TouchPhase.Ended)
 											{
 												// 50 pixels from the pad centre gives full speed,
 												// e.g. a 25-pixel offset gives half speed. Values
 												// are clamped to -1..1.
-												float value = (touches2[index2].position.x - posPadLeft.x) / 50f;
-												axis2 = speed * Mathf.Clamp(value, -1f, 1f);
-												sideSpeedPosAtRelease = axis2;
-												float value2 = (touches2[index2].position.y - posPadLeft.y) / 50f;
-												axis = speed * Mathf.Clamp(value2, -1f, 1f);
-												curSpeedPosAtRelease = axis;
+												float padOffsetX = (touches[index].position.x - posPadLeft.x) / 50f;
+												sideSpeed = speed * Mathf.Clamp(padOffsetX, -1f, 1f);
+												sideSpeedPosAtRelease = sideSpeed;
+												float padOffsetY = (touches[index].position.y - posPadLeft.y) / 50f;
+												curSpeed = speed * Mathf.Clamp(padOffsetY, -1f, 1f);
+												curSpeedPosAtRelease = curSpeed;
 											}
-											else if (touches2[index2].fingerId == latchPadLeft)
+											else if (touches[index].fingerId == latchPadLeft)
 											{
 												latchPadLeft = -1;
 											}
 										}
-										else if (touches2[index2].fingerId == latchPadLeft && !(touches2[index2].position.x <= (float)(Screen.width / 3)))
+										else if (touches[index].fingerId == latchPadLeft && !(touches[index].position.x <= Screen.width / 3))
 										{
 											latchPadLeft = -1;
 											print("Released LeftPad Latch");
 										}
-										if (!(touches2[index2].position.x <= (float)(Screen.width / 2)))
+										if (!(touches[index].position.x <= Screen.width / 2))
 										{
-											if (touches2[index2].fingerId != latchPadRight && touches2[index2].fingerId != latchPadLeft && latchPadSwipe == -1 && touches2[index2].phase == TouchPhase.Began)
+											if (touches[index].fingerId != latchPadRight && touches[index].fingerId != latchPadLeft && latchPadSwipe == -1 && touches[index].phase == TouchPhase.Began)
 											{
-												latchPadSwipe = touches2[index2].fingerId;
+												latchPadSwipe = touches[index].fingerId;
 												touchRotate = transform.eulerAngles.y;
 											}
-											if (touches2[index2].fingerId != latchPadSwipe)
+											if (touches[index].fingerId != latchPadSwipe)
 											{
 												continue;
 											}
-											switch (touches2[index2].phase)
+											switch (touches[index].phase)
 											{
 											case TouchPhase.Began:
-												startPos = touches2[index2].position;
+												startPos = touches[index].position;
 												currentRotation = touchRotate;
 												startTime1 = Time.time;
 												break;
 											case TouchPhase.Moved:
-												swipeDist = (touches2[index2].position.x - startPos.x) / 3f;
+												swipeDist = (touches[index].position.x - startPos.x) / 3f;
 												touchRotate = currentRotation + swipeDist;
 												break;
 											case TouchPhase.Ended:
 											{
-												float pressTime2 = Time.time - startTime1;
-												if (!(pressTime2 >= 0.17f))
+												float pressTime = Time.time - startTime1;
+												if (!(pressTime >= 0.17f))
 												{
 													touchFire = true;
 												}
@@ -566,7 +565,7 @@ public class Tank_Playerscript : MonoBehaviour
 											eulerAngles4.y = touchRotate;
 											transform.eulerAngles = eulerAngles4;
 										}
-										else if (touches2[index2].fingerId == latchPadSwipe && !(touches2[index2].position.x >= (float)(Screen.width / 2)))
+										else if (touches[index].fingerId == latchPadSwipe && !(touches[index].position.x >= Screen.width / 2))
 										{
 											latchPadSwipe = -1;
 											print("Released Swipe Latch");
@@ -584,24 +583,24 @@ public class Tank_Playerscript : MonoBehaviour
 									// After the pad is let go, speed decays by 25% per frame
 									// rather than stopping at once.
 									curSpeedPosAtRelease = Mathf.Lerp(curSpeedPosAtRelease, 0f, 0.25f);
-									axis = curSpeedPosAtRelease;
+									curSpeed = curSpeedPosAtRelease;
 									sideSpeedPosAtRelease = Mathf.Lerp(sideSpeedPosAtRelease, 0f, 0.25f);
-									axis2 = sideSpeedPosAtRelease;
+									sideSpeed = sideSpeedPosAtRelease;
 								}
-								posDirection = new Vector2(axis2 * 6f, axis * -1f * 6f);
+								posDirection = new Vector2(sideSpeed * 6f, curSpeed * -1f * 6f);
 								break;
 							}
 						}
 					}
 					if (global.CANMOVEFWD)
 					{
-						characterController.SimpleMove(vector * axis);
+						characterController.SimpleMove(forward * curSpeed);
 					}
 					if (global.CANSTRAFE)
 					{
-						characterController.SimpleMove(vector2 * axis2);
+						characterController.SimpleMove(right * sideSpeed);
 					}
-					if ((((Input.GetButtonDown("Fire1") && settingsGUI.menuLevel == 0 && global.PLATFORM < 2 && global.CANFIRE) || (Input.GetAxis("Shoulder360") != 0f && settingsGUI.menuLevel == 0 && global.CANFIRE)) | (touchFire == flag && settingsGUI.menuLevel == 0 && global.CANFIRE)))
+					if ((((Input.GetButtonDown("Fire1") && settingsGUI.menuLevel == 0 && global.PLATFORM < 2 && global.CANFIRE) || (Input.GetAxis("Shoulder360") != 0f && settingsGUI.menuLevel == 0 && global.CANFIRE)) | (touchFire && settingsGUI.menuLevel == 0 && global.CANFIRE)))
 					{
 						touchFire = false;
 						switch (global.WEAPON)
@@ -615,14 +614,14 @@ public class Tank_Playerscript : MonoBehaviour
 							{
 								global.AMMO--;
 								bullettimer1 = Time.time;
-								Transform transform6 = (Transform)Network.Instantiate(bulletPrefab1, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
-								Physics.IgnoreCollision(transform6.collider, transform.collider);
+								Transform shot = (Transform)Network.Instantiate(bulletPrefab1, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
+								Physics.IgnoreCollision(shot.collider, transform.collider);
 								// Tanks with a second barrel fire from both and use two ammo per
 								// trigger pull.
 								if (transform.Find("barrelSpawnPoint2") != null)
 								{
-									Transform transform7 = (Transform)Network.Instantiate(bulletPrefab1, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
-									Physics.IgnoreCollision(transform7.collider, transform.collider);
+									Transform shot2 = (Transform)Network.Instantiate(bulletPrefab1, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
+									Physics.IgnoreCollision(shot2.collider, transform.collider);
 									global.AMMO--;
 								}
 								networkView.RPC("EnableComponent", RPCMode.AllBuffered, 0);
@@ -639,13 +638,13 @@ public class Tank_Playerscript : MonoBehaviour
 							if (!(rapidFireTimer + rapidFireRate >= Time.time) && global.AMMO > 0)
 							{
 								rapidFireTimer = Time.time;
-								Transform transform2 = (Transform)Network.Instantiate(bulletPrefab2, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
-								Physics.IgnoreCollision(transform2.collider, transform.collider);
+								Transform shot = (Transform)Network.Instantiate(bulletPrefab2, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
+								Physics.IgnoreCollision(shot.collider, transform.collider);
 								global.AMMO--;
 								if (transform.Find("barrelSpawnPoint2") != null)
 								{
-									Transform transform3 = (Transform)Network.Instantiate(bulletPrefab2, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
-									Physics.IgnoreCollision(transform3.collider, transform.collider);
+									Transform shot2 = (Transform)Network.Instantiate(bulletPrefab2, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
+									Physics.IgnoreCollision(shot2.collider, transform.collider);
 									global.AMMO--;
 								}
 								networkView.RPC("EnableComponent", RPCMode.AllBuffered, 0);
@@ -696,13 +695,13 @@ public class Tank_Playerscript : MonoBehaviour
 							if (!(bouncetimer + bouncefirerate >= Time.time) && global.AMMO > 0)
 							{
 								bouncetimer = Time.time;
-								Transform transform4 = (Transform)Network.Instantiate(bouncePrefab, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
-								Physics.IgnoreCollision(transform4.collider, transform.collider);
+								Transform shot = (Transform)Network.Instantiate(bouncePrefab, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
+								Physics.IgnoreCollision(shot.collider, transform.collider);
 								global.AMMO--;
 								if (transform.Find("barrelSpawnPoint2") != null)
 								{
-									Transform transform5 = (Transform)Network.Instantiate(bouncePrefab, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
-									Physics.IgnoreCollision(transform5.collider, transform.collider);
+									Transform shot2 = (Transform)Network.Instantiate(bouncePrefab, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
+									Physics.IgnoreCollision(shot2.collider, transform.collider);
 									global.AMMO--;
 								}
 								if (global.AMMO < 1)
@@ -718,19 +717,19 @@ public class Tank_Playerscript : MonoBehaviour
 							if (!(grentimer1 + grenfirerate1 >= Time.time) && global.AMMO > 0)
 							{
 								grentimer1 = Time.time;
-								Transform transform8 = (Transform)Network.Instantiate(grenPrefab, transform.Find("grenSpawnPoint").transform.position, transform.rotation, 1);
-								Physics.IgnoreCollision(transform8.collider, transform.collider);
-								standardRound3 round = transform8.GetComponent(typeof(standardRound3)) as standardRound3;
+								Transform grenade = (Transform)Network.Instantiate(grenPrefab, transform.Find("grenSpawnPoint").transform.position, transform.rotation, 1);
+								Physics.IgnoreCollision(grenade.collider, transform.collider);
+								standardRound3 round = grenade.GetComponent(typeof(standardRound3)) as standardRound3;
 								float grenadeSpeed;
 								// Grenade speed follows the tank's forward input, with a lower
 								// limit of -8.
-								if (!(axis >= -8f))
+								if (!(curSpeed >= -8f))
 								{
 									grenadeSpeed = -8f;
 								}
 								else
 								{
-									grenadeSpeed = axis;
+									grenadeSpeed = curSpeed;
 								}
 								round.curSpeed = grenadeSpeed;
 								global.AMMO--;
@@ -751,13 +750,13 @@ public class Tank_Playerscript : MonoBehaviour
 							if (!(plasmatimer1 + plasmafirerate1 >= Time.time) && global.AMMO > 0)
 							{
 								plasmatimer1 = Time.time;
-								Transform transform10 = (Transform)Network.Instantiate(plasmaPrefab, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
-								Physics.IgnoreCollision(transform10.collider, transform.collider);
+								Transform shot = (Transform)Network.Instantiate(plasmaPrefab, transform.Find("barrelSpawnPoint").transform.position, transform.rotation, 1);
+								Physics.IgnoreCollision(shot.collider, transform.collider);
 								global.AMMO--;
 								if (transform.Find("barrelSpawnPoint2") != null)
 								{
-									Transform transform9 = (Transform)Network.Instantiate(plasmaPrefab, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
-									Physics.IgnoreCollision(transform9.collider, transform.collider);
+									Transform shot2 = (Transform)Network.Instantiate(plasmaPrefab, transform.Find("barrelSpawnPoint2").transform.position, transform.rotation, 1);
+									Physics.IgnoreCollision(shot2.collider, transform.collider);
 									global.AMMO--;
 								}
 							}
@@ -1228,12 +1227,11 @@ public class Tank_Playerscript : MonoBehaviour
 				// drop the key if this tank held it.
 				networkView.RPC("PrintText", RPCMode.AllBuffered, "DEAD" + global.WHOAMI, keyposition);
 				UnityEngine.Object.Instantiate(explosion, transform.position, transform.rotation);
-				Component[] componentsInChildren = GetComponentsInChildren(typeof(Renderer));
+				Component[] renderers = GetComponentsInChildren(typeof(Renderer));
 				int index = 0;
-				Component[] array = componentsInChildren;
-				for (int length = array.Length; index < length; index++)
+				for (int length = renderers.Length; index < length; index++)
 				{
-					((Renderer)array[index]).enabled = false;
+					((Renderer)renderers[index]).enabled = false;
 				}
 				global.KILLED = false;
 				global.WEAPON = defaultWeapon;
@@ -1277,12 +1275,11 @@ public class Tank_Playerscript : MonoBehaviour
 			}
 			clientGlobalDEAD = 1;
 			UnityEngine.Object.Instantiate(explosion, transform.position, transform.rotation);
-			Component[] componentsInChildren2 = GetComponentsInChildren(typeof(Renderer));
-			int index2 = 0;
-			Component[] array2 = componentsInChildren2;
-			for (int length2 = array2.Length; index2 < length2; index2++)
+			Component[] renderers = GetComponentsInChildren(typeof(Renderer));
+			int index = 0;
+			for (int length = renderers.Length; index < length; index++)
 			{
-				((Renderer)array2[index2]).enabled = false;
+				((Renderer)renderers[index]).enabled = false;
 			}
 			transform.position = respawnPos - new Vector3(0f, 5f, 0f);
 			lastPos = transform.position;
@@ -1300,40 +1297,40 @@ public class Tank_Playerscript : MonoBehaviour
 			return;
 		}
 		pickupSpawnTimer = Time.time;
-		Vector3 vector = default(Vector3);
+		Vector3 offset = default(Vector3);
 		// The int overload of Random.Range excludes its upper bound, so the x and z offsets are
 		// -2, -1, 0 or 1.
-		vector.x = UnityEngine.Random.Range(-2, 2);
-		vector.y = 7f;
-		vector.z = UnityEngine.Random.Range(-2, 2);
+		offset.x = UnityEngine.Random.Range(-2, 2);
+		offset.y = 7f;
+		offset.z = UnityEngine.Random.Range(-2, 2);
 		switch (type)
 		{
 		case 1:
-			Network.Instantiate(rapidFirePrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(rapidFirePrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 2:
-			Network.Instantiate(shieldPickupPrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(shieldPickupPrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 3:
-			Network.Instantiate(minePickupPrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(minePickupPrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 4:
-			Network.Instantiate(smartBombPrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(smartBombPrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 5:
-			Network.Instantiate(slowDownPrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(slowDownPrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 6:
-			Network.Instantiate(bouncerpickup, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(bouncerpickup, transform.position + offset, transform.rotation, 1);
 			break;
 		case 7:
-			Network.Instantiate(turboPrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(turboPrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 8:
-			Network.Instantiate(grenadePrefab, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(grenadePrefab, transform.position + offset, transform.rotation, 1);
 			break;
 		case 9:
-			Network.Instantiate(plasmaPickup, transform.position + vector, transform.rotation, 1);
+			Network.Instantiate(plasmaPickup, transform.position + offset, transform.rotation, 1);
 			break;
 		}
 	}
@@ -1380,20 +1377,19 @@ public class Tank_Playerscript : MonoBehaviour
 	public virtual void EnableRenderer()
 	{
 		clientGlobalDEAD = 0;
-		Component[] componentsInChildren = GetComponentsInChildren(typeof(Renderer));
+		Component[] renderers = GetComponentsInChildren(typeof(Renderer));
 		int index = 0;
-		Component[] array = componentsInChildren;
-		for (int length = array.Length; index < length; index++)
+		for (int length = renderers.Length; index < length; index++)
 		{
 			// Parts tagged grenMod or projectileSpawn stay hidden when the tank reappears.
 			// EnableComponent controls whether the grenade module is shown.
-			if (((Renderer)array[index]).CompareTag("grenMod") || ((Renderer)array[index]).CompareTag("projectileSpawn"))
+			if (((Renderer)renderers[index]).CompareTag("grenMod") || ((Renderer)renderers[index]).CompareTag("projectileSpawn"))
 			{
-				((Renderer)array[index]).enabled = false;
+				((Renderer)renderers[index]).enabled = false;
 			}
 			else
 			{
-				((Renderer)array[index]).enabled = true;
+				((Renderer)renderers[index]).enabled = true;
 			}
 		}
 	}
@@ -1402,52 +1398,52 @@ public class Tank_Playerscript : MonoBehaviour
 	{
 		if (stream.isWriting)
 		{
-			Vector3 value = transform.position;
-			Vector3 value2 = transform.localScale;
-			Quaternion value3 = transform.rotation;
-			int value4 = default(int);
+			Vector3 position = transform.position;
+			Vector3 scale = transform.localScale;
+			Quaternion rotation = transform.rotation;
+			int tankIndex = default(int);
 			string tag = gameObject.tag;
 			if (tag == "tank0")
 			{
-				value4 = 0;
+				tankIndex = 0;
 			}
 			else if (tag == "tank1")
 			{
-				value4 = 1;
+				tankIndex = 1;
 			}
 			else if (tag == "tank2")
 			{
-				value4 = 2;
+				tankIndex = 2;
 			}
 			else if (tag == "tank3")
 			{
-				value4 = 3;
+				tankIndex = 3;
 			}
 			// Reading and writing must serialize position, scale, rotation and index in this same
 			// order, or the receiving side gets the fields mixed up.
-			stream.Serialize(ref value);
-			stream.Serialize(ref value2);
-			stream.Serialize(ref value3);
-			stream.Serialize(ref value4);
+			stream.Serialize(ref position);
+			stream.Serialize(ref scale);
+			stream.Serialize(ref rotation);
+			stream.Serialize(ref tankIndex);
 			return;
 		}
-		Vector3 value5 = Vector3.zero;
-		Vector3 value6 = Vector3.zero;
-		Quaternion value7 = transform.rotation;
-		int value8 = default(int);
-		stream.Serialize(ref value5);
-		stream.Serialize(ref value6);
-		stream.Serialize(ref value7);
-		stream.Serialize(ref value8);
+		Vector3 receivedPosition = Vector3.zero;
+		Vector3 receivedScale = Vector3.zero;
+		Quaternion receivedRotation = transform.rotation;
+		int receivedIndex = default(int);
+		stream.Serialize(ref receivedPosition);
+		stream.Serialize(ref receivedScale);
+		stream.Serialize(ref receivedRotation);
+		stream.Serialize(ref receivedIndex);
 		// The previous received position becomes lastPos before the new one is stored, so
 		// PredictPath can extrapolate from the last two network samples.
 		lastPos = currentPos;
-		currentPos = value5;
-		transform.rotation = value7;
-		transform.localScale = value6;
+		currentPos = receivedPosition;
+		transform.rotation = receivedRotation;
+		transform.localScale = receivedScale;
 		// The remote copy takes its tag from the sender's tank index, so tag lookups such as
 		// "tank0" to "tank3" find it on every peer.
-		gameObject.tag = "tank" + value8;
+		gameObject.tag = "tank" + receivedIndex;
 	}
 
 	public virtual void PredictPath()
@@ -1461,13 +1457,13 @@ public class Tank_Playerscript : MonoBehaviour
 			lastPos = transform.position;
 			return;
 		}
-		Vector3 vector = default(Vector3);
-		vector.x = lastPos.x - currentPos.x;
-		vector.z = lastPos.z - currentPos.z;
+		Vector3 stepBack = default(Vector3);
+		stepBack.x = lastPos.x - currentPos.x;
+		stepBack.z = lastPos.z - currentPos.z;
 		// Aims one step past the newest sample along the last movement, e.g. last (0,0,0) and
 		// current (0.5,0,0) give a target of (1,0,0), and moves 20% of the way there each frame.
-		transform.position = Vector3.Lerp(transform.position, currentPos - vector, 0.2f);
-		Debug.DrawLine(currentPos, currentPos - vector, Color.red);
+		transform.position = Vector3.Lerp(transform.position, currentPos - stepBack, 0.2f);
+		Debug.DrawLine(currentPos, currentPos - stepBack, Color.red);
 	}
 
 	public virtual void Main()

@@ -33,27 +33,24 @@ public class Tank_Spawnscript : MonoBehaviour
         // Levels below LEVELSTART+1 do no spawning, so the component switches itself off.
         if (Application.loadedLevel < @global.LEVELSTART + 1) enabled = false;
 
-        float offsetY = 1.7F;
-        Vector3 tempY = transform.position;
-        float tY;
+        float spawnHeight = 1.7F;
+        Vector3 position = transform.position;
 
         // The spawner always sits at height 1.7, whatever its placement in the scene.
-        tempY.y = tY = offsetY;
-        Vector3 Y;
+        position.y = spawnHeight;
 
-        transform.position = Y = tempY;      
+        transform.position = position;      
 
 
         if (@global.DEDICATED && Network.peerType == NetworkPeerType.Server) @global.WHOAMI = "DEDICATED SERVER";
     }
     public new void Start() {
-        int pI;
 
         // With no network session, this becomes solo play. Defaults are loaded, and a local server
         // with one connection on port 25004, without NAT, is started so that networkView RPCs and
         // Network.Instantiate still work.
         if (Network.peerType == NetworkPeerType.Disconnected) {
-            temp();
+            LoadSettings();
 
             Network.InitializeServer(1, 25004, false);
 
@@ -63,21 +60,18 @@ public class Tank_Spawnscript : MonoBehaviour
             @global.SINGLEPLAYER = true;
             @global.CURRENTLEVEL = Application.loadedLevel;
 
-            float offsetY = 1.7F;
-            Vector3 tempY = transform.position;
-            float tY;
+            float spawnHeight = 1.7F;
+            Vector3 position = transform.position;
 
-            tempY.y = tY = offsetY;
-            Vector3 Y;
+            position.y = spawnHeight;
 
-            transform.position = Y = tempY;    
+            transform.position = position;    
         }
 
         // The camera first follows this player's spawn point, picked by PLAYERID. IDs outside 0 to
         // 3 leave it without a target.
         if (!@global.DEDICATED) {
-            pI = @global.PLAYERID;
-            switch (pI) {
+            switch (@global.PLAYERID) {
             case 0:
                 Camera.main.SendMessage("SetTarget", GameObject.FindWithTag("spawn0").transform);
                 break;
@@ -219,26 +213,22 @@ public class Tank_Spawnscript : MonoBehaviour
 
         switch (myPlayerID) {
         case 0:
-            Vector3 tempPosition_0 = GameObject.FindWithTag("spawn0").transform.position;
-            GameObject.FindWithTag("tank0").transform.position = tempPosition_0;
+            GameObject.FindWithTag("tank0").transform.position = GameObject.FindWithTag("spawn0").transform.position;
             GameObject.FindWithTag("tank0").transform.rotation = GameObject.FindWithTag("spawn0").transform.rotation;
             // Moving DEAD to 3 stops LateUpdate from calling this again on the next frame.
             @global.DEAD = 3;
             break;
         case 1:           
-            Vector3 tempPosition_1 = GameObject.FindWithTag("spawn1").transform.position;
-            GameObject.FindWithTag("tank1").transform.position = tempPosition_1;
+            GameObject.FindWithTag("tank1").transform.position = GameObject.FindWithTag("spawn1").transform.position;
             GameObject.FindWithTag("tank1").transform.rotation = GameObject.FindWithTag("spawn1").transform.rotation;
             @global.DEAD = 3;
             break;
         case 2:            
-            Vector3 tempPosition_2 = GameObject.FindWithTag("spawn2").transform.position;
-            GameObject.FindWithTag("tank2").transform.position = tempPosition_2;
+            GameObject.FindWithTag("tank2").transform.position = GameObject.FindWithTag("spawn2").transform.position;
             GameObject.FindWithTag("tank2").transform.rotation = GameObject.FindWithTag("spawn2").transform.rotation;
             @global.DEAD = 3;
             break;
         case 3:
-            Vector3 tempPosition_3 = GameObject.FindWithTag("spawn3").transform.position;
             GameObject.FindWithTag("tank3").transform.position = GameObject.FindWithTag("spawn3").transform.position;
             GameObject.FindWithTag("tank3").transform.rotation = GameObject.FindWithTag("spawn3").transform.rotation;
             @global.DEAD = 3;
@@ -253,7 +243,6 @@ public class Tank_Spawnscript : MonoBehaviour
     public void escapeMenuOff() {
         Screen.showCursor = false;
         Screen.lockCursor = true;
-        var toggleWeap = false;
         connectMenuObject.active = false;
         settingsMenuObject.active = false;
     }
@@ -283,7 +272,7 @@ public class Tank_Spawnscript : MonoBehaviour
     /// Fills in the tank table and loads every saved setting. Any missing key gets its default
     /// written back to PlayerPrefs, so the next run finds it. Saved values win over these defaults.
     /// </summary>
-    public void temp() {
+    public void LoadSettings() {
         
         // OUTPUT starts as null. In C#, adding text to a null string treats the null as empty, so
         // this summary builds up normally.
@@ -449,9 +438,9 @@ public class Tank_Spawnscript : MonoBehaviour
             Debug.Log("MUSIC SAVE OK");
             OUTPUT += "MUSIC OK : " + PlayerPrefs.GetInt("MUSIC") + "\n";
             // A stored MUSIC value other than 0 or 1 leaves @global.MUSIC as it already was.
-            int num = PlayerPrefs.GetInt("MUSIC");
-            if (num == 0) @global.MUSIC = false;
-            else if (num == 1) @global.MUSIC = true;
+            int music = PlayerPrefs.GetInt("MUSIC");
+            if (music == 0) @global.MUSIC = false;
+            else if (music == 1) @global.MUSIC = true;
         } else {
             Debug.Log("*error* in MUSIC save, default set!");
             OUTPUT += "*error* in MUSIC save, default set!\n";
@@ -620,9 +609,9 @@ public class Tank_Spawnscript : MonoBehaviour
             Debug.Log("TRANSPARENTPLANES SAVE OK");
             OUTPUT += "TRANSPARENTPLANES OK : " + PlayerPrefs.GetInt("TRANSPARENTPLANES") + "\n";
             // As with MUSIC, values other than 0 or 1 leave the global unchanged.
-            int num = PlayerPrefs.GetInt("TRANSPARENTPLANES");
-            if (num == 0) @global.TRANSPARENTPLANES = false;
-            else if (num == 1) @global.TRANSPARENTPLANES = true;
+            int transparentPlanes = PlayerPrefs.GetInt("TRANSPARENTPLANES");
+            if (transparentPlanes == 0) @global.TRANSPARENTPLANES = false;
+            else if (transparentPlanes == 1) @global.TRANSPARENTPLANES = true;
         } else {
             Debug.Log("*error* in TRANSPARENTPLANES save, default set!");
             OUTPUT += "*error* in TRANSPARENTPLANES save, default set!\n";

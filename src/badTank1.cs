@@ -109,7 +109,6 @@ public class badTank1 : MonoBehaviour {
   			case 2:
   			if(LookAtTarget!=null){
             
-                float speed1 = speed;
                 Vector3 relativePos = LookAtTarget.position;
                 // Height is pinned to 1.7 so the tank turns only about its vertical axis instead
                 // of pitching toward low or high nodes.
@@ -117,7 +116,7 @@ public class badTank1 : MonoBehaviour {
 				Quaternion rotation = Quaternion.LookRotation(relativePos - transform.position);
 	
 				transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * turnSpeed);
-				transform.Translate(Vector3.forward * Time.deltaTime*speed1);
+				transform.Translate(Vector3.forward * Time.deltaTime*speed);
 			
 				float dist = Vector3.Distance(transform.position, LookAtTarget.transform.position);
 				
@@ -229,11 +228,11 @@ public class badTank1 : MonoBehaviour {
   			rigidbody.velocity = Vector3.zero;
     			rigidbody.angularVelocity = Vector3.zero;
 	  		
-	  		Transform light = null;
-	  		Transform light2 = null;
+	  		Transform nearestNode = null;
+	  		Transform fartherNode = null;
 	  		
-	  		Transform notLight = null;
-	  		float sightRange1 = 120;
+	  		Transform previousNearest = null;
+	  		float sightRange = 120;
 	  		
 			// A node is a candidate only if all four aim-point rays end exactly on it and it is
 			// not the node just reached.
@@ -257,30 +256,30 @@ public class badTank1 : MonoBehaviour {
 		 			 && hit2.transform.position == node.position
 		 			 && hit3.transform.position == node.position
 		 			 && hit4.transform.position == node.position){
-		 			float dist2 = Vector3.Distance(hit1.transform.position, GameObject.FindWithTag(targetString).transform.position);
+		 			float dist = Vector3.Distance(hit1.transform.position, GameObject.FindWithTag(targetString).transform.position);
 		 			
-					// The nearest node to the target wins; notLight keeps the previous best and
-					// light2 the last farther one, used only when no better choice exists.
-					if(dist2 < sightRange1){
-							notLight = light;
-							light = hit1.transform;
+					// The nearest node to the target wins; previousNearest keeps the previous best and
+					// fartherNode the last farther one, used only when no better choice exists.
+					if(dist < sightRange){
+							previousNearest = nearestNode;
+							nearestNode = hit1.transform;
 							
-							sightRange1 = dist2;
+							sightRange = dist;
 					} else{
-						light2 = hit1.transform;
+						fartherNode = hit1.transform;
 					}	
 					
 				}
 				}
 	 		}
 	 	
-	 		if(light != null){
-	 			LookAtTarget = light;
-	 		}else if(notLight != null){
-	 			LookAtTarget = notLight;
+	 		if(nearestNode != null){
+	 			LookAtTarget = nearestNode;
+	 		}else if(previousNearest != null){
+	 			LookAtTarget = previousNearest;
 	 		}else{
 	 			// May assign null, which sends the tank to state 0 on the next frame.
-	 			LookAtTarget = light2;
+	 			LookAtTarget = fartherNode;
 	 		}
 	 		
 	 		AIState = 2;
@@ -389,8 +388,8 @@ if(GameObject.FindWithTag(@global.WHOAMI) && !@global.GAMEOVERMAN){
 		}else if(@global.PLATFORM > 1){
 		// Integer division: levels below 40 give 0; level 80 backdates the timer by 2 s so the
 		// next shot comes sooner.
-		int mytempvar = @global.CURRENTLEVEL/40;
-		rateOfFireTimer = Time.time - mytempvar;
+		int headStart = @global.CURRENTLEVEL/40;
+		rateOfFireTimer = Time.time - headStart;
 		}
 	
 		}

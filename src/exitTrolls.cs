@@ -94,13 +94,12 @@ public class exitTrolls : MonoBehaviour {
   			case 2:
   			if(LookAtTarget!=null){
 
-                float speed1 = speed;
                 Vector3 relativePos = LookAtTarget.position;
                 relativePos.y= 1.7f;
 				Quaternion rotation = Quaternion.LookRotation(relativePos - transform.position);
 
 				transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * turnSpeed);
-				transform.Translate(Vector3.forward * Time.deltaTime*speed1);			
+				transform.Translate(Vector3.forward * Time.deltaTime*speed);			
 
 				float dist = Vector3.Distance(transform.position, LookAtTarget.transform.position);
 
@@ -143,8 +142,8 @@ public class exitTrolls : MonoBehaviour {
 
 			{
 	  		Transform nearestNode = null;
-	  		Transform nearestNode2 = null;
-	  		Transform nearestNode4 = null;
+	  		Transform previousNearest = null;
+	  		Transform fartherNode = null;
 	  		float sightRange = 120;
 
 	 		foreach (Transform node in @global.AINODES) {
@@ -173,11 +172,11 @@ public class exitTrolls : MonoBehaviour {
 
 					float dist = Vector3.Distance(hit1.transform.position, GameObject.FindWithTag(targetString).transform.position);
 					if(dist < sightRange){
-								nearestNode2 = nearestNode;
+								previousNearest = nearestNode;
 								nearestNode = hit1.transform;
 								sightRange = dist;
 					} else{
-						nearestNode4 = hit1.transform;
+						fartherNode = hit1.transform;
 
 					}
 						
@@ -186,10 +185,10 @@ public class exitTrolls : MonoBehaviour {
 	 		
 	 		if(nearestNode != null){
 	 			LookAtTarget = nearestNode;
-	 		}else if(nearestNode2 != null){
-	 			LookAtTarget = nearestNode2;
-	 		}else if(nearestNode4 != null){
-	 			LookAtTarget = nearestNode4;
+	 		}else if(previousNearest != null){
+	 			LookAtTarget = previousNearest;
+	 		}else if(fartherNode != null){
+	 			LookAtTarget = fartherNode;
 	 		}else{
 		 		// When no fresh node is visible it turns back to the previous node and fills the
 		 		// whole history with the current one so it can escape.
