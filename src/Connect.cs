@@ -258,19 +258,19 @@ public class Connect : MonoBehaviour
                         {
                             @global.LOCALSTATUS = "Ready";
                             MasterServer.dedicatedServer = true;
-                            int id;
+                            int port;
                             // A port that does not parse is reported and the intro scene reloads.
                             // A value above 65535 still parses and is left for the server start to
                             // reject.
-                            if (int.TryParse(connectPort, out id))
+                            if (int.TryParse(connectPort, out port))
                             {
                                 // The dedicated host allows 4 connections and is listed with a "
                                 // *d*" suffix so browsers can tell it apart. Its own identity
                                 // becomes "Server" instead of a tank.
-                                if (Network.InitializeServer(4, id, false) == NetworkConnectionError.NoError)
+                                if (Network.InitializeServer(4, port, false) == NetworkConnectionError.NoError)
                                 {
                                     MasterServer.RegisterHost("Warscape Alpha", RuntimeServices.op_Addition(@global.LOCALNAME, " *d*"), @global.VERSION);
-                                    Debug.Log(RuntimeServices.op_Addition("Started Dedicated Server on port ", id));
+                                    Debug.Log(RuntimeServices.op_Addition("Started Dedicated Server on port ", port));
                                     @global.WHOAMI = "Server";
                                     @global.SINGLEPLAYER = false;
                                     @global.PLAYERCOUNT = 1;
@@ -465,8 +465,7 @@ public class Connect : MonoBehaviour
 			                // row is still opened and closed, but it stays empty.
 			                if(!lanOnly || LAN)
                             {
-                                string name2 = server.gameName + " " + server.connectedPlayers + " / " + server.playerLimit;
-                                GUILayout.Label(name2);
+                                GUILayout.Label(server.gameName + " " + server.connectedPlayers + " / " + server.playerLimit);
 				
 				                GUILayout.FlexibleSpace();
 

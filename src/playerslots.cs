@@ -135,21 +135,21 @@ public class playerslots : MonoBehaviour
 				}
 				if (Network.peerType == NetworkPeerType.Server && global.PLAYERCOUNT > 1 && global.DEDICATED)
 				{
-					int num = 0;
+					int readyCount = 0;
 					IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(global.PLAYERSLOTS);
 					while (enumerator.MoveNext())
 					{
 						PlayerInfo playerInfo = (PlayerInfo)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(PlayerInfo));
 						if (playerInfo.status == "Ready")
 						{
-							num++;
+							readyCount++;
 						}
 					}
-					if (num == global.PLAYERCOUNT - 1 && playerslots.launchingGame == 0)
+					if (readyCount == global.PLAYERCOUNT - 1 && playerslots.launchingGame == 0)
 					{
 						this.networkView.RPC("LaunchGameSync", RPCMode.All, 1);
 					}
-					else if (num != global.PLAYERCOUNT - 1 && playerslots.launchingGame > 0)
+					else if (readyCount != global.PLAYERCOUNT - 1 && playerslots.launchingGame > 0)
 					{
 						this.networkView.RPC("LaunchGameSync", RPCMode.All, 0);
 					}
@@ -171,16 +171,14 @@ public class playerslots : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		bool flag = true;
-		this.GuiOffsetX = (float)((Screen.width - 800) / 2);
-		this.GuiOffsetY = (float)((Screen.height - 480) / 2);
+		this.GuiOffsetX = (Screen.width - 800) / 2;
+		this.GuiOffsetY = (Screen.height - 480) / 2;
 		GUI.skin.font = this.myFont;
 		if (Network.peerType != NetworkPeerType.Disconnected && Application.loadedLevelName == "Warscape_Lounge" && !Application.isLoadingLevel)
 		{
 			Screen.showCursor = true;
 			Screen.lockCursor = false;
-			int num = this.menuLevel;
-			if (num == 0)
+			if (this.menuLevel == 0)
 			{
 				if (global.PLAYERSLOTS != null)
 				{
@@ -198,10 +196,10 @@ public class playerslots : MonoBehaviour
 					if (playerInfo.status != "Disconnected")
 					{
 						GUI.DrawTexture(new Rect(this.GuiOffsetX + 0f, this.GuiOffsetY + 0f, 400f, 200f), this.backPlateTex);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 49f, this.GuiOffsetY + 0f, 300f, 200f), this.texTankType, (int)playerInfo.typeOfTank);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 49f, this.GuiOffsetY + 0f, 300f, 200f), this.texTankType, playerInfo.typeOfTank);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 72f, this.GuiOffsetY + 164f, 256f, 16f), this.SpeedUpgradeTex, (int)playerInfo.tanksSpeed);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 72f, this.GuiOffsetY + 180f, 256f, 16f), this.FireUpgradeTex, (int)playerInfo.tanksFireSpeed);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 15f, this.GuiOffsetY + 100f, 64f, 64f), this.platformTex, (int)playerInfo.clientType);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 15f, this.GuiOffsetY + 100f, 64f, 64f), this.platformTex, playerInfo.clientType);
 						GUI.color = Color.blue;
 						GUI.skin.font = this.mediumFont;
 						GUI.Label(new Rect(this.GuiOffsetX + 0f, this.GuiOffsetY + 0f, 300f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, playerInfo.username));
@@ -219,10 +217,10 @@ public class playerslots : MonoBehaviour
 					if (playerInfo2.status != "Disconnected")
 					{
 						GUI.DrawTexture(new Rect(this.GuiOffsetX + 399f, this.GuiOffsetY + 0f, 400f, 200f), this.backPlateTex);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 449f, this.GuiOffsetY + 0f, 300f, 200f), this.texTankType, (int)playerInfo2.typeOfTank + 5);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 449f, this.GuiOffsetY + 0f, 300f, 200f), this.texTankType, playerInfo2.typeOfTank + 5);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 472f, this.GuiOffsetY + 164f, 256f, 16f), this.SpeedUpgradeTex, (int)playerInfo2.tanksSpeed);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 472f, this.GuiOffsetY + 180f, 256f, 16f), this.FireUpgradeTex, (int)playerInfo2.tanksFireSpeed);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 415f, this.GuiOffsetY + 100f, 64f, 64f), this.platformTex, (int)playerInfo2.clientType);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 415f, this.GuiOffsetY + 100f, 64f, 64f), this.platformTex, playerInfo2.clientType);
 						GUI.color = Color.red;
 						GUI.skin.font = this.mediumFont;
 						GUI.Label(new Rect(this.GuiOffsetX + 400f, this.GuiOffsetY + 0f, 300f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, playerInfo2.username));
@@ -240,10 +238,10 @@ public class playerslots : MonoBehaviour
 					if (playerInfo3.status != "Disconnected")
 					{
 						GUI.DrawTexture(new Rect(this.GuiOffsetX + 0f, this.GuiOffsetY + 199f, 400f, 200f), this.backPlateTex);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 49f, this.GuiOffsetY + 199f, 300f, 200f), this.texTankType, (int)playerInfo3.typeOfTank + 10);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 49f, this.GuiOffsetY + 199f, 300f, 200f), this.texTankType, playerInfo3.typeOfTank + 10);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 72f, this.GuiOffsetY + 364f, 256f, 16f), this.SpeedUpgradeTex, (int)playerInfo3.tanksSpeed);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 72f, this.GuiOffsetY + 380f, 256f, 16f), this.FireUpgradeTex, (int)playerInfo3.tanksFireSpeed);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 15f, this.GuiOffsetY + 300f, 64f, 64f), this.platformTex, (int)playerInfo3.clientType);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 15f, this.GuiOffsetY + 300f, 64f, 64f), this.platformTex, playerInfo3.clientType);
 						GUI.color = Color.green;
 						GUI.skin.font = this.mediumFont;
 						GUI.Label(new Rect(this.GuiOffsetX + 0f, this.GuiOffsetY + 200f, 300f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, playerInfo3.username));
@@ -261,10 +259,10 @@ public class playerslots : MonoBehaviour
 					if (playerInfo4.status != "Disconnected")
 					{
 						GUI.DrawTexture(new Rect(this.GuiOffsetX + 399f, this.GuiOffsetY + 199f, 400f, 200f), this.backPlateTex);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 449f, this.GuiOffsetY + 199f, 300f, 200f), this.texTankType, (int)playerInfo4.typeOfTank + 15);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 449f, this.GuiOffsetY + 199f, 300f, 200f), this.texTankType, playerInfo4.typeOfTank + 15);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 472f, this.GuiOffsetY + 364f, 256f, 16f), this.SpeedUpgradeTex, (int)playerInfo4.tanksSpeed);
 						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 472f, this.GuiOffsetY + 380f, 256f, 16f), this.FireUpgradeTex, (int)playerInfo4.tanksFireSpeed);
-						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 415f, this.GuiOffsetY + 300f, 64f, 64f), this.platformTex, (int)playerInfo4.clientType);
+						this.DrawIndexedTexture(new Rect(this.GuiOffsetX + 415f, this.GuiOffsetY + 300f, 64f, 64f), this.platformTex, playerInfo4.clientType);
 						GUI.color = Color.yellow;
 						GUI.skin.font = this.mediumFont;
 						GUI.Label(new Rect(this.GuiOffsetX + 400f, this.GuiOffsetY + 200f, 240f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, playerInfo4.username));
@@ -299,15 +297,15 @@ public class playerslots : MonoBehaviour
 					}
 					if (playerslots.launchingGame > 0 && global.LOCALSTATUS == "Ready")
 					{
-						int num2 = UnityBuiltins.parseInt(playerslots.preLaunchCountdown + playerslots.preLaunchTimer - Time.time);
-						if (Network.peerType == NetworkPeerType.Server && num2 <= 0)
+						int secondsLeft = UnityBuiltins.parseInt(playerslots.preLaunchCountdown + playerslots.preLaunchTimer - Time.time);
+						if (Network.peerType == NetworkPeerType.Server && secondsLeft <= 0)
 						{
-							num2 = 0;
+							secondsLeft = 0;
 							playerslots.launchingGame = 2;
 							this.networkView.RPC("LaunchGame", RPCMode.All, global.CURRENTLEVEL);
 						}
 						GUI.skin.font = this.largeFont;
-						GUI.Label(new Rect(this.GuiOffsetX + 374f, this.GuiOffsetY + 174f, 50f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, num2));
+						GUI.Label(new Rect(this.GuiOffsetX + 374f, this.GuiOffsetY + 174f, 50f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, secondsLeft));
 					}
 					if (Network.peerType == NetworkPeerType.Client)
 					{
@@ -367,7 +365,7 @@ public class playerslots : MonoBehaviour
 					}
 				}
 			}
-			else if (num == 1)
+			else if (this.menuLevel == 1)
 			{
 				GUI.skin.font = this.mediumFont;
 				GUI.DrawTexture(new Rect(this.GuiOffsetX - 40f, this.GuiOffsetY - 40f, 880f, 560f), this.backdrop);
@@ -377,8 +375,8 @@ public class playerslots : MonoBehaviour
 				GUI.Label(new Rect(this.GuiOffsetX + 125f, this.GuiOffsetY + 300f, 800f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition("lan ip address :", Network.player.ipAddress));
 				GUI.Label(new Rect(this.GuiOffsetX + 50f, this.GuiOffsetY + 350f, 800f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition("internet ip address :", Network.player.externalIP));
 				GUI.Label(new Rect(this.GuiOffsetX + 120f, this.GuiOffsetY + 100f, 400f, 50f), "next level");
-				int num3 = global.CURRENTLEVEL - global.LEVELSTART;
-				GUI.Label(new Rect(this.GuiOffsetX + 462f, this.GuiOffsetY + 100f, 100f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, num3));
+				int levelNumber = global.CURRENTLEVEL - global.LEVELSTART;
+				GUI.Label(new Rect(this.GuiOffsetX + 462f, this.GuiOffsetY + 100f, 100f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, levelNumber));
 				GUI.DrawTexture(new Rect(this.GuiOffsetX + 410f, this.GuiOffsetY + 91f, 48f, 48f), this.arrowLeft);
 				if (GUI.Button(new Rect(this.GuiOffsetX + 410f, this.GuiOffsetY + 91f, 48f, 48f), string.Empty, GUIStyle.none))
 				{
@@ -400,13 +398,13 @@ public class playerslots : MonoBehaviour
 					}
 				}
 				GUI.color = Color.white;
-				UnityScript.Lang.Array array = new UnityScript.Lang.Array(new object[2]
+				UnityScript.Lang.Array gameTypes = new UnityScript.Lang.Array(new object[2]
 				{
 					"warscape",
 					"survivor"
 				});
 				GUI.Label(new Rect(this.GuiOffsetX + 120f, this.GuiOffsetY + 150f, 400f, 50f), "game type");
-				GUI.Label(new Rect(this.GuiOffsetX + 462f, this.GuiOffsetY + 150f, 240f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, array[global.DEATHMATCH]));
+				GUI.Label(new Rect(this.GuiOffsetX + 462f, this.GuiOffsetY + 150f, 240f, 50f), Boo.Lang.Runtime.RuntimeServices.op_Addition(string.Empty, gameTypes[global.DEATHMATCH]));
 				GUI.DrawTexture(new Rect(this.GuiOffsetX + 410f, this.GuiOffsetY + 141f, 48f, 48f), this.arrowLeft);
 				if (GUI.Button(new Rect(this.GuiOffsetX + 410f, this.GuiOffsetY + 141f, 48f, 48f), string.Empty, GUIStyle.none))
 				{
@@ -433,7 +431,7 @@ public class playerslots : MonoBehaviour
 				{
 					GUI.Label(new Rect(this.GuiOffsetX + 75f, this.GuiOffsetY + 200f, 400f, 50f), "render game");
 					bool renderOn = global.DEDICATED_SERVER_RENDER_ON;
-					if (renderOn == flag)
+					if (renderOn)
 					{
 						GUI.DrawTexture(new Rect(this.GuiOffsetX + 412f, this.GuiOffsetY + 191f, 96f, 48f), this.optionOn);
 					}
@@ -476,13 +474,12 @@ public class playerslots : MonoBehaviour
 	[RPC]
 	public virtual void addPlayer(NetworkPlayer player, string username, string ipAdd, int ping, int score, string status, int tanktype, float tankspeed, float tankfirespeed, int clienttype)
 	{
-		bool flag = true;
 		global.PLAYERCOUNT += 1;
 		IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(global.PLAYERSLOTS);
 		while (enumerator.MoveNext())
 		{
 			PlayerInfo playerInfo = (PlayerInfo)Boo.Lang.Runtime.RuntimeServices.Coerce(enumerator.Current, typeof(PlayerInfo));
-			if (playerInfo.slotFree == flag)
+			if (playerInfo.slotFree)
 			{
 				playerInfo.player = player;
 				UnityRuntimeServices.Update(enumerator, playerInfo);
@@ -614,8 +611,7 @@ public class playerslots : MonoBehaviour
 		playerslots.serverVersionInfo = buildVersion;
 		if (Network.player == playerInfo.player)
 		{
-			int num = playerInfo.playerID;
-			global.PLAYERID = num;
+			global.PLAYERID = playerInfo.playerID;
 			global.WHOAMI = Boo.Lang.Runtime.RuntimeServices.op_Addition("tank", global.PLAYERID);
 		}
 	}
@@ -636,13 +632,12 @@ public class playerslots : MonoBehaviour
 	[RPC]
 	public virtual IEnumerator LaunchGame(int nextLevel)
 	{
-		int num = 0;
-		NetworkPlayer[] networkPlayerArray = Network.connections;
-		int length = networkPlayerArray.Length;
-		while (num < length)
+		int index = 0;
+		NetworkPlayer[] connections = Network.connections;
+		while (index < connections.Length)
 		{
-			Network.SetReceivingEnabled(networkPlayerArray[num], 1, true);
-			num++;
+			Network.SetReceivingEnabled(connections[index], 1, true);
+			index++;
 		}
 		yield return null;
 		global.SINGLEPLAYER = false;
@@ -720,7 +715,6 @@ public class playerslots : MonoBehaviour
 
 	public virtual void OnLevelWasLoaded(int level)
 	{
-		float num = 30f;
 		if (level == 2)
 		{
 			playerslots.preLaunchTimer = Time.time;
@@ -732,7 +726,7 @@ public class playerslots : MonoBehaviour
 		}
 		else if (level < 2)
 		{
-			Screen.sleepTimeout = (int)num;
+			Screen.sleepTimeout = 30;
 			UnityEngine.Object.Destroy(base.gameObject);
 		}
 	}
@@ -746,13 +740,12 @@ public class playerslots : MonoBehaviour
 
 	public virtual void OnConnectedToServer()
 	{
-		int num = 0;
-		NetworkPlayer[] networkPlayerArray = Network.connections;
-		int length = networkPlayerArray.Length;
-		while (num < length)
+		int index = 0;
+		NetworkPlayer[] connections = Network.connections;
+		while (index < connections.Length)
 		{
-			Network.SetReceivingEnabled(networkPlayerArray[num], 1, false);
-			num++;
+			Network.SetReceivingEnabled(connections[index], 1, false);
+			index++;
 		}
 		global.LOCALSTATUS = "not ready";
 		this.tankInstance = (TankInfo)Boo.Lang.Runtime.RuntimeServices.Coerce(global.TANKS[global.TANKTYPE], typeof(TankInfo));
@@ -790,9 +783,9 @@ public class playerslots : MonoBehaviour
 			}
 			else if (stream.isReading)
 			{
-				int value = 3;
-				stream.Serialize(ref value);
-				global.CURRENTLEVEL = value;
+				int currentLevel = 3;
+				stream.Serialize(ref currentLevel);
+				global.CURRENTLEVEL = currentLevel;
 			}
 		}
 		if (Application.loadedLevel <= global.LEVELSTART)
@@ -806,8 +799,8 @@ public class playerslots : MonoBehaviour
 				return;
 			}
 			this.timeSyncDelayTimer = Time.time;
-			float value2 = global.ROUNDLENGTH + global.ROUNDTIMER - Time.time;
-			stream.Serialize(ref value2);
+			float countdown = global.ROUNDLENGTH + global.ROUNDTIMER - Time.time;
+			stream.Serialize(ref countdown);
 		}
 		else
 		{
@@ -819,9 +812,9 @@ public class playerslots : MonoBehaviour
 			{
 				return;
 			}
-			float value3 = 0f;
-			stream.Serialize(ref value3);
-			global.SERVERCOUNTDOWN = value3;
+			float countdown = 0f;
+			stream.Serialize(ref countdown);
+			global.SERVERCOUNTDOWN = countdown;
 		}
 	}
 }

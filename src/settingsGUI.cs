@@ -213,9 +213,9 @@ public class settingsGUI : MonoBehaviour
 		}
 		
 		// outAxis works out to tiltAxis / sensRange, so the clamp above keeps each axis in -1..1.
-		// With sensRange 0.2 and tiltAxis.x 0.1: i = 2, 0.1 / 2 * 10 = 0.5.
-		float i = sensRange * 10;
-		outAxis = tiltAxis / i * 10;
+		// With sensRange 0.2 and tiltAxis.x 0.1: rangeTenths = 2, 0.1 / 2 * 10 = 0.5.
+		float rangeTenths = sensRange * 10;
+		outAxis = tiltAxis / rangeTenths * 10;
 	}
 	
 	void OnGUI()
@@ -466,9 +466,8 @@ public class settingsGUI : MonoBehaviour
 				{
 					audio.PlayOneShot(clickSound);
 					global::global.MUSIC = !global::global.MUSIC;
-					bool x = global::global.MUSIC;
-					if (x == true) PlayerPrefs.SetInt("MUSIC", 1);
-					else if (x == false) PlayerPrefs.SetInt("MUSIC", 0);
+					if (global::global.MUSIC == true) PlayerPrefs.SetInt("MUSIC", 1);
+					else if (global::global.MUSIC == false) PlayerPrefs.SetInt("MUSIC", 0);
 				}
 				
 				// sound
@@ -481,11 +480,10 @@ public class settingsGUI : MonoBehaviour
 				{
 					audio.PlayOneShot(clickSound);
 					global::global.AUDIOMUTE = !global::global.AUDIOMUTE;
-					bool x = global::global.AUDIOMUTE;
 					// Mute works through the global listener volume, which is not saved as a pref
 					// here.
-					if (x == true) AudioListener.volume = 0;
-					else if (x == false) AudioListener.volume = 1;
+					if (global::global.AUDIOMUTE == true) AudioListener.volume = 0;
+					else if (global::global.AUDIOMUTE == false) AudioListener.volume = 1;
 				}
 				
 				// back button - only show in-game
@@ -544,8 +542,8 @@ public class settingsGUI : MonoBehaviour
 				// deadzone
 				GUI.Label(new Rect(GuiOffsetX + 30, GuiOffsetY + 100, 230, 50), "deadzone");
 				// Shown as hundredths plus one: the default -0.03 shows 4 and 0 shows 1.
-				int yy = Mathf.Abs((int)(deadZone * 100));
-				GUI.Label(new Rect(GuiOffsetX + 340, GuiOffsetY + 100, 96, 64), string.Empty + (yy + 1));
+				int deadZoneHundredths = Mathf.Abs((int)(deadZone * 100));
+				GUI.Label(new Rect(GuiOffsetX + 340, GuiOffsetY + 100, 96, 64), string.Empty + (deadZoneHundredths + 1));
 				GUI.DrawTexture(new Rect(GuiOffsetX + 380, GuiOffsetY + 91, 48, 48), arrowRight);
 				if (GUI.Button(new Rect(GuiOffsetX + 380, GuiOffsetY + 91, 64, 64), string.Empty, GUIStyle.none))
 				{
@@ -573,22 +571,22 @@ public class settingsGUI : MonoBehaviour
 				
 				// smoothing
 				GUI.Label(new Rect(GuiOffsetX + 30, GuiOffsetY + 150, 230, 50), "smoothing");
-				int z = 0;
-				// smooth is the factor in tenths, and z reverses it for display: 0.5 shows 1 and
+				int smoothingShown = 0;
+				// smooth is the factor in tenths, and smoothingShown reverses it for display: 0.5 shows 1 and
 				// 0.1 shows 5, so a higher shown number means more smoothing. A value outside 1..5
 				// shows 0.
 				int smooth = (int)(smoothing * 10);
-				if (smooth == 5) z = 1;
+				if (smooth == 5) smoothingShown = 1;
 				
-				else if (smooth == 4) z = 2;
+				else if (smooth == 4) smoothingShown = 2;
 
-				else if (smooth == 3) z = 3;
+				else if (smooth == 3) smoothingShown = 3;
 				
-				else if (smooth == 2) z = 4;
+				else if (smooth == 2) smoothingShown = 4;
 
-				else if (smooth == 1) z = 5;
+				else if (smooth == 1) smoothingShown = 5;
 				
-				GUI.Label(new Rect(GuiOffsetX + 340, GuiOffsetY + 150, 96, 64), string.Empty + z);
+				GUI.Label(new Rect(GuiOffsetX + 340, GuiOffsetY + 150, 96, 64), string.Empty + smoothingShown);
 				GUI.DrawTexture(new Rect(GuiOffsetX + 380, GuiOffsetY + 141, 48, 48), arrowRight);
 				if (GUI.Button(new Rect(GuiOffsetX + 380, GuiOffsetY + 141, 64, 64), string.Empty, GUIStyle.none))
 				{
