@@ -337,16 +337,16 @@ public class LoadAndExit : MonoBehaviour {
 			errorCount++;
 		}
 		
-		int tempMus;
+		int music;
 		if(PlayerPrefs.HasKey("MUSIC")) {
 			Debug.Log("MUSIC SAVE OK");
 			outputLog += "MUSIC OK : "+PlayerPrefs.GetInt("MUSIC")+"\n";
-			tempMus = PlayerPrefs.GetInt("MUSIC");
+			music = PlayerPrefs.GetInt("MUSIC");
 			// Only 0 and 1 are mapped. Any other stored number leaves @global.MUSIC unchanged and
 			// does not count as an error.
-			if(tempMus == 0)
+			if(music == 0)
 				@global.MUSIC = false;
-			else if(tempMus == 1)
+			else if(music == 1)
 				@global.MUSIC = true;
 		} else {
 			Debug.Log("*error* in MUSIC save, default set!");
@@ -395,17 +395,17 @@ public class LoadAndExit : MonoBehaviour {
 		// This must run after LevelDataFill. Saved status values overwrite the defaults just added
 		// to @global.LEVELS, and a missing key is written back from that default.
 		outputLog += "Level status : ";
-		string s;
-		foreach(LevelInfo l in @global.LEVELS){
-			s = "status"+l.index;
+		string currentPref;
+		foreach(LevelInfo level in @global.LEVELS){
+			currentPref = "status"+level.index;
 
-			if(PlayerPrefs.HasKey(s)) {
-				outputLog += ""+PlayerPrefs.GetInt(s)+" ";
-				l.status = PlayerPrefs.GetInt(s);
+			if(PlayerPrefs.HasKey(currentPref)) {
+				outputLog += ""+PlayerPrefs.GetInt(currentPref)+" ";
+				level.status = PlayerPrefs.GetInt(currentPref);
 			} else {
-				Debug.Log("*error* in status"+s+" save, default set!");
+				Debug.Log("*error* in status"+currentPref+" save, default set!");
 				outputLog += "X ";
-				PlayerPrefs.SetInt(s, l.status);
+				PlayerPrefs.SetInt(currentPref, level.status);
 				errorsFound = true;
 				errorCount++;
 			}
@@ -413,21 +413,21 @@ public class LoadAndExit : MonoBehaviour {
 		outputLog += "\n";
 
 		// The tank loops rely on every @global.TANKS slot being filled above. A null entry would
-		// throw when l.Index is read.
+		// throw when tank.Index is read.
 		outputLog += "tankCost : ";
-		foreach(TankInfo l in @global.TANKS){
-			s = "tankCost"+l.Index;
+		foreach(TankInfo tank in @global.TANKS){
+			currentPref = "tankCost"+tank.Index;
 
-			if(PlayerPrefs.HasKey(s)) {
-				Debug.Log(""+s+" SAVE OK");
-				outputLog += ""+PlayerPrefs.GetInt(s)+" ";
-				l.Cost = PlayerPrefs.GetInt(s);
+			if(PlayerPrefs.HasKey(currentPref)) {
+				Debug.Log(""+currentPref+" SAVE OK");
+				outputLog += ""+PlayerPrefs.GetInt(currentPref)+" ";
+				tank.Cost = PlayerPrefs.GetInt(currentPref);
 			} else {
-				Debug.Log("*error* in "+s+" save, default set!");
+				Debug.Log("*error* in "+currentPref+" save, default set!");
 				outputLog += "X ";
 				// A missing key is saved with the default just set on the TankInfo, so the next
 				// start reads the same value back.
-				PlayerPrefs.SetInt(s, l.Cost);
+				PlayerPrefs.SetInt(currentPref, tank.Cost);
 				errorsFound = true;
 				errorCount++;
 			}
@@ -435,17 +435,17 @@ public class LoadAndExit : MonoBehaviour {
 		outputLog += "\n";
 		
 		outputLog += "tankFireRate : ";
-		foreach(TankInfo l in @global.TANKS){
-			s = "tankFireRate"+l.Index;
+		foreach(TankInfo tank in @global.TANKS){
+			currentPref = "tankFireRate"+tank.Index;
 
-			if(PlayerPrefs.HasKey(s)) {
-				Debug.Log(""+s+" SAVE OK");
-				outputLog += ""+PlayerPrefs.GetFloat(s)+" ";
-				l.FireRate = PlayerPrefs.GetFloat(s);
+			if(PlayerPrefs.HasKey(currentPref)) {
+				Debug.Log(""+currentPref+" SAVE OK");
+				outputLog += ""+PlayerPrefs.GetFloat(currentPref)+" ";
+				tank.FireRate = PlayerPrefs.GetFloat(currentPref);
 			} else {
-				Debug.Log("*error* in "+s+" save, default set!");
+				Debug.Log("*error* in "+currentPref+" save, default set!");
 				outputLog += "X ";
-				PlayerPrefs.SetFloat(s, l.FireRate);
+				PlayerPrefs.SetFloat(currentPref, tank.FireRate);
 				errorsFound = true;
 				errorCount++;
 			}
@@ -453,17 +453,17 @@ public class LoadAndExit : MonoBehaviour {
 		outputLog += "\n";
 		
 		outputLog += "tankSpeed : ";
-		foreach(TankInfo l in @global.TANKS){
-			s = "tankSpeed"+l.Index;
+		foreach(TankInfo tank in @global.TANKS){
+			currentPref = "tankSpeed"+tank.Index;
 
-			if(PlayerPrefs.HasKey(s)) {
-				Debug.Log(""+s+" SAVE OK");
-				outputLog += ""+PlayerPrefs.GetFloat(s)+" ";
-				l.Speed = PlayerPrefs.GetFloat(s);
+			if(PlayerPrefs.HasKey(currentPref)) {
+				Debug.Log(""+currentPref+" SAVE OK");
+				outputLog += ""+PlayerPrefs.GetFloat(currentPref)+" ";
+				tank.Speed = PlayerPrefs.GetFloat(currentPref);
 			} else {
-				Debug.Log("*error* in "+s+" save, default set!");
+				Debug.Log("*error* in "+currentPref+" save, default set!");
 				outputLog += "X ";
-				PlayerPrefs.SetFloat(s, l.Speed);
+				PlayerPrefs.SetFloat(currentPref, tank.Speed);
 				errorsFound = true;
 				errorCount++;
 			}
@@ -549,12 +549,12 @@ public class LoadAndExit : MonoBehaviour {
 		if(PlayerPrefs.HasKey("TRANSPARENTPLANES")) {
 			Debug.Log("TRANSPARENTPLANES SAVE OK");
 			outputLog += "TRANSPARENTPLANES OK : "+PlayerPrefs.GetInt("TRANSPARENTPLANES")+"\n";
-			int t;
-			t = PlayerPrefs.GetInt("TRANSPARENTPLANES");
+			int transparentPlanes;
+			transparentPlanes = PlayerPrefs.GetInt("TRANSPARENTPLANES");
 			// As with MUSIC, values other than 0 or 1 leave @global.TRANSPARENTPLANES as it was.
-			if(t == 0)
+			if(transparentPlanes == 0)
 				@global.TRANSPARENTPLANES = false;
-			else if(t == 1)
+			else if(transparentPlanes == 1)
 				@global.TRANSPARENTPLANES = true;
 		} else {
 			Debug.Log("*error* in TRANSPARENTPLANES save, default set!");
@@ -630,12 +630,12 @@ public class LoadAndExit : MonoBehaviour {
 		}
 	}
 
-	public virtual void LevelDataFill(int i, string n, int s) {
-		LevelInfo l1 = new LevelInfo();
-		l1.lname = n;
-		l1.index = i;
-		l1.status = s;
-		@global.LEVELS.Add(l1);
+	public virtual void LevelDataFill(int index, string levelName, int status) {
+		LevelInfo level = new LevelInfo();
+		level.lname = levelName;
+		level.index = index;
+		level.status = status;
+		@global.LEVELS.Add(level);
 	}
 
 }

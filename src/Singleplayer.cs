@@ -122,7 +122,7 @@ public class singlePlayer : MonoBehaviour {
 		
 		//overall level count
 		var level = global.LEVELSTART+1;
-		var k = 0;
+		var column = 0;
 		if (!Application.isLoadingLevel && settingsGUI.menuLevel == 0) {
 			
 			
@@ -137,11 +137,11 @@ public class singlePlayer : MonoBehaviour {
 				// Columns run every 120 units from posX up to 1680. Columns 6 and 12 are left
 				// blank as gaps between sectors, and level does not advance for them.
 				for (x = posX; x < screenX; x += unitsX) {
-					k++;
-					if (k == 6) {
+					column++;
+					if (column == 6) {
 						continue;
 					}
-					if (k == 12) {
+					if (column == 12) {
 						continue;
 					}
 					
@@ -287,12 +287,12 @@ public class singlePlayer : MonoBehaviour {
 						textFlashTimer = Time.time;
 					}
 				}
-				Texture t = menuTexTankStore;
+				Texture texFlash = menuTexTankStore;
 				switch (flashColour) {
-					case 0: t = menuTexTankStore; break;
-					case 1: t = menuTexTankStoreGreen; break;
+					case 0: texFlash = menuTexTankStore; break;
+					case 1: texFlash = menuTexTankStoreGreen; break;
 				}
-				GUI.DrawTexture(new Rect(GuiOffsetX+404,GuiOffsetY+407,192,64), t);
+				GUI.DrawTexture(new Rect(GuiOffsetX+404,GuiOffsetY+407,192,64), texFlash);
 				if (GUI.Button(new Rect(GuiOffsetX+404,GuiOffsetY+407,192,64),"",GUIStyle.none)) {
 					if (accidentalClickTimer + accidentalClick < Time.time) {
 						audio.PlayOneShot(clickSound);
@@ -307,8 +307,8 @@ public class singlePlayer : MonoBehaviour {
 			
 			else {
 				//sector complete
-				var q = texSectorComplete[SECTORCOMPLETE-1];
-				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),q);
+				var readyImage = texSectorComplete[SECTORCOMPLETE-1];
+				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),readyImage);
 				if (GUI.Button(new Rect(0,0,Screen.width,Screen.height),"",GUIStyle.none)) {
 					// The splash needs 2.75s (0.75 + 2) since the last reset before it accepts a
 					// click.

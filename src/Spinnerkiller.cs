@@ -141,7 +141,6 @@ public class Spinnerkiller : MonoBehaviour
  					
  					if(LookAtTarget != null)
  					{
-						float managedspeed = speed;
 	
 						Vector3 target = LookAtTarget.position;
 						// Height is pinned to the same 1.7 used at spawn so the hunter turns only
@@ -152,15 +151,15 @@ public class Spinnerkiller : MonoBehaviour
 						transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * turnSpeed);
 
 						// move towards the target
-						transform.Translate( Vector3.forward * (Time.deltaTime * managedspeed) );
+						transform.Translate( Vector3.forward * (Time.deltaTime * speed) );
 					
 						// check to see if ai is to close to target 
-						float tooClose = Vector3.Distance(transform.position, LookAtTarget.transform.position);
+						float distanceToTarget = Vector3.Distance(transform.position, LookAtTarget.transform.position);
 					
 						// Within 1.5 units the node counts as reached; the two last targets are
 						// remembered so the next search skips them and the hunter does not shuttle
 						// between two nodes.
-						if(tooClose < 1.5f)
+						if(distanceToTarget < 1.5f)
 						{
 							if(LookAtTarget != gameObject.transform)
 							{
@@ -262,7 +261,7 @@ public class Spinnerkiller : MonoBehaviour
 			idleTimeoutTimer = Time.time;
 				
 			Transform nearNode = null;
-			Transform nearNode2 = null;
+			Transform fallbackNode = null;
 		
 			// distance to target
 			float distance = 120.0f;
@@ -295,7 +294,7 @@ public class Spinnerkiller : MonoBehaviour
 						}
 						else
 						{
-							nearNode2 = hit.transform;
+							fallbackNode = hit.transform;
 						
 						}
 					
@@ -309,17 +308,17 @@ public class Spinnerkiller : MonoBehaviour
 				LookAtTarget = nearNode;
 			}
 			else
-			if(nearNode2 != null)
+			if(fallbackNode != null)
 			{
-				LookAtTarget = nearNode2;
+				LookAtTarget = fallbackNode;
 			}
 			else
 			{
 				// if there is not a valid node then target back to the last node
-				Transform tmp = LookAtTarget;
+				Transform currentTarget = LookAtTarget;
 				LookAtTarget = lastTarget;
-				lastTarget = tmp;
-				lastTarget2 = tmp;
+				lastTarget = currentTarget;
+				lastTarget2 = currentTarget;
 			}
 		
 			// With no node and no last node to go back to, it idles and searches again.
@@ -410,9 +409,9 @@ public class Spinnerkiller : MonoBehaviour
 
 			RaycastHit hit;
 	
-  			Vector3 lookattarget = GameObject.FindWithTag(global.WHOAMI).transform.position;
+  			Vector3 playerPosition = GameObject.FindWithTag(global.WHOAMI).transform.position;
 	
-			if(Physics.Linecast(transform.position + new Vector3(0.0f, 0.0f, 0.0f), lookattarget, out hit , myLayerMask1) )
+			if(Physics.Linecast(transform.position + new Vector3(0.0f, 0.0f, 0.0f), playerPosition, out hit , myLayerMask1) )
 			{
 				if(hit.collider.tag == global.WHOAMI)
 				{

@@ -8,8 +8,8 @@ public class spectatorCamMovement : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Vector3 vector = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
-		transform.position += vector * speed * Time.deltaTime;
+		Vector3 movement = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
+		transform.position += movement * speed * Time.deltaTime;
 		// Reasserted every frame so player controls stay locked while this camera is active.
 		global.CANSTRAFE = false;
 		global.CANMOVEFWD = false;
