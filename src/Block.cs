@@ -59,9 +59,9 @@ public class Block : MonoBehaviour
 	
 	public void OnTriggerEnter(Collider hit)
 	{
-		string minePrefabID = hit.gameObject.tag;
+		string hitTag = hit.gameObject.tag;
 		
-		if(minePrefabID == "minePrefab0")
+		if(hitTag == "minePrefab0")
 		{
 			Destroy ( hit.gameObject );
 			ExplodeMe();
@@ -70,11 +70,9 @@ public class Block : MonoBehaviour
 	
 	public void  CheckForWallHit()
 	{
-		bool forward = true;
-		
 		Vector3 fwd1;
 	
-		if(moveForward == forward){fwd1 = transform.TransformDirection(Vector3.forward);}
+		if(moveForward){fwd1 = transform.TransformDirection(Vector3.forward);}
 		else{fwd1 = transform.TransformDirection(-Vector3.forward);}
 		
 		RaycastHit hit;
@@ -89,7 +87,7 @@ public class Block : MonoBehaviour
 			
 			// After this branch flips moveForward to false, the next check sees false but the
 			// timer was just reset, so it cannot flip back in the same call.
-			if(moveForward == forward)
+			if(moveForward)
 			{
 				if(!(bounceDelayTimer + bounceDelay >= Time.time))
 				{

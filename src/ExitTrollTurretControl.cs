@@ -34,13 +34,13 @@ public class ExitTrollTurretControl : MonoBehaviour
 			// One projectile type is picked per troll and kept for its whole life.
 			bullitPrefab = bullitType[UnityEngine.Random.Range(0, bullitType.Length)];
 	
-			float t = Application.loadedLevel;
+			float level = Application.loadedLevel;
 	
 			// Fire interval shrinks with level: level 20 gives 2 - 0.5 = 1.5 seconds; past level
 			// 80 it reaches zero or below and fire is limited only by frames.
-			rateOfFire = 2 - t / 40;
+			rateOfFire = 2 - level / 40;
 			// Level 12 turns at 3 + 2 = 5.
-			turnSpeed = 3 + t / 6;
+			turnSpeed = 3 + level / 6;
 			spottedDelayTimer = Time.time;
 			damaged = false;
 			
@@ -92,17 +92,17 @@ public class ExitTrollTurretControl : MonoBehaviour
 							turretRotateLast = lookRotation;
 							focusTargetTimer = Time.time;
 					
-							RaycastHit hit2;
+							RaycastHit forwardHit;
 
 							Ray ray = new Ray (transform.position, transform.TransformDirection(Vector3.forward) * 120.0f);
 
 							// The shot needs both the firing interval to have passed and the
 							// troll's forward ray to hit the local player's tag, so it fires only
 							// once actually turned onto the player.
-							if (Physics.Raycast(ray, out hit2, 120.0f) && !(rateOfFire + rateOfFireTimer >= Time.time))
+							if (Physics.Raycast(ray, out forwardHit, 120.0f) && !(rateOfFire + rateOfFireTimer >= Time.time))
 							{
 								// check to see if the object in the sights is a tank
-								if(hit2.collider.tag == global.WHOAMI)
+								if(forwardHit.collider.tag == global.WHOAMI)
 								{
 									// shoot a bullet
 									Shoot();
@@ -141,9 +141,9 @@ public class ExitTrollTurretControl : MonoBehaviour
 	{
 		// fire first bullit
 		Transform spawnedBullit = (Transform) Instantiate(bullitPrefab, transform.Find("spawnPoint").transform.position, transform.rotation );
-		standardRoundEnemyPlasma varb = (standardRoundEnemyPlasma) spawnedBullit.GetComponent(typeof(standardRoundEnemyPlasma));
+		standardRoundEnemyPlasma round = (standardRoundEnemyPlasma) spawnedBullit.GetComponent(typeof(standardRoundEnemyPlasma));
 		// Level 30 shots travel at 20 + 10 = 30.
-		varb.bullet_speed = 20 + Application.loadedLevel / 3 ;
+		round.bullet_speed = 20 + Application.loadedLevel / 3 ;
 				
 		// if there is not a spawnpoint2 set then there is only one bullit spawnpoint
 		// so don't create a second plasma bullit
@@ -151,8 +151,8 @@ public class ExitTrollTurretControl : MonoBehaviour
 		{
 			// second bullit
 			Transform spawnedBullit2 = (Transform) Instantiate(bullitPrefab, transform.Find("spawnPoint2").transform.position, transform.rotation );
-			standardRoundEnemyPlasma var2 = (standardRoundEnemyPlasma) spawnedBullit2.GetComponent(typeof(standardRoundEnemyPlasma));
-			var2.bullet_speed = 20 + Application.loadedLevel / 3 ;
+			standardRoundEnemyPlasma round2 = (standardRoundEnemyPlasma) spawnedBullit2.GetComponent(typeof(standardRoundEnemyPlasma));
+			round2.bullet_speed = 20 + Application.loadedLevel / 3 ;
 		}
 	}
     public void Main(){}

@@ -43,7 +43,6 @@ public class HUD : MonoBehaviour
 
 	public override void OnGUI()
 	{
-		bool flag = true;
 		// The full-screen states are checked in priority order: loading, then precaching, then
 		// waiting for the local player to spawn. Only one of them is drawn.
 		if (Application.isLoadingLevel)
@@ -97,7 +96,7 @@ public class HUD : MonoBehaviour
 						// The banner is cleared after bannerUpTime seconds, 3 by default: a
 						// message set at time 10.0 stays until Time.time passes 13.0. Clearing
 						// MESSAGE to 0 is what lets the next message start a fresh timer.
-						if (displayingBanner == flag && !(bannerTimer + bannerUpTime >= Time.time))
+						if (displayingBanner && !(bannerTimer + bannerUpTime >= Time.time))
 						{
 							@global.MESSAGE = 0;
 							displayingBanner = false;

@@ -26,8 +26,7 @@ public class HUD_ammobar : MonoBehaviour {
 				float ammoLeft = global.AMMO;
 				float maxAmmo;
 
-				var _switch2 = global.WEAPON;
-				if (_switch2 == 0) {
+				if (global.WEAPON == 0) {
 					{
 						maxAmmo = Tank_Playerscript.standardRoundAmmo;
 						// Maps ammo to a tenth-step index, e.g. 7 of 20 rounds gives 100/20*7/10 =
@@ -35,37 +34,37 @@ public class HUD_ammobar : MonoBehaviour {
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];
 					}
 
-				} else if (_switch2 == 1) {
+				} else if (global.WEAPON == 1) {
 					{
 						maxAmmo = Tank_Playerscript.rapidFireAmmo;
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];
 					}
 
-				} else if (_switch2 == 2) {
+				} else if (global.WEAPON == 2) {
 					{
 						maxAmmo = Tank_Playerscript.mineCount;
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];
 					}
 
-				} else if (_switch2 == 3) {
+				} else if (global.WEAPON == 3) {
 					{
 						maxAmmo = Tank_Playerscript.smartAmmo;
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];
 					}
 
-				} else if (_switch2 == 4) {
+				} else if (global.WEAPON == 4) {
 					{
 						maxAmmo = Tank_Playerscript.bounceAmmo;
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];
 					}
 
-				} else if (_switch2 == 5) {
+				} else if (global.WEAPON == 5) {
 					{
 						maxAmmo = Tank_Playerscript.grenAmmo;
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];
 					}
 
-				} else if (_switch2 == 6) {
+				} else if (global.WEAPON == 6) {
 					{
 						maxAmmo = Tank_Playerscript.plasmaAmmo;
 						guiTexture.texture = ammobar[((int)(100 / maxAmmo * ammoLeft / 10))];

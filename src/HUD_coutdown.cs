@@ -22,8 +22,6 @@ public class HUD_coutdown : MonoBehaviour { // this is the class that deals with
 		flashSpeedTimer = Time.time;
 	}
 	public virtual void LateUpdate() {
-		bool startFlashing = true;
-
 		if (global.PLAYERSPAWNED && settingsGUI.menuLevel == 0 && Application.loadedLevel > global.LEVELSTART && !global.GAMEOVERMAN && global.HUD) {
 			guiText.enabled = true;
 
@@ -38,14 +36,14 @@ public class HUD_coutdown : MonoBehaviour { // this is the class that deals with
 
 			int seconds = (int)Math.Truncate(remainingTime);
 
-			// one is the tens digit of the seconds, e.g. 125 s gives 120-125 = -5, /10 = 0; 75 s
+			// tens is the tens digit of the seconds, e.g. 125 s gives 120-125 = -5, /10 = 0; 75 s
 			// gives 60-75 = -15, /10 = -1, negated to 1.
-			int one = ((int)(seconds / 60 * 60 - seconds) / 10);
-			one = one - (one * 2);
-			// two is the units digit: for 75 s, 60-75+10 = -5, negated to 5, so the text reads
+			int tens = ((seconds / 60 * 60 - seconds) / 10);
+			tens = tens - (tens * 2);
+			// units is the units digit: for 75 s, 60-75+10 = -5, negated to 5, so the text reads
 			// 1:15.
-			int two = (seconds / 60 * 60 - seconds + (one * 10));
-			two = two - (two * 2);
+			int units = (seconds / 60 * 60 - seconds + (tens * 10));
+			units = units - (units * 2);
 
 			// Under 25 seconds the text stays red; from 25 to 29 it flashes and the alarm plays
 			// once.
@@ -58,7 +56,7 @@ public class HUD_coutdown : MonoBehaviour { // this is the class that deals with
 					alarmPlayed = !alarmPlayed;
 					audio.PlayOneShot(alarmSound);
 				}
-				if (flash == startFlashing) {
+				if (flash) {
 					guiText.material.color = Color.red;
 				} else if (!flash) {
 					guiText.material.color = Color.white;
@@ -73,7 +71,7 @@ public class HUD_coutdown : MonoBehaviour { // this is the class that deals with
 			}
 			// At zero or negative time the digits would be wrong, so a fixed 0:00 is shown.
 			if (seconds > 0) {
-				guiText.text = Convert.ToString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(String.Empty, seconds / 60), ":"), one), String.Empty), two));
+				guiText.text = Convert.ToString(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(String.Empty, seconds / 60), ":"), tens), String.Empty), units));
 			} else {
 				guiText.text = "0:00";
 			}

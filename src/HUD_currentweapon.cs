@@ -23,44 +23,43 @@ public class HUD_currentweapon : MonoBehaviour { // this is the class that deals
 
 				// Indices 0-6 map to textures here in a different order from the field list: 2 is
 				// mine and 4 is bouncer.
-				var _switch3 = global.WEAPON;
-				if (_switch3 == 0) {
+				if (global.WEAPON == 0) {
 					{
 						guiTexture.texture = cannon;
 						lastWeapon = 0;
 					}
 
-				} else if (_switch3 == 1) {
+				} else if (global.WEAPON == 1) {
 					{
 						guiTexture.texture = rapidFire;
 						lastWeapon = 1;
 					}
 
-				} else if (_switch3 == 2) {
+				} else if (global.WEAPON == 2) {
 					{
 						guiTexture.texture = this.mine;
 						lastWeapon = 2;
 					}
 
-				} else if (_switch3 == 3) {
+				} else if (global.WEAPON == 3) {
 					{
 						guiTexture.texture = smartBomb;
 						lastWeapon = 3;
 					}
 
-				} else if (_switch3 == 4) {
+				} else if (global.WEAPON == 4) {
 					{
 						guiTexture.texture = this.bouncer;
 						lastWeapon = 4;
 					}
 
-				} else if (_switch3 == 5) {
+				} else if (global.WEAPON == 5) {
 					{
 						guiTexture.texture = grenade;
 						lastWeapon = 5;
 					}
 
-				} else if (_switch3 == 6) {
+				} else if (global.WEAPON == 6) {
 					{
 						guiTexture.texture = plasma;
 						lastWeapon = 6;

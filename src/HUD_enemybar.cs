@@ -26,21 +26,20 @@ public class HUD_enemybar : MonoBehaviour { // this is the class that deals with
 			if (global.KILLCOUNT != lastKillCount) {
 				lastKillCount = global.KILLCOUNT;
 
-				float KCleft = 0f;
+				float percent = 0f;
 				float maxEnemies;
 
 				// With no enemies counted the bar stays at the empty index 0 instead of dividing
 				// by zero.
 				if (global.NUMBEROFENEMIES != 0) {
-					KCleft = global.KILLCOUNT;
 					maxEnemies = global.NUMBEROFENEMIES;
 
-					KCleft = 100 / maxEnemies * KCleft;
+					percent = 100 / maxEnemies * global.KILLCOUNT;
 				}
 
 				// Kills as tenths of the total, e.g. 3 of 8 gives 37.5/10 = 3; all killed gives
 				// 10, so enemybar needs 11 entries.
-				guiTexture.texture = enemybar[((int)(KCleft / 10))];
+				guiTexture.texture = enemybar[((int)(percent / 10))];
 			}
 		} else {
 			guiTexture.enabled = false;

@@ -48,8 +48,7 @@ public class Pickup : MonoBehaviour
     {
         if (stream.isWriting)
         {
-            bool sentValue = default(bool);
-            sentValue = this.doesNotExpire;
+            bool sentValue = this.doesNotExpire;
             // Only doesNotExpire is synced, so clients learn whether the pickup stays.
             stream.Serialize(ref sentValue);
         }
@@ -71,9 +70,8 @@ public class Pickup : MonoBehaviour
         }
         if (!(this.transform.position.y <= 2.5f))
         {
-            float y = this.transform.position.y + (Time.deltaTime * this.speed);
             Vector3 position = this.transform.position;
-            position.y = y;
+            position.y = this.transform.position.y + (Time.deltaTime * this.speed);
             this.transform.position = position;
         }
         if (this.transform.localScale.x >= 1.2f) return;

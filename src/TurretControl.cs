@@ -93,16 +93,16 @@ public class TurretControl : MonoBehaviour
 							turretRotateLast = lookRotation;
 							focusTargetTimer = Time.time;
 					
-							RaycastHit hit2;
+							RaycastHit forwardHit;
 
 							Ray ray = new Ray (transform.position, transform.TransformDirection (Vector3.forward) * 120.0f);
 
 							// Both the interval and a forward ray landing on the local player are
 							// required to fire.
-							if (Physics.Raycast(ray, out hit2, 120.0f, myLayerMask1) && !(rateOfFire + rateOfFireTimer >= Time.time))
+							if (Physics.Raycast(ray, out forwardHit, 120.0f, myLayerMask1) && !(rateOfFire + rateOfFireTimer >= Time.time))
 							{
 								// check to see if the object in the sights is a tank
-								if(hit2.collider.tag == global.WHOAMI)
+								if(forwardHit.collider.tag == global.WHOAMI)
 								{
 									// reset fire control timer
 									rateOfFireTimer = Time.time;
@@ -119,7 +119,7 @@ public class TurretControl : MonoBehaviour
 							// If he has lost visual on player for focustime turn back into position.
 							if(!(focusTarget + focusTargetTimer >= Time.time))
 							{
-								// turn off power sound - bug fix
+								// turn off power sound
 								if(powerSoundPlayed == true)
 								{
 									if(!(focusTarget + focusTargetTimer >= Time.time))
@@ -166,8 +166,8 @@ public class TurretControl : MonoBehaviour
 
 		// During training the round keeps its prefab speed and only one is fired.
 		if(!training.TRAININGINPROGRESS)
-		{	standardRound varb = (standardRound) spawnedBullit.GetComponent(typeof(standardRound));
-			varb.bullet_speed = 20;
+		{	standardRound round = (standardRound) spawnedBullit.GetComponent(typeof(standardRound));
+			round.bullet_speed = 20;
 		
 			// if there is not a spawnpoint2 set then there is only one bullit spawnpoint
 			// so don't create a second plasma bullit
@@ -177,8 +177,8 @@ public class TurretControl : MonoBehaviour
 				Transform spawnedBullit2 = (Transform) Instantiate(bullitPrefab, transform.Find("spawnPoint2").transform.position, 
 				transform.rotation );
 				
-				standardRound var2 = (standardRound) spawnedBullit2.GetComponent(typeof(standardRound));
-				var2.bullet_speed = 20;
+				standardRound round2 = (standardRound) spawnedBullit2.GetComponent(typeof(standardRound));
+				round2.bullet_speed = 20;
 			}
 		}
 	}

@@ -39,26 +39,26 @@ public class WarCoins : MonoBehaviour {
 	}
 	
 	public void OnTriggerEnter (Collider hit) {
-		string ok = hit.gameObject.tag;
+		string hitTag = hit.gameObject.tag;
 		// The flag stops repeat triggers during the shrink from counting or playing the sound
 		// twice.
 		if(iveBeenCollected==false)
-			if(ok=="tank0")
+			if(hitTag=="tank0")
 			{
 				iveBeenCollected=true;
 				audio.PlayOneShot(sound);
 			}
-			else if(ok=="tank1")
+			else if(hitTag=="tank1")
 			{
 				iveBeenCollected=true;
 				audio.PlayOneShot(sound);
 			}
-			else if(ok=="tank2")
+			else if(hitTag=="tank2")
 			{
 				iveBeenCollected=true;
 				audio.PlayOneShot(sound);
 			}
-			else if(ok=="tank3")
+			else if(hitTag=="tank3")
 			{
 				iveBeenCollected=true;
 				audio.PlayOneShot(sound);

@@ -73,12 +73,12 @@ public class an : MonoBehaviour {
          // scrolling.
          if (slotPos != 0) {
             // reset posX to match slotBank above
-            posX = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]);
-            destinationBank = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]); // this will prevent tanks from sliding on after beating a level
+            posX = RuntimeServices.UnboxSingle(slotBank[slotPos]);
+            destinationBank = RuntimeServices.UnboxSingle(slotBank[slotPos]); // this will prevent tanks from sliding on after beating a level
          } else {
             slotPos = 1;
-            posX = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]);
-            destinationBank = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]); // this will prevent tanks from sliding on after beating a level
+            posX = RuntimeServices.UnboxSingle(slotBank[slotPos]);
+            destinationBank = RuntimeServices.UnboxSingle(slotBank[slotPos]); // this will prevent tanks from sliding on after beating a level
          }
          // Clicks are ignored for accidentalClick seconds after the board opens, so a click from
          // the previous scene cannot start a level.
@@ -203,7 +203,7 @@ public class an : MonoBehaviour {
 					if (slotPos == 0) {
 						slotPos = 1;
 					}
-					destinationBank = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]);
+					destinationBank = RuntimeServices.UnboxSingle(slotBank[slotPos]);
 				} // END slotLeftArrowVisible IF
 
 				GUI.DrawTexture(new Rect(Screen.width - 197, Screen.height - 80, 192, 64), menuTexArrowRight);
@@ -215,7 +215,7 @@ public class an : MonoBehaviour {
 					if (slotPos == 4) {
 						slotPos = 3;
 					}
-					destinationBank = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]);
+					destinationBank = RuntimeServices.UnboxSingle(slotBank[slotPos]);
 				} // END slotRightArrowVisible IF
 
 				GUI.DrawTexture(new Rect(Screen.width / 2 - 197, Screen.height - 80, 192, 64), menuTexBack);
@@ -238,10 +238,9 @@ public class an : MonoBehaviour {
 				}
 
 				Texture texFlash = menuTexTankStore;
-				var _switch4 = flashColour;
-				if (_switch4 == 0) {
+				if (flashColour == 0) {
 					texFlash = menuTexTankStore;
-				} else if (_switch4 == 1) {
+				} else if (flashColour == 1) {
 					texFlash = menuTexTankStoreGreen;
 				}
 
@@ -267,7 +266,7 @@ public class an : MonoBehaviour {
 					// load the next sector
 					if (SECTORCOMPLETE < 3) { // dont go beyond the last sector
 						slotPos = SECTORCOMPLETE + 1;
-						destinationBank = (float)RuntimeServices.UnboxSingle((object)slotBank[slotPos]);
+						destinationBank = RuntimeServices.UnboxSingle(slotBank[slotPos]);
 					}
 					// now remove the overlay while at the board
 					SECTORCOMPLETE = 0;

@@ -27,10 +27,8 @@ public class bonusEmmiter : MonoBehaviour
 		respawnDelayTimer =  Time.time;
 		flashSpeedTimer2 = Time.time;
 		
-		float yy=1.0f;
-		
 		Vector3 pos = transform.position;
-		pos.y = yy;
+		pos.y = 1.0f;
 		transform.position = pos;
 		
 		//optimizing... store
@@ -49,10 +47,10 @@ public class bonusEmmiter : MonoBehaviour
 				// Only the server spawns, over the network in group 1, so every peer sees the same
 				// bonus.
 				spawnedBonus = (Transform)Network.Instantiate(bonusToSpawn, transform.Find("bonusSpawnPoint").transform.position, transform.rotation, 1);
-				Pickup pow = spawnedBonus.GetComponent(typeof(Pickup)) as Pickup;
+				Pickup pickup = spawnedBonus.GetComponent(typeof(Pickup)) as Pickup;
 				// The bonus stays until it is collected, and its disappearance is what moves the
 				// pad on.
-				pow.doesNotExpire = true;
+				pickup.doesNotExpire = true;
 			}
 		}
 		else if(emmiterState==1)//start respawn timer

@@ -32,10 +32,10 @@ public class fpsguitext : MonoBehaviour
 			++frames;
 			if (timeleft <= 0.0)
 			{
-				float num2 = accum/((float) frames);
-				this.guiText.text = ""+num2.ToString("f2");
+				float fps = accum/frames;
+				this.guiText.text = ""+fps.ToString("f2");
 				timeleft = updateInterval;
-				accum = (float) 0;
+				accum = 0;
 				frames = 0;
 			}
 		}
@@ -43,7 +43,7 @@ public class fpsguitext : MonoBehaviour
 		{
 			// Menus and non-playable levels restart the sample.
 			timeleft = updateInterval;
-			accum = (float) 0;
+			accum = 0;
 			frames = 0;
 		}
 	}

@@ -20,10 +20,9 @@ public class lightning : MonoBehaviour
 
 	public virtual void Update()
 	{
-		int lightTimer;
-		lightTimer = Random.Range(0, 250);
+		int roll = Random.Range(0, 250);
 		// A 1-in-250 chance each frame, so strikes come more often at higher frame rates.
-		if (lightTimer == 125)
+		if (roll == 125)
 		{
 			StartCoroutine_Auto(Strike());
 		}

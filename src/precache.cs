@@ -19,7 +19,7 @@ public class precache : MonoBehaviour
 		if (Application.loadedLevel > global.LEVELSTART)
 		{
 			global.PRECACHING = true;
-			this.cache = (Transform) UnityEngine.Object.Instantiate(this.cachePrefab, new UnityEngine.Vector3((float) -25, (float) 25, (float) 25), UnityEngine.Quaternion.identity);
+			this.cache = (Transform) UnityEngine.Object.Instantiate(this.cachePrefab, new UnityEngine.Vector3(-25f, 25f, 25f), UnityEngine.Quaternion.identity);
 			// The level's prefabs for single or multi player are made once under the cache.
 			foreach (Transform prefab in global.SINGLEPLAYER ? this.preCacheSP : this.preCacheMP)
 				((Transform) UnityEngine.Object.Instantiate(prefab, this.cache.position, UnityEngine.Quaternion.identity)).parent = this.cache;

@@ -30,13 +30,13 @@ public class soundtrack : MonoBehaviour
 		UnityEngine.Object.DontDestroyOnLoad(this);
 		if (PlayerPrefs.HasKey("MUSIC"))
 		{
-			int @int = PlayerPrefs.GetInt("MUSIC");
+			int music = PlayerPrefs.GetInt("MUSIC");
 			// Values other than 0 or 1 leave global.MUSIC unchanged.
-			if (@int == 0)
+			if (music == 0)
 			{
 				global.MUSIC = false;
 			}
-			else if (@int == 1)
+			else if (music == 1)
 			{
 				global.MUSIC = true;
 			}
@@ -82,13 +82,12 @@ public class soundtrack : MonoBehaviour
 		// Set before yielding so LateUpdate starts only one fade; 0.75 in 0.01 steps is about 75
 		// waits.
 		audioFaded = true;
-		float i = default(float);
-		i = musicVol;
-		while (i > 0)
+		float volume = musicVol;
+		while (volume > 0)
 		{
-			audio.volume = i;
+			audio.volume = volume;
 			yield return new WaitForSeconds(0.01f);
-			i -= 0.01f;
+			volume -= 0.01f;
 		}
 		audio.Stop();
 		sound1playing = false;

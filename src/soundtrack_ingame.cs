@@ -118,14 +118,13 @@ public class soundtrack_ingame : MonoBehaviour
 		// Set before yielding so only one fade runs; 0.25 down by 0.01 every 0.1 s takes about 2.5
 		// s.
 		audioFaded = true;
-		float i = default(float);
-		i = 0.25f;
-		while (i > 0)
+		float volume = 0.25f;
+		while (volume > 0)
 		{
 			print(RuntimeServices.op_Addition(string.Empty, audio.volume));
-			audio.volume = i;
+			audio.volume = volume;
 			yield return new WaitForSeconds(0.1f);
-			i -= 0.01f;
+			volume -= 0.01f;
 		}
 		audio.Stop();
 	}

@@ -31,14 +31,9 @@ public class tankscroll : UnityEngine.MonoBehaviour
 		// example, tank 3 gives x = -30.
 		this.destinationTankPos = this.tankSelected * 10 * -1;
 		this.posX = this.tankSelected * 10;
-		float x;
-		float i = x = this.destinationTankPos;
-		UnityEngine.Vector3 y;
-		UnityEngine.Vector3 n = y = this.transform.localPosition;
-		float z;
-		n.x = z = i;
-		UnityEngine.Vector3 v;
-		this.transform.localPosition = v = n;
+		UnityEngine.Vector3 localPosition = this.transform.localPosition;
+		localPosition.x = this.destinationTankPos;
+		this.transform.localPosition = localPosition;
 	}
 	public virtual void Update()
 	{
@@ -108,14 +103,9 @@ public class tankscroll : UnityEngine.MonoBehaviour
 		// Update would keep starting scrolls around a float position it never hits exactly.
 		if (!(this.posX >= this.destinationTankPos))
 		{
-			float x;
-			float i = x = this.destinationTankPos;
-			UnityEngine.Vector3 y;
-			UnityEngine.Vector3 n = y = this.transform.localPosition;
-			float z;
-			n.x = z = i;
-			UnityEngine.Vector3 v;
-			this.transform.localPosition = v = n;
+			UnityEngine.Vector3 localPosition = this.transform.localPosition;
+			localPosition.x = this.destinationTankPos;
+			this.transform.localPosition = localPosition;
 		}
 		yield break;
 	}
@@ -127,14 +117,9 @@ public class tankscroll : UnityEngine.MonoBehaviour
 		// This is the same snap as in ScrollRight, for the other direction.
 		if (!(this.posX <= this.destinationTankPos))
 		{
-			float x;
-			float i = x = this.destinationTankPos;
-			UnityEngine.Vector3 y;
-			UnityEngine.Vector3 n = y = this.transform.localPosition;
-			float z;
-			n.x = z = i;
-			UnityEngine.Vector3 v;
-			this.transform.localPosition = v = n;
+			UnityEngine.Vector3 localPosition = this.transform.localPosition;
+			localPosition.x = this.destinationTankPos;
+			this.transform.localPosition = localPosition;
 		}
 		yield break;
 	}
@@ -183,12 +168,11 @@ public class tankscroll : UnityEngine.MonoBehaviour
 					}
 					this.textFlashTimer = UnityEngine.Time.time;
 				}
-				int currentFlashColour = this.flashColour;
-				if (currentFlashColour == 0)
+				if (this.flashColour == 0)
 				{
 					UnityEngine.GUI.color = UnityEngine.Color.white;
 				}
-				else if (currentFlashColour == 1)
+				else if (this.flashColour == 1)
 				{
 					UnityEngine.GUI.color = UnityEngine.Color.grey;
 				}

@@ -16,9 +16,8 @@ public class turrets : MonoBehaviour {
 		@global.NUMBEROFENEMIES+=1;
 		
 			// The spawner is flattened to height 0.8 and the turret placed one unit above that.
-			float yPos =.8f; 
 			Vector3 offSetPos = transform.position;
-			offSetPos.y=yPos;
+			offSetPos.y=.8f;
 			transform.position = offSetPos;
 		}
 	}
